@@ -1,0 +1,9 @@
+namespace EventCheckIn.CustomElements
+{
+    public class CustomNavigationPage
+    {
+        public CustomNavigationPage()
+        {
+        }
+    }
+}

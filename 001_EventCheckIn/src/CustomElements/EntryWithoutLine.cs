@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace EventCheckIn.CustomElements
+{
+    public class EntryWithoutLine : Entry
+    {
+        public EntryWithoutLine()
+        {
+        }
+    }
+}

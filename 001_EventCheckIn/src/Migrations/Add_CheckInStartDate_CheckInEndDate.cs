@@ -1,0 +1,727 @@
+using System;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using EventCheckIn.Models;
+
+namespace EventCheckIn.Migrations
+{
+    /// <summary>
+    /// The DbContext and Migration attributes are how EF Core discovers this migration and orders
+    /// it against others: the identifier string sorts by its leading timestamp, so renaming it
+    /// changes where it runs in the sequence and whether an already-applied database recognises it
+    /// in its history table.
+    /// </summary>
+    [DbContext(typeof(ApplicationContext))]
+    [Migration("20200122133232_Add_CheckInStartDate_CheckInEndDate")]
+    public class Add_CheckInStartDate_CheckInEndDate : Migration
+    {
+        /// <summary>
+        /// Up only adds two nullable columns to AttendeeListInfos; existing rows keep their data
+        /// and get NULL in both, so code reading the check-in window must treat a missing start or
+        /// end as "not set" rather than as zero.
+        /// </summary>
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // Declared as long to match the other date fields of this entity (CheckInDate,
+            // CheckOutDate), which are also stored as nullable long rather than DateTime; the unit
+            // is whatever the model code writes, since nothing here converts it.
+            migrationBuilder.AddColumn<long>(
+                name: "CheckInEndDate",
+                table: "AttendeeListInfos",
+                nullable: true);
+
+            // nullable: true is required for an added column on a table that may already hold
+            // rows; a non-nullable column would need a default value for every existing attendee
+            // record.
+            migrationBuilder.AddColumn<long>(
+                name: "CheckInStartDate",
+                table: "AttendeeListInfos",
+                nullable: true);
+        }
+
+        /// <summary>
+        /// Down reverses Up by dropping the same two columns, discarding any check-in window values
+        /// stored in them. On SQLite, older EF Core providers cannot drop a column in place, so
+        /// running this rollback may throw instead of altering the table; check the provider in use
+        /// before relying on it.
+        /// </summary>
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            // The drop order mirrors the add order and has no dependency between the two columns;
+            // neither is indexed or used as a key, so nothing else must be removed first.
+            migrationBuilder.DropColumn(
+                name: "CheckInEndDate",
+                table: "AttendeeListInfos");
+
+            migrationBuilder.DropColumn(
+                name: "CheckInStartDate",
+                table: "AttendeeListInfos");
+        }
+
+        /// <summary>
+        /// BuildTargetModel is the full model snapshot as it stands after this migration, used by
+        /// EF Core to compute the difference for the next migration. It must describe the model
+        /// exactly as it was at this point; editing it to match later model changes makes the next
+        /// generated migration wrong.
+        /// </summary>
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
+        {
+            // The annotation records the EF Core tooling that produced this snapshot; it is
+            // metadata only and has no effect on the schema.
+            modelBuilder
+                .HasAnnotation("ProductVersion", "2.2.6-servicing-10079");
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Adress", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("Addr1");
+
+                    b.Property<string>("Addr2");
+
+                    b.Property<string>("City");
+
+                    b.Property<string>("CountryCode");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("PostalCode");
+
+                    b.Property<string>("State");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("Adresses");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.AttendeeList", b =>
+                {
+                    b.Property<long>("AttendeeListId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("ServerTime");
+
+                    b.Property<long>("TotalPotentialCheckins");
+
+                    b.HasKey("AttendeeListId");
+
+                    b.ToTable("AttendeeLists");
+                });
+
+            // This is the table changed by Up. CheckInEndDate and CheckInStartDate appear here as
+            // long? so the snapshot agrees with the nullable columns the Up step creates.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", b =>
+                {
+                    // A string key marked ValueGeneratedOnAdd: for string keys EF Core generates a
+                    // value on the client if none is set, so records inserted without an id still
+                    // get a unique key.
+                    b.Property<string>("AttendeeListInfoId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("AttendeeListId");
+
+                    b.Property<string>("BibNumber");
+
+                    b.Property<long?>("CheckInDate");
+
+                    // Properties are listed alphabetically, which is why the end date precedes the
+                    // start date; the order carries no meaning for the schema.
+                    b.Property<long?>("CheckInEndDate");
+
+                    b.Property<long?>("CheckInStartDate");
+
+                    b.Property<long?>("CheckOutDate");
+
+                    b.Property<string>("CheckinStatusType");
+
+                    b.Property<string>("DeviceId");
+
+                    b.Property<string>("Email");
+
+                    b.Property<string>("FirstName");
+
+                    b.Property<bool>("IsCheckinSynchronized");
+
+                    b.Property<string>("LastName");
+
+                    b.Property<string>("OrderNumber");
+
+                    b.Property<long?>("ProductVariantId");
+
+                    b.Property<string>("ProductVariantName");
+
+                    b.Property<string>("QuestionAnswerMapId");
+
+                    b.Property<long?>("RegistrantId");
+
+                    b.Property<long?>("RegistrationId");
+
+                    b.Property<string>("RegistrationNumber");
+
+                    b.Property<string>("SelfieImageUrl");
+
+                    b.Property<string>("SignatureImageUrl");
+
+                    b.Property<string>("Status");
+
+                    b.Property<string>("TeamName");
+
+                    b.Property<string>("Uuid");
+
+                    b.HasKey("AttendeeListInfoId");
+
+                    // These indexes back the foreign keys declared in the relationship section
+                    // further down; EF Core creates one index per foreign key column by default.
+                    b.HasIndex("AttendeeListId");
+
+                    b.HasIndex("QuestionAnswerMapId");
+
+                    b.ToTable("AttendeeListInfos");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings.ProductCheckInSettings", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AppliesAllVariants");
+
+                    b.Property<bool>("AssingingBibNumbers");
+
+                    b.Property<bool>("AttendeeSelfie");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<long?>("ProductId");
+
+                    b.Property<string>("ProductVariantIds");
+
+                    b.Property<bool>("RegistrationDetails");
+
+                    b.Property<bool>("WaiverSign");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("CheckInSettings");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.QuestionMap", b =>
+                {
+                    b.Property<string>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AddressLine1");
+
+                    b.Property<string>("AddressLine2");
+
+                    b.Property<string>("AddressLine3");
+
+                    b.Property<string>("City");
+
+                    b.Property<string>("Country");
+
+                    b.Property<string>("DateOfBirth");
+
+                    b.Property<string>("Gender");
+
+                    b.Property<string>("Phone");
+
+                    b.Property<string>("PostalCodeZip");
+
+                    b.Property<string>("StateRegionProvince");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("QuestionMaps");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.RegistrantCheckIn", b =>
+                {
+                    b.Property<string>("RegistrantCheckInId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AttendeeListInfoId");
+
+                    b.Property<string>("BibNumber");
+
+                    b.Property<long?>("CheckinDate");
+
+                    b.Property<bool>("CheckinEmailRequested");
+
+                    b.Property<string>("CheckinStatus");
+
+                    b.Property<long?>("CheckoutDate");
+
+                    b.Property<string>("DeviceId");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<long?>("RegistrantId");
+
+                    b.Property<string>("SelfieImageBase64");
+
+                    b.Property<string>("SelfieImageUrl");
+
+                    b.Property<string>("SignatureImageBase64");
+
+                    b.Property<string>("SignatureImageUrl");
+
+                    b.Property<string>("Uuid");
+
+                    b.HasKey("RegistrantCheckInId");
+
+                    b.HasIndex("AttendeeListInfoId");
+
+                    b.ToTable("RegistrantCheckIns");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.SignedWaivers", b =>
+                {
+                    // The key is a nullable long while still serving as primary key; the snapshot
+                    // must keep that type as declared so the next migration does not see a
+                    // spurious change.
+                    b.Property<long?>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long?>("DateSigned");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("RegistrantCheckInId");
+
+                    b.Property<long?>("RegistrantId");
+
+                    b.Property<string>("SignedDuring");
+
+                    b.Property<string>("Uuid");
+
+                    b.Property<long?>("WaiverId");
+
+                    b.Property<bool>("WaiverSigned");
+
+                    b.Property<long?>("WaiverVersionId");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("RegistrantCheckInId");
+
+                    b.ToTable("SignedWaivers");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMap", b =>
+                {
+                    b.Property<string>("RelatedProductMapId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AttendeeListInfoId");
+
+                    b.Property<string>("String");
+
+                    b.HasKey("RelatedProductMapId");
+
+                    b.HasIndex("AttendeeListInfoId");
+
+                    b.ToTable("RelatedProductMaps");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMapString", b =>
+                {
+                    b.Property<string>("RelatedProductMapStringId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AttendeeItem");
+
+                    b.Property<long>("FulfilledQuantity");
+
+                    b.Property<string>("Locale");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long?>("OrderLineId");
+
+                    b.Property<long?>("ProductId");
+
+                    b.Property<long>("Quantity");
+
+                    b.Property<long?>("RegistrationId");
+
+                    b.Property<string>("RelatedProductMapId");
+
+                    b.Property<bool>("Required");
+
+                    b.Property<string>("Value");
+
+                    b.Property<long?>("VariantId");
+
+                    b.HasKey("RelatedProductMapStringId");
+
+                    b.HasIndex("RelatedProductMapId");
+
+                    b.ToTable("RelatedProductMapStrings");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Waiver", b =>
+                {
+                    b.Property<long>("WaiverId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AllVariants");
+
+                    b.Property<string>("Content");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("ProductId");
+
+                    b.Property<string>("ProductVariantIds");
+
+                    b.Property<long>("WaiverVersionId");
+
+                    b.HasKey("WaiverId");
+
+                    b.ToTable("Waivers");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Events.Event", b =>
+                {
+                    b.Property<long>("EventId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AbsorptionType");
+
+                    b.Property<long?>("BalanceDueDate");
+
+                    b.Property<string>("CurrencyCode");
+
+                    b.Property<bool>("CustomLocation");
+
+                    b.Property<bool>("Deleted");
+
+                    b.Property<string>("Description");
+
+                    b.Property<long?>("EndDate");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<bool>("EventBackgroundBlur");
+
+                    b.Property<string>("EventBackgroundUrl");
+
+                    b.Property<string>("EventCategory1");
+
+                    b.Property<string>("EventCategory2");
+
+                    b.Property<string>("EventCategory3");
+
+                    b.Property<string>("EventCategoryOtherDesc1");
+
+                    b.Property<string>("EventCategoryOtherDesc2");
+
+                    b.Property<string>("EventCategoryOtherDesc3");
+
+                    b.Property<string>("EventLogoUrl");
+
+                    b.Property<string>("EventType");
+
+                    b.Property<string>("EventTypeOtherDesc");
+
+                    b.Property<string>("ExternalRegistrationUrl");
+
+                    b.Property<string>("FacebookLink");
+
+                    b.Property<bool>("ImagesEnabled");
+
+                    b.Property<string>("InstagramLink");
+
+                    b.Property<bool>("IsUploadData");
+
+                    b.Property<bool>("Live");
+
+                    b.Property<string>("Locale");
+
+                    b.Property<string>("Location");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("OrgId");
+
+                    b.Property<string>("OrgName");
+
+                    b.Property<long?>("OrgPaymentConnectId");
+
+                    b.Property<string>("OrgPrimaryEmail");
+
+                    b.Property<long?>("OrgRemitAccountId");
+
+                    b.Property<long?>("ProductId");
+
+                    b.Property<string>("Quantity");
+
+                    b.Property<string>("RecaptchaResponseToken");
+
+                    b.Property<bool>("Searchable");
+
+                    b.Property<bool>("ShowMap");
+
+                    b.Property<long?>("StartDate");
+
+                    b.Property<string>("TimeZone");
+
+                    b.Property<string>("TimeZoneCode");
+
+                    b.Property<string>("TwitterLink");
+
+                    b.Property<string>("Type");
+
+                    b.Property<string>("Unlimited");
+
+                    b.Property<string>("Url");
+
+                    b.HasKey("EventId");
+
+                    b.ToTable("Events");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Events.ProductImage", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<long>("EventId");
+
+                    b.Property<string>("ImageUrl");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("ProductId");
+
+                    b.Property<int>("Sequence");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("EventId");
+
+                    b.ToTable("ProductImages");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.LocalCookie", b =>
+                {
+                    // Guid keys with ValueGeneratedOnAdd get their value from EF Core on the
+                    // client, not from SQLite, so ids exist before the row is saved.
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    // Unlike the long-based date fields elsewhere, this is a real DateTime, so it
+                    // is stored in SQLite in EF Core's text format and compares differently from
+                    // the numeric dates.
+                    b.Property<DateTime>("Expires");
+
+                    b.Property<string>("Name");
+
+                    b.Property<string>("Value");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("LocalCookies");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Org", b =>
+                {
+                    b.Property<long>("OId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AllProducts");
+
+                    b.Property<string>("Email");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<bool>("Favorite");
+
+                    b.Property<bool>("IsOnlyDraftEvents");
+
+                    b.Property<bool>("IsOnlyEndedEvents");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("OrgId");
+
+                    b.Property<string>("RoleType");
+
+                    b.Property<long>("UserId");
+
+                    b.HasKey("OId");
+
+                    b.ToTable("Orgs");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Permission", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("OId");
+
+                    b.Property<string>("Title");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OId");
+
+                    b.ToTable("Permissions");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.ProductAccess", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("OId");
+
+                    b.Property<string>("Title");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OId");
+
+                    b.ToTable("ProductAccess");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.User", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("Active");
+
+                    b.Property<long?>("AdressId");
+
+                    b.Property<string>("AuthProvider");
+
+                    b.Property<long?>("DateOfBirth");
+
+                    b.Property<string>("DeviceName");
+
+                    b.Property<string>("Email");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("FirstName");
+
+                    b.Property<string>("Gender");
+
+                    b.Property<bool>("IsFirstLaunch");
+
+                    b.Property<string>("LastName");
+
+                    b.Property<string>("Metadata");
+
+                    b.Property<string>("PhoneNumber");
+
+                    b.Property<string>("WalletId");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AdressId");
+
+                    b.ToTable("Users");
+                });
+
+            // Relationships are declared after all entities so every referenced type already
+            // exists in the snapshot.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", b =>
+                {
+                    // Deleting an AttendeeList cascades to all its AttendeeListInfo rows;
+                    // AttendeeListId is a non-nullable long, so an info record cannot exist
+                    // without a parent list.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.AttendeeList", "AttendeeList")
+                        .WithMany("AttendeeListInfos")
+                        .HasForeignKey("AttendeeListId")
+                        .OnDelete(DeleteBehavior.Cascade);
+
+                    // No OnDelete is given and the key is a string, so the relationship is
+                    // optional; deleting a QuestionMap leaves the attendee pointing at nothing or
+                    // has the reference cleared by EF Core, not the attendee removed.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.QuestionMap", "QuestionAnswerMap")
+                        .WithMany()
+                        .HasForeignKey("QuestionAnswerMapId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.RegistrantCheckIn", b =>
+                {
+                    // Optional relationship with no cascade: check-ins are not deleted when their
+                    // AttendeeListInfo is, which matters when clearing the attendee table.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", "AttendeeListInfo")
+                        .WithMany("RegistrantCheckIns")
+                        .HasForeignKey("AttendeeListInfoId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.SignedWaivers", b =>
+                {
+                    // Likewise optional: signed waivers outlive the removal of their check-in
+                    // unless removed explicitly.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.Registrant.RegistrantCheckIn", "RegistrantCheckIn")
+                        .WithMany("SignedWaivers")
+                        .HasForeignKey("RegistrantCheckInId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMap", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", "AttendeeListInfo")
+                        .WithMany("RelatedProductMaps")
+                        .HasForeignKey("AttendeeListInfoId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMapString", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMap", "RelatedProductMap")
+                        .WithMany("RelatedProductMapStrings")
+                        .HasForeignKey("RelatedProductMapId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Events.ProductImage", b =>
+                {
+                    // Product images are removed together with their Event, since EventId is a
+                    // required long.
+                    b.HasOne("EventCheckIn.DAL.Models.Events.Event", "Event")
+                        .WithMany("ProductImages")
+                        .HasForeignKey("EventId")
+                        .OnDelete(DeleteBehavior.Cascade);
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Permission", b =>
+                {
+                    // Permissions and ProductAccess entries both hang off Org through the OId key
+                    // and cascade on its deletion; OId here is the Org's own key, not its OrgId
+                    // property.
+                    b.HasOne("EventCheckIn.DAL.Models.Org", "Org")
+                        .WithMany("Permissions")
+                        .HasForeignKey("OId")
+                        .OnDelete(DeleteBehavior.Cascade);
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.ProductAccess", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Org", "Org")
+                        .WithMany("ProductAccessList")
+                        .HasForeignKey("OId")
+                        .OnDelete(DeleteBehavior.Cascade);
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.User", b =>
+                {
+                    // Optional link from User to Adress via a nullable AdressId; deleting an
+                    // Adress does not delete the user.
+                    b.HasOne("EventCheckIn.DAL.Models.Adress", "Adress")
+                        .WithMany()
+                        .HasForeignKey("AdressId");
+                });
+        }
+    }
+}

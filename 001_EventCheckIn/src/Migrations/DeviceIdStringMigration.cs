@@ -1,0 +1,752 @@
+using System;
+using EventCheckIn.Models;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace EventCheckIn.Migrations
+{
+    public partial class DeviceIdStringMigration : Migration
+    {
+        /// <summary>
+        /// Drops run dependents first, so no table is dropped while another table still has a
+        /// foreign key pointing at it. Permissions and ProductAccess go before Orgs. ProductImages
+        /// goes before Events. RelatedProductMapStrings goes before RelatedProductMaps.
+        /// SignedWaivers goes before RegistrantCheckIns. Users goes before Adresses.
+        /// AttendeeListInfos goes before AttendeeLists and QuestionMaps. Reordering these calls can
+        /// make the rollback fail when SQLite enforces foreign keys.
+        /// </summary>
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            // CheckInSettings, LocalCookies and Waivers have no relationships in the model, so
+            // their place in this sequence does not matter.
+            migrationBuilder.DropTable(
+                name: "CheckInSettings");
+
+            migrationBuilder.DropTable(
+                name: "LocalCookies");
+
+            migrationBuilder.DropTable(
+                name: "Permissions");
+
+            migrationBuilder.DropTable(
+                name: "ProductAccess");
+
+            migrationBuilder.DropTable(
+                name: "ProductImages");
+
+            // This must come before RelatedProductMaps, because each map string row points at a
+            // map row through RelatedProductMapId.
+            migrationBuilder.DropTable(
+                name: "RelatedProductMapStrings");
+
+            // SignedWaivers references RegistrantCheckIns, so it has to be dropped before that
+            // table.
+            migrationBuilder.DropTable(
+                name: "SignedWaivers");
+
+            // Users holds AdressId, so it is dropped ahead of Adresses.
+            migrationBuilder.DropTable(
+                name: "Users");
+
+            migrationBuilder.DropTable(
+                name: "Waivers");
+
+            // Orgs is only dropped after Permissions and ProductAccess, since both reference Orgs
+            // through OId.
+            migrationBuilder.DropTable(
+                name: "Orgs");
+
+            migrationBuilder.DropTable(
+                name: "Events");
+
+            // RelatedProductMaps and RegistrantCheckIns both point at AttendeeListInfos, so both
+            // must be dropped before it.
+            migrationBuilder.DropTable(
+                name: "RelatedProductMaps");
+
+            migrationBuilder.DropTable(
+                name: "RegistrantCheckIns");
+
+            migrationBuilder.DropTable(
+                name: "Adresses");
+
+            // AttendeeListInfos references both AttendeeLists and QuestionMaps, so it is dropped
+            // before either of them.
+            migrationBuilder.DropTable(
+                name: "AttendeeListInfos");
+
+            migrationBuilder.DropTable(
+                name: "AttendeeLists");
+
+            migrationBuilder.DropTable(
+                name: "QuestionMaps");
+        }
+
+        /// <summary>
+        /// This describes the model as it stands after this step. EF Core compares it against later
+        /// model changes to work out the next migration, so it must stay in line with the entity
+        /// classes and must not be edited by hand to change the database.
+        /// </summary>
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
+        {
+            modelBuilder
+                .HasAnnotation("ProductVersion", "2.2.6-servicing-10079");
+
+            // Id is a 64-bit key generated on insert. Users link to it through an optional
+            // AdressId.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Adress", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("Addr1");
+
+                    b.Property<string>("Addr2");
+
+                    b.Property<string>("City");
+
+                    b.Property<string>("CountryCode");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("PostalCode");
+
+                    b.Property<string>("State");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("Adresses");
+                });
+
+            // AttendeeListId is the principal key for AttendeeListInfos. Deleting a list cascades
+            // to its infos.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.AttendeeList", b =>
+                {
+                    b.Property<long>("AttendeeListId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("ServerTime");
+
+                    b.Property<long>("TotalPotentialCheckins");
+
+                    b.HasKey("AttendeeListId");
+
+                    b.ToTable("AttendeeLists");
+                });
+
+            // The key is a string, so it is not an auto-increment column. A value generator has to
+            // supply it on add, or the caller has to set it. DeviceId is stored as a string.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", b =>
+                {
+                    b.Property<string>("AttendeeListInfoId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("AttendeeListId");
+
+                    b.Property<string>("BibNumber");
+
+                    // Dates in this schema are stored as nullable long values rather than
+                    // DateTime. Null means the event has not happened, for example not yet checked
+                    // in or checked out.
+                    b.Property<long?>("CheckInDate");
+
+                    b.Property<long?>("CheckOutDate");
+
+                    b.Property<string>("CheckinStatusType");
+
+                    b.Property<string>("DeviceId");
+
+                    b.Property<string>("Email");
+
+                    b.Property<string>("FirstName");
+
+                    b.Property<bool>("IsCheckinSynchronized");
+
+                    b.Property<string>("LastName");
+
+                    b.Property<string>("OrderNumber");
+
+                    b.Property<long?>("ProductVariantId");
+
+                    b.Property<string>("ProductVariantName");
+
+                    b.Property<string>("QuestionAnswerMapId");
+
+                    b.Property<long?>("RegistrantId");
+
+                    b.Property<long?>("RegistrationId");
+
+                    b.Property<string>("RegistrationNumber");
+
+                    b.Property<string>("SelfieImageUrl");
+
+                    b.Property<string>("SignatureImageUrl");
+
+                    b.Property<string>("Status");
+
+                    b.Property<string>("TeamName");
+
+                    b.Property<string>("Uuid");
+
+                    b.HasKey("AttendeeListInfoId");
+
+                    // These indexes back the two foreign keys configured further down. Both EF
+                    // Core and SQLite use them for joins and cascade lookups.
+                    b.HasIndex("AttendeeListId");
+
+                    b.HasIndex("QuestionAnswerMapId");
+
+                    b.ToTable("AttendeeListInfos");
+                });
+
+            // ProductVariantIds is stored as a single string column, so any list of ids has to be
+            // packed into and unpacked from that text by the model.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings.ProductCheckInSettings", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AppliesAllVariants");
+
+                    b.Property<bool>("AssingingBibNumbers");
+
+                    b.Property<bool>("AttendeeSelfie");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<long?>("ProductId");
+
+                    b.Property<string>("ProductVariantIds");
+
+                    b.Property<bool>("RegistrationDetails");
+
+                    b.Property<bool>("WaiverSign");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("CheckInSettings");
+                });
+
+            // A string key, shared with AttendeeListInfo.QuestionAnswerMapId. That relationship
+            // has no inverse collection, so several infos may point at one row.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.QuestionMap", b =>
+                {
+                    b.Property<string>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AddressLine1");
+
+                    b.Property<string>("AddressLine2");
+
+                    b.Property<string>("AddressLine3");
+
+                    b.Property<string>("City");
+
+                    b.Property<string>("Country");
+
+                    b.Property<string>("DateOfBirth");
+
+                    b.Property<string>("Gender");
+
+                    b.Property<string>("Phone");
+
+                    b.Property<string>("PostalCodeZip");
+
+                    b.Property<string>("StateRegionProvince");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("QuestionMaps");
+                });
+
+            // Images can be held both as Base64 text and as URLs. Base64 columns can grow large in
+            // SQLite, because the whole image is kept inline.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.RegistrantCheckIn", b =>
+                {
+                    b.Property<string>("RegistrantCheckInId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AttendeeListInfoId");
+
+                    b.Property<string>("BibNumber");
+
+                    b.Property<long?>("CheckinDate");
+
+                    b.Property<bool>("CheckinEmailRequested");
+
+                    b.Property<string>("CheckinStatus");
+
+                    b.Property<long?>("CheckoutDate");
+
+                    b.Property<string>("DeviceId");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<long?>("RegistrantId");
+
+                    b.Property<string>("SelfieImageBase64");
+
+                    b.Property<string>("SelfieImageUrl");
+
+                    b.Property<string>("SignatureImageBase64");
+
+                    b.Property<string>("SignatureImageUrl");
+
+                    b.Property<string>("Uuid");
+
+                    b.HasKey("RegistrantCheckInId");
+
+                    b.HasIndex("AttendeeListInfoId");
+
+                    b.ToTable("RegistrantCheckIns");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.SignedWaivers", b =>
+                {
+                    // The key is declared as a nullable long and generated on add. Unlike the
+                    // other keys, it is typed long? here.
+                    b.Property<long?>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long?>("DateSigned");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("RegistrantCheckInId");
+
+                    b.Property<long?>("RegistrantId");
+
+                    b.Property<string>("SignedDuring");
+
+                    b.Property<string>("Uuid");
+
+                    b.Property<long?>("WaiverId");
+
+                    // WaiverSigned is a non-null bool, so a row always records signed or not
+                    // signed. DateSigned may still be null.
+                    b.Property<bool>("WaiverSigned");
+
+                    b.Property<long?>("WaiverVersionId");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("RegistrantCheckInId");
+
+                    b.ToTable("SignedWaivers");
+                });
+
+            // Each map belongs to at most one AttendeeListInfo. AttendeeListInfoId is nullable, so
+            // orphan maps are allowed.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMap", b =>
+                {
+                    b.Property<string>("RelatedProductMapId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AttendeeListInfoId");
+
+                    b.Property<string>("String");
+
+                    b.HasKey("RelatedProductMapId");
+
+                    b.HasIndex("AttendeeListInfoId");
+
+                    b.ToTable("RelatedProductMaps");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMapString", b =>
+                {
+                    b.Property<string>("RelatedProductMapStringId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AttendeeItem");
+
+                    // Quantity and FulfilledQuantity are required longs, so they default to 0
+                    // rather than null when not set.
+                    b.Property<long>("FulfilledQuantity");
+
+                    b.Property<string>("Locale");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long?>("OrderLineId");
+
+                    b.Property<long?>("ProductId");
+
+                    b.Property<long>("Quantity");
+
+                    b.Property<long?>("RegistrationId");
+
+                    b.Property<string>("RelatedProductMapId");
+
+                    b.Property<bool>("Required");
+
+                    b.Property<string>("Value");
+
+                    b.Property<long?>("VariantId");
+
+                    b.HasKey("RelatedProductMapStringId");
+
+                    b.HasIndex("RelatedProductMapId");
+
+                    b.ToTable("RelatedProductMapStrings");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Waiver", b =>
+                {
+                    b.Property<long>("WaiverId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AllVariants");
+
+                    b.Property<string>("Content");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("ProductId");
+
+                    b.Property<string>("ProductVariantIds");
+
+                    b.Property<long>("WaiverVersionId");
+
+                    b.HasKey("WaiverId");
+
+                    b.ToTable("Waivers");
+                });
+
+            // Dates are stored as long values. Quantity and Unlimited are stored as strings, so
+            // any numeric or boolean meaning has to be parsed by the caller.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Events.Event", b =>
+                {
+                    b.Property<long>("EventId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("AbsorptionType");
+
+                    b.Property<long?>("BalanceDueDate");
+
+                    b.Property<string>("CurrencyCode");
+
+                    b.Property<bool>("CustomLocation");
+
+                    b.Property<bool>("Deleted");
+
+                    b.Property<string>("Description");
+
+                    b.Property<long?>("EndDate");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<bool>("EventBackgroundBlur");
+
+                    b.Property<string>("EventBackgroundUrl");
+
+                    b.Property<string>("EventCategory1");
+
+                    b.Property<string>("EventCategory2");
+
+                    b.Property<string>("EventCategory3");
+
+                    b.Property<string>("EventCategoryOtherDesc1");
+
+                    b.Property<string>("EventCategoryOtherDesc2");
+
+                    b.Property<string>("EventCategoryOtherDesc3");
+
+                    b.Property<string>("EventLogoUrl");
+
+                    b.Property<string>("EventType");
+
+                    b.Property<string>("EventTypeOtherDesc");
+
+                    b.Property<string>("ExternalRegistrationUrl");
+
+                    b.Property<string>("FacebookLink");
+
+                    b.Property<bool>("ImagesEnabled");
+
+                    b.Property<string>("InstagramLink");
+
+                    b.Property<bool>("IsUploadData");
+
+                    b.Property<bool>("Live");
+
+                    b.Property<string>("Locale");
+
+                    b.Property<string>("Location");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("OrgId");
+
+                    b.Property<string>("OrgName");
+
+                    b.Property<long?>("OrgPaymentConnectId");
+
+                    b.Property<string>("OrgPrimaryEmail");
+
+                    b.Property<long?>("OrgRemitAccountId");
+
+                    b.Property<long?>("ProductId");
+
+                    b.Property<string>("Quantity");
+
+                    b.Property<string>("RecaptchaResponseToken");
+
+                    b.Property<bool>("Searchable");
+
+                    b.Property<bool>("ShowMap");
+
+                    b.Property<long?>("StartDate");
+
+                    b.Property<string>("TimeZone");
+
+                    b.Property<string>("TimeZoneCode");
+
+                    b.Property<string>("TwitterLink");
+
+                    b.Property<string>("Type");
+
+                    b.Property<string>("Unlimited");
+
+                    b.Property<string>("Url");
+
+                    b.HasKey("EventId");
+
+                    b.ToTable("Events");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Events.ProductImage", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<long>("EventId");
+
+                    b.Property<string>("ImageUrl");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("ProductId");
+
+                    // Sequence is a required int, so images without an explicit order all share 0.
+                    b.Property<int>("Sequence");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("EventId");
+
+                    b.ToTable("ProductImages");
+                });
+
+            // The Guid key is generated on add. Expires is a non-null DateTime, so every stored
+            // cookie carries an expiry.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.LocalCookie", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<DateTime>("Expires");
+
+                    b.Property<string>("Name");
+
+                    b.Property<string>("Value");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("LocalCookies");
+                });
+
+            // OId is the local row key. OrgId is a separate plain column, and Permissions and
+            // ProductAccess reference OId, not OrgId.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Org", b =>
+                {
+                    b.Property<long>("OId")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("AllProducts");
+
+                    b.Property<string>("Email");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<bool>("Favorite");
+
+                    b.Property<string>("Name");
+
+                    b.Property<long>("OrgId");
+
+                    b.Property<string>("RoleType");
+
+                    b.Property<long>("UserId");
+
+                    b.HasKey("OId");
+
+                    b.ToTable("Orgs");
+                });
+
+            // Permission and ProductAccess have the same shape, a Guid key plus a required OId,
+            // and are kept in separate tables.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Permission", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("OId");
+
+                    b.Property<string>("Title");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OId");
+
+                    b.ToTable("Permissions");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.ProductAccess", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<long>("OId");
+
+                    b.Property<string>("Title");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OId");
+
+                    b.ToTable("ProductAccess");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.User", b =>
+                {
+                    b.Property<long>("Id")
+                        .ValueGeneratedOnAdd();
+
+                    b.Property<bool>("Active");
+
+                    b.Property<long?>("AdressId");
+
+                    b.Property<string>("AuthProvider");
+
+                    b.Property<long?>("DateOfBirth");
+
+                    b.Property<string>("DeviceName");
+
+                    b.Property<string>("Email");
+
+                    b.Property<string>("ErrorMessage");
+
+                    b.Property<string>("FirstName");
+
+                    b.Property<string>("Gender");
+
+                    b.Property<bool>("IsFirstLaunch");
+
+                    b.Property<string>("LastName");
+
+                    b.Property<string>("Metadata");
+
+                    b.Property<string>("PhoneNumber");
+
+                    b.Property<string>("WalletId");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AdressId");
+
+                    b.ToTable("Users");
+                });
+
+            // Relationships are declared after all entities, so every referenced type already
+            // exists in the builder.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", b =>
+                {
+                    // AttendeeListId is a non-nullable long, which makes this relationship
+                    // required. Removing an AttendeeList deletes its infos.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.AttendeeList", "AttendeeList")
+                        .WithMany("AttendeeListInfos")
+                        .HasForeignKey("AttendeeListId")
+                        .OnDelete(DeleteBehavior.Cascade);
+
+                    // QuestionAnswerMapId is a nullable string, so this link is optional and has
+                    // no cascade configured.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.QuestionMap", "QuestionAnswerMap")
+                        .WithMany()
+                        .HasForeignKey("QuestionAnswerMapId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.RegistrantCheckIn", b =>
+                {
+                    // The remaining relationships are optional because their foreign keys are
+                    // nullable strings, and none of them sets OnDelete here.
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", "AttendeeListInfo")
+                        .WithMany("RegistrantCheckIns")
+                        .HasForeignKey("AttendeeListInfoId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.Registrant.SignedWaivers", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.Registrant.RegistrantCheckIn", "RegistrantCheckIn")
+                        .WithMany("SignedWaivers")
+                        .HasForeignKey("RegistrantCheckInId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMap", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.AttendeeListInfo", "AttendeeListInfo")
+                        .WithMany("RelatedProductMaps")
+                        .HasForeignKey("AttendeeListInfoId");
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMapString", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Attendees.RelatedProduct.RelatedProductMap", "RelatedProductMap")
+                        .WithMany("RelatedProductMapStrings")
+                        .HasForeignKey("RelatedProductMapId");
+                });
+
+            // EventId is a required long, so deleting an Event cascades to its product images.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Events.ProductImage", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Events.Event", "Event")
+                        .WithMany("ProductImages")
+                        .HasForeignKey("EventId")
+                        .OnDelete(DeleteBehavior.Cascade);
+                });
+
+            // Both Org relationships cascade. Deleting an Org row removes its permissions and
+            // product access entries.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.Permission", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Org", "Org")
+                        .WithMany("Permissions")
+                        .HasForeignKey("OId")
+                        .OnDelete(DeleteBehavior.Cascade);
+                });
+
+            modelBuilder.Entity("EventCheckIn.DAL.Models.ProductAccess", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Org", "Org")
+                        .WithMany("ProductAccessList")
+                        .HasForeignKey("OId")
+                        .OnDelete(DeleteBehavior.Cascade);
+                });
+
+            // There is no inverse collection on Adress, so several users may share one address
+            // row.
+            modelBuilder.Entity("EventCheckIn.DAL.Models.User", b =>
+                {
+                    b.HasOne("EventCheckIn.DAL.Models.Adress", "Adress")
+                        .WithMany()
+                        .HasForeignKey("AdressId");
+                });
+#pragma warning restore 612, 618
+        }
+    }
+}

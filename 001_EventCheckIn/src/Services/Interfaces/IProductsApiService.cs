@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using EventCheckIn.DAL.ViewModels;
+using EventCheckIn.DAL.ViewModels.Attendees;
+using EventCheckIn.DAL.ViewModels.Fees;
+using EventCheckIn.DAL.ViewModels.Products;
+
+namespace EventCheckIn.Services.Interfaces
+{
+    /// <summary>
+    /// Waivers are requested per product in a given locale; variants come back as one product
+    /// object.
+    /// </summary>
+    public interface IProductsApiService
+    {
+        Task<IEnumerable<WaiverDto>> GetWaiverVersionByProductIdSpecial(long productId, string locale);
+
+        Task<ProductDto> GetVariantsByProductIdSpecial(long productId);
+    }
+}
