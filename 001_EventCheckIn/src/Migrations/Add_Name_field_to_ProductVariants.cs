@@ -6,13 +6,12 @@ namespace EventCheckIn.Migrations
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // The column is non-nullable, so existing ProductVariants rows need a default value to
-            // be filled in when it is added.
+            // Nullable, as the model's Name is: variants stored before this step and variants
+            // sent without a name keep null.
             migrationBuilder.AddColumn<string>(
                 name: "Name",
                 table: "ProductVariants",
-                nullable: false,
-                defaultValue: false);
+                nullable: true);
         }
 
         /// <summary>

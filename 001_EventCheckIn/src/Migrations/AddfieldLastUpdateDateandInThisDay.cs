@@ -20,12 +20,13 @@ namespace EventCheckIn.Migrations
         /// </summary>
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Created as nullable, so attendee lists already stored get null here instead of a
-            // made-up timestamp.
+            // Not nullable, as the model reads it into a long: attendee lists already stored get
+            // 0, which asks the server for the whole list on the next refresh.
             migrationBuilder.AddColumn<long>(
                 name: "LastUpdateDate",
                 table: "AttendeeLists",
-                nullable: true);
+                nullable: false,
+                defaultValue: 0L);
 
             // A non-nullable column added to a table that may already hold rows needs a value for
             // those rows. Every existing attendee entry starts with InThisDay = false.
@@ -96,9 +97,7 @@ namespace EventCheckIn.Migrations
                     b.Property<long>("AttendeeListId")
                         .ValueGeneratedOnAdd();
 
-                    // Declared here as a non-nullable long, while Up creates the column as
-                    // nullable. Keep this in mind when reading rows written before this migration,
-                    // which hold null.
+                    // A non-nullable long, as Up creates the column.
                     b.Property<long>("LastUpdateDate");
 
                     b.Property<long>("ServerTime");

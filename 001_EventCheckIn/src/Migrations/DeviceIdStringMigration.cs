@@ -6,8 +6,496 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace EventCheckIn.Migrations
 {
+    [DbContext(typeof(ApplicationContext))]
+    [Migration("20200110000000_DeviceIdStringMigration")]
     public partial class DeviceIdStringMigration : Migration
     {
+        /// <summary>
+        /// The initial schema: every table and index of the target model below, created in an
+        /// order that lets each foreign key find its principal table.
+        /// </summary>
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.CreateTable(
+                name: "Adresses",
+                columns: table => new
+                {
+                    Id = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Addr1 = table.Column<string>(nullable: true),
+                    Addr2 = table.Column<string>(nullable: true),
+                    City = table.Column<string>(nullable: true),
+                    CountryCode = table.Column<string>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    PostalCode = table.Column<string>(nullable: true),
+                    State = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Adresses", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "AttendeeLists",
+                columns: table => new
+                {
+                    AttendeeListId = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    ServerTime = table.Column<long>(nullable: false),
+                    TotalPotentialCheckins = table.Column<long>(nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_AttendeeLists", x => x.AttendeeListId);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "CheckInSettings",
+                columns: table => new
+                {
+                    Id = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    AppliesAllVariants = table.Column<bool>(nullable: false),
+                    AssingingBibNumbers = table.Column<bool>(nullable: false),
+                    AttendeeSelfie = table.Column<bool>(nullable: false),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    ProductId = table.Column<long>(nullable: true),
+                    ProductVariantIds = table.Column<string>(nullable: true),
+                    RegistrationDetails = table.Column<bool>(nullable: false),
+                    WaiverSign = table.Column<bool>(nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_CheckInSettings", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Events",
+                columns: table => new
+                {
+                    EventId = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    AbsorptionType = table.Column<string>(nullable: true),
+                    BalanceDueDate = table.Column<long>(nullable: true),
+                    CurrencyCode = table.Column<string>(nullable: true),
+                    CustomLocation = table.Column<bool>(nullable: false),
+                    Deleted = table.Column<bool>(nullable: false),
+                    Description = table.Column<string>(nullable: true),
+                    EndDate = table.Column<long>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    EventBackgroundBlur = table.Column<bool>(nullable: false),
+                    EventBackgroundUrl = table.Column<string>(nullable: true),
+                    EventCategory1 = table.Column<string>(nullable: true),
+                    EventCategory2 = table.Column<string>(nullable: true),
+                    EventCategory3 = table.Column<string>(nullable: true),
+                    EventCategoryOtherDesc1 = table.Column<string>(nullable: true),
+                    EventCategoryOtherDesc2 = table.Column<string>(nullable: true),
+                    EventCategoryOtherDesc3 = table.Column<string>(nullable: true),
+                    EventLogoUrl = table.Column<string>(nullable: true),
+                    EventType = table.Column<string>(nullable: true),
+                    EventTypeOtherDesc = table.Column<string>(nullable: true),
+                    ExternalRegistrationUrl = table.Column<string>(nullable: true),
+                    FacebookLink = table.Column<string>(nullable: true),
+                    ImagesEnabled = table.Column<bool>(nullable: false),
+                    InstagramLink = table.Column<string>(nullable: true),
+                    IsUploadData = table.Column<bool>(nullable: false),
+                    Live = table.Column<bool>(nullable: false),
+                    Locale = table.Column<string>(nullable: true),
+                    Location = table.Column<string>(nullable: true),
+                    Name = table.Column<string>(nullable: true),
+                    OrgId = table.Column<long>(nullable: false),
+                    OrgName = table.Column<string>(nullable: true),
+                    OrgPaymentConnectId = table.Column<long>(nullable: true),
+                    OrgPrimaryEmail = table.Column<string>(nullable: true),
+                    OrgRemitAccountId = table.Column<long>(nullable: true),
+                    ProductId = table.Column<long>(nullable: true),
+                    Quantity = table.Column<string>(nullable: true),
+                    RecaptchaResponseToken = table.Column<string>(nullable: true),
+                    Searchable = table.Column<bool>(nullable: false),
+                    ShowMap = table.Column<bool>(nullable: false),
+                    StartDate = table.Column<long>(nullable: true),
+                    TimeZone = table.Column<string>(nullable: true),
+                    TimeZoneCode = table.Column<string>(nullable: true),
+                    TwitterLink = table.Column<string>(nullable: true),
+                    Type = table.Column<string>(nullable: true),
+                    Unlimited = table.Column<string>(nullable: true),
+                    Url = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Events", x => x.EventId);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "LocalCookies",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(nullable: false),
+                    Expires = table.Column<DateTime>(nullable: false),
+                    Name = table.Column<string>(nullable: true),
+                    Value = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_LocalCookies", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Orgs",
+                columns: table => new
+                {
+                    OId = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    AllProducts = table.Column<bool>(nullable: false),
+                    Email = table.Column<string>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    Favorite = table.Column<bool>(nullable: false),
+                    Name = table.Column<string>(nullable: true),
+                    OrgId = table.Column<long>(nullable: false),
+                    RoleType = table.Column<string>(nullable: true),
+                    UserId = table.Column<long>(nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Orgs", x => x.OId);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "QuestionMaps",
+                columns: table => new
+                {
+                    Id = table.Column<string>(nullable: false),
+                    AddressLine1 = table.Column<string>(nullable: true),
+                    AddressLine2 = table.Column<string>(nullable: true),
+                    AddressLine3 = table.Column<string>(nullable: true),
+                    City = table.Column<string>(nullable: true),
+                    Country = table.Column<string>(nullable: true),
+                    DateOfBirth = table.Column<string>(nullable: true),
+                    Gender = table.Column<string>(nullable: true),
+                    Phone = table.Column<string>(nullable: true),
+                    PostalCodeZip = table.Column<string>(nullable: true),
+                    StateRegionProvince = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_QuestionMaps", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Waivers",
+                columns: table => new
+                {
+                    WaiverId = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    AllVariants = table.Column<bool>(nullable: false),
+                    Content = table.Column<string>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    Name = table.Column<string>(nullable: true),
+                    ProductId = table.Column<long>(nullable: false),
+                    ProductVariantIds = table.Column<string>(nullable: true),
+                    WaiverVersionId = table.Column<long>(nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Waivers", x => x.WaiverId);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Users",
+                columns: table => new
+                {
+                    Id = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Active = table.Column<bool>(nullable: false),
+                    AdressId = table.Column<long>(nullable: true),
+                    AuthProvider = table.Column<string>(nullable: true),
+                    DateOfBirth = table.Column<long>(nullable: true),
+                    DeviceName = table.Column<string>(nullable: true),
+                    Email = table.Column<string>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    FirstName = table.Column<string>(nullable: true),
+                    Gender = table.Column<string>(nullable: true),
+                    IsFirstLaunch = table.Column<bool>(nullable: false),
+                    LastName = table.Column<string>(nullable: true),
+                    Metadata = table.Column<string>(nullable: true),
+                    PhoneNumber = table.Column<string>(nullable: true),
+                    WalletId = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Users", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Users_Adresses_AdressId",
+                        column: x => x.AdressId,
+                        principalTable: "Adresses",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ProductImages",
+                columns: table => new
+                {
+                    Id = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    EventId = table.Column<long>(nullable: false),
+                    ImageUrl = table.Column<string>(nullable: true),
+                    Name = table.Column<string>(nullable: true),
+                    ProductId = table.Column<long>(nullable: false),
+                    Sequence = table.Column<int>(nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_ProductImages", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_ProductImages_Events_EventId",
+                        column: x => x.EventId,
+                        principalTable: "Events",
+                        principalColumn: "EventId",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Permissions",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(nullable: false),
+                    OId = table.Column<long>(nullable: false),
+                    Title = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Permissions", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Permissions_Orgs_OId",
+                        column: x => x.OId,
+                        principalTable: "Orgs",
+                        principalColumn: "OId",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ProductAccess",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(nullable: false),
+                    OId = table.Column<long>(nullable: false),
+                    Title = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_ProductAccess", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_ProductAccess_Orgs_OId",
+                        column: x => x.OId,
+                        principalTable: "Orgs",
+                        principalColumn: "OId",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "AttendeeListInfos",
+                columns: table => new
+                {
+                    AttendeeListInfoId = table.Column<string>(nullable: false),
+                    AttendeeListId = table.Column<long>(nullable: false),
+                    BibNumber = table.Column<string>(nullable: true),
+                    CheckInDate = table.Column<long>(nullable: true),
+                    CheckOutDate = table.Column<long>(nullable: true),
+                    CheckinStatusType = table.Column<string>(nullable: true),
+                    DeviceId = table.Column<string>(nullable: true),
+                    Email = table.Column<string>(nullable: true),
+                    FirstName = table.Column<string>(nullable: true),
+                    IsCheckinSynchronized = table.Column<bool>(nullable: false),
+                    LastName = table.Column<string>(nullable: true),
+                    OrderNumber = table.Column<string>(nullable: true),
+                    ProductVariantId = table.Column<long>(nullable: true),
+                    ProductVariantName = table.Column<string>(nullable: true),
+                    QuestionAnswerMapId = table.Column<string>(nullable: true),
+                    RegistrantId = table.Column<long>(nullable: true),
+                    RegistrationId = table.Column<long>(nullable: true),
+                    RegistrationNumber = table.Column<string>(nullable: true),
+                    SelfieImageUrl = table.Column<string>(nullable: true),
+                    SignatureImageUrl = table.Column<string>(nullable: true),
+                    Status = table.Column<string>(nullable: true),
+                    TeamName = table.Column<string>(nullable: true),
+                    Uuid = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_AttendeeListInfos", x => x.AttendeeListInfoId);
+                    table.ForeignKey(
+                        name: "FK_AttendeeListInfos_AttendeeLists_AttendeeListId",
+                        column: x => x.AttendeeListId,
+                        principalTable: "AttendeeLists",
+                        principalColumn: "AttendeeListId",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_AttendeeListInfos_QuestionMaps_QuestionAnswerMapId",
+                        column: x => x.QuestionAnswerMapId,
+                        principalTable: "QuestionMaps",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "RegistrantCheckIns",
+                columns: table => new
+                {
+                    RegistrantCheckInId = table.Column<string>(nullable: false),
+                    AttendeeListInfoId = table.Column<string>(nullable: true),
+                    BibNumber = table.Column<string>(nullable: true),
+                    CheckinDate = table.Column<long>(nullable: true),
+                    CheckinEmailRequested = table.Column<bool>(nullable: false),
+                    CheckinStatus = table.Column<string>(nullable: true),
+                    CheckoutDate = table.Column<long>(nullable: true),
+                    DeviceId = table.Column<string>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    RegistrantId = table.Column<long>(nullable: true),
+                    SelfieImageBase64 = table.Column<string>(nullable: true),
+                    SelfieImageUrl = table.Column<string>(nullable: true),
+                    SignatureImageBase64 = table.Column<string>(nullable: true),
+                    SignatureImageUrl = table.Column<string>(nullable: true),
+                    Uuid = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_RegistrantCheckIns", x => x.RegistrantCheckInId);
+                    table.ForeignKey(
+                        name: "FK_RegistrantCheckIns_AttendeeListInfos_AttendeeListInfoId",
+                        column: x => x.AttendeeListInfoId,
+                        principalTable: "AttendeeListInfos",
+                        principalColumn: "AttendeeListInfoId",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "RelatedProductMaps",
+                columns: table => new
+                {
+                    RelatedProductMapId = table.Column<string>(nullable: false),
+                    AttendeeListInfoId = table.Column<string>(nullable: true),
+                    String = table.Column<string>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_RelatedProductMaps", x => x.RelatedProductMapId);
+                    table.ForeignKey(
+                        name: "FK_RelatedProductMaps_AttendeeListInfos_AttendeeListInfoId",
+                        column: x => x.AttendeeListInfoId,
+                        principalTable: "AttendeeListInfos",
+                        principalColumn: "AttendeeListInfoId",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "SignedWaivers",
+                columns: table => new
+                {
+                    Id = table.Column<long>(nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    DateSigned = table.Column<long>(nullable: true),
+                    ErrorMessage = table.Column<string>(nullable: true),
+                    RegistrantCheckInId = table.Column<string>(nullable: true),
+                    RegistrantId = table.Column<long>(nullable: true),
+                    SignedDuring = table.Column<string>(nullable: true),
+                    Uuid = table.Column<string>(nullable: true),
+                    WaiverId = table.Column<long>(nullable: true),
+                    WaiverSigned = table.Column<bool>(nullable: false),
+                    WaiverVersionId = table.Column<long>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_SignedWaivers", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_SignedWaivers_RegistrantCheckIns_RegistrantCheckInId",
+                        column: x => x.RegistrantCheckInId,
+                        principalTable: "RegistrantCheckIns",
+                        principalColumn: "RegistrantCheckInId",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "RelatedProductMapStrings",
+                columns: table => new
+                {
+                    RelatedProductMapStringId = table.Column<string>(nullable: false),
+                    AttendeeItem = table.Column<bool>(nullable: false),
+                    FulfilledQuantity = table.Column<long>(nullable: false),
+                    Locale = table.Column<string>(nullable: true),
+                    Name = table.Column<string>(nullable: true),
+                    OrderLineId = table.Column<long>(nullable: true),
+                    ProductId = table.Column<long>(nullable: true),
+                    Quantity = table.Column<long>(nullable: false),
+                    RegistrationId = table.Column<long>(nullable: true),
+                    RelatedProductMapId = table.Column<string>(nullable: true),
+                    Required = table.Column<bool>(nullable: false),
+                    Value = table.Column<string>(nullable: true),
+                    VariantId = table.Column<long>(nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_RelatedProductMapStrings", x => x.RelatedProductMapStringId);
+                    table.ForeignKey(
+                        name: "FK_RelatedProductMapStrings_RelatedProductMaps_RelatedProductMapId",
+                        column: x => x.RelatedProductMapId,
+                        principalTable: "RelatedProductMaps",
+                        principalColumn: "RelatedProductMapId",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_AttendeeListInfos_AttendeeListId",
+                table: "AttendeeListInfos",
+                column: "AttendeeListId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_AttendeeListInfos_QuestionAnswerMapId",
+                table: "AttendeeListInfos",
+                column: "QuestionAnswerMapId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Permissions_OId",
+                table: "Permissions",
+                column: "OId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_ProductAccess_OId",
+                table: "ProductAccess",
+                column: "OId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_ProductImages_EventId",
+                table: "ProductImages",
+                column: "EventId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_RegistrantCheckIns_AttendeeListInfoId",
+                table: "RegistrantCheckIns",
+                column: "AttendeeListInfoId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_RelatedProductMaps_AttendeeListInfoId",
+                table: "RelatedProductMaps",
+                column: "AttendeeListInfoId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_RelatedProductMapStrings_RelatedProductMapId",
+                table: "RelatedProductMapStrings",
+                column: "RelatedProductMapId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_SignedWaivers_RegistrantCheckInId",
+                table: "SignedWaivers",
+                column: "RegistrantCheckInId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Users_AdressId",
+                table: "Users",
+                column: "AdressId");
+        }
+
         /// <summary>
         /// Drops run dependents first, so no table is dropped while another table still has a
         /// foreign key pointing at it. Permissions and ProductAccess go before Orgs. ProductImages

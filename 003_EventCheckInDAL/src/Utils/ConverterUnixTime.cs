@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace EventCheckIn.DAL.Utils
 {
-    public class ConverterUnixTime
+    public static class ConverterUnixTime
     {
         public static DateTimeOffset FromLongToDateTimeOffset(long? milli)
         {
@@ -12,7 +12,7 @@ namespace EventCheckIn.DAL.Utils
             return DateTimeOffset.FromUnixTimeMilliseconds(milli.GetValueOrDefault()).ToLocalTime();
         }
 
-        public static bool CompareWithDate(long? milli, DateTimeOffset dateTime)
+        public static bool CompareWithDate(this long? milli, DateTimeOffset dateTime)
         {
             var dateTimeMilli = FromLongToDateTimeOffset(milli);
             // Compares only the calendar day, so times on the same local date match.

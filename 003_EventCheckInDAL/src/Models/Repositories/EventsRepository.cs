@@ -3,7 +3,6 @@ using EventCheckIn.DAL.Interfaces.Repositories;
 using EventCheckIn.DAL.Models.Attendees;
 using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
 using EventCheckIn.DAL.Models.Events;
-using EventCheckIn.DAL.Models.Orders.Tickets;
 using EventCheckIn.DAL.ViewModels.Events;
 using EventCheckIn.DAL.ViewModels.Products;
 using Microsoft.EntityFrameworkCore;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using EventCheckIn.DAL.ViewModels.Attendees.RelatedProduct;
 
 namespace EventCheckIn.DAL.ViewModels.Attendees {
@@ -16,8 +17,8 @@ namespace EventCheckIn.DAL.ViewModels.Attendees {
 
         public QuestionMapDto StandardQuestions { get; set; }
 
-        // Untyped object to map a custom question responses to any type of property (for instance, DateTimeOffset).
-        public object CustomQuestions { get; set; }
+        // Raw JSON object, so each custom question response keeps its own type (for instance, DateTimeOffset).
+        public JToken CustomQuestions { get; set; }
 
         // "Key":Registration Number, "Value": List of Relates product object.
         public IDictionary<string, IEnumerable<RelatedProductMapStringDto>> RelatedProductMap { get; set; }

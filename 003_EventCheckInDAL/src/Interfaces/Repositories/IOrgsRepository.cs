@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+using EventCheckIn.DAL.Contexts;
+using EventCheckIn.DAL.Models;
+
+namespace EventCheckIn.DAL.Interfaces.Repositories
+{
+    public interface IOrgsRepository
+    {
+        Task<Org> GetAsyncByOrgId(long orgId, IApplicationContext context);
+    }
+}

@@ -1,0 +1,9 @@
+using EventCheckIn.DAL.Contexts;
+
+namespace EventCheckIn.DAL.Interfaces.Repositories
+{
+    public interface IWaiverRepository
+    {
+        bool Any(long productId, IApplicationContext context);
+    }
+}
