@@ -1,9 +1,6 @@
 using EventCheckIn.Constants;
 using EventCheckIn.DAL.Contexts;
-using EventCheckIn.DAL.Infrastructure;
-using EventCheckIn.DAL.Infrastructure.Migrator;
 using EventCheckIn.DAL.Interfaces.Repositories;
-using EventCheckIn.DAL.Managers;
 using EventCheckIn.DAL.Models.Attendees;
 using EventCheckIn.DAL.Models.Attendees.RelatedProduct;
 using EventCheckIn.DAL.Models.Attendees.Registrant;

@@ -32,10 +32,7 @@ namespace EventCheckIn.Components
                 }
                 else
                 {
-                    return await Task.Run<byte[]>(() =>
-                    {
-                        return null;
-                    });
+                    return await Task.FromResult<byte[]>(null);
                 }
             };
         }

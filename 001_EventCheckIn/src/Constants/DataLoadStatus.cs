@@ -8,6 +8,11 @@ namespace EventCheckIn.Constants
         Error,
         Local,
         Empty,
-        OK
+        OK,
+        NoNetwork,
+        Unauthorized,
+        // Both end a flow as Error does: nothing was sent or stored.
+        Failed = Error,
+        Nothing = Error
     }
 }

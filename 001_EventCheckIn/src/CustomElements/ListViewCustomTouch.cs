@@ -5,7 +5,7 @@ using Application = Xamarin.Forms.Application;
 
 namespace EventCheckIn.CustomElements
 {
-    public class ListViewCustomTouch : ListView
+    public class ListViewCustomTouch : Xamarin.Forms.ListView
     {
         /// <summary>
         /// Static, so one scroll flag is shared by every list.

@@ -3,7 +3,6 @@ using EventCheckIn.ViewModels.Base;
 using System;
 using System.Threading.Tasks;
 using EventCheckIn.Services.Interfaces;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace EventCheckIn.Services

@@ -1,5 +1,4 @@
 using EventCheckIn.Services.Interfaces;
-using EventCheckIn.Services.Navigation;
 using EventCheckIn.ViewModels.Base;
 using EventCheckIn.Views.Popups;
 using System;

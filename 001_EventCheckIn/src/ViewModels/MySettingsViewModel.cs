@@ -8,12 +8,10 @@ using EventCheckIn.Services.Rest;
 using EventCheckIn.ViewModels.Base;
 using EventCheckIn.ViewModels.Components;
 using EventCheckIn.Views.Popups;
-using EventCheckIn.Views.Popups.Events;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using EventCheckIn.Services.Interfaces;
 using EventCheckIn.DAL.Interfaces.Repositories;
-using EventCheckIn.DAL.Interfaces.Repositories.Base;
 using EventCheckIn.Views;
 
 namespace EventCheckIn.ViewModels

@@ -1,10 +1,8 @@
 using EventCheckIn.Constants;
-using EventCheckIn.DAL.Constants;
 using EventCheckIn.DAL.Contexts;
 using EventCheckIn.DAL.Interfaces.Repositories;
 using EventCheckIn.DAL.Models.Attendees;
 using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
-using EventCheckIn.DAL.Models.Event;
 using EventCheckIn.DAL.Models.Product;
 using EventCheckIn.DAL.ViewModels.CheckIns;
 using EventCheckIn.Helpers;
@@ -23,7 +21,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing;
 

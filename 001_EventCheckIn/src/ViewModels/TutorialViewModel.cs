@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using EventCheckIn.Constants;
-using EventCheckIn.Services.NavigationService;
 using EventCheckIn.Views;
 using Xamarin.Forms;
 using EventCheckIn.ViewModels.Base;

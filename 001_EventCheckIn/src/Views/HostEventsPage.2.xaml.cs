@@ -1,6 +1,5 @@
 using AiForms.Effects;
 using EventCheckIn.Components;
-using EventCheckIn.Extensions;
 using EventCheckIn.Interfaces;
 using Microcharts;
 using Microcharts.Forms;

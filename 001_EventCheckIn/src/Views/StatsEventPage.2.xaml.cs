@@ -1,4 +1,3 @@
-using EventCheckIn.Annotations;
 using EventCheckIn.Components;
 using EventCheckIn.ViewModels;
 using Xamarin.Forms;

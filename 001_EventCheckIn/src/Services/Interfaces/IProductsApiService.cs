@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using EventCheckIn.DAL.ViewModels;
 using EventCheckIn.DAL.ViewModels.Attendees;
-using EventCheckIn.DAL.ViewModels.Fees;
 using EventCheckIn.DAL.ViewModels.Products;
 
 namespace EventCheckIn.Services.Interfaces

@@ -7,7 +7,6 @@ using EventCheckIn.Models;
 using EventCheckIn.Services;
 using EventCheckIn.Services.Interfaces;
 using EventCheckIn.Services.Rest;
-using EventCheckIn.Services.Rest.Forms;
 
 namespace EventCheckIn.ViewModels.Base
 {
@@ -21,31 +20,31 @@ namespace EventCheckIn.ViewModels.Base
         public DependencyBuilder()
         {
             //-----------Repositories------------------
-            RegisterType<CookiesRepository>().SingleInstance().As<ICookiesRepository>();
-            RegisterType<OrgsRepository>().SingleInstance().As<IOrgsRepository>();
-            RegisterType<EventsRepository>().SingleInstance().As<IEventsRepository>();
-            RegisterType<AttendeesRepository>().SingleInstance().As<IAttendeesRepository>();
-            RegisterType<UserRepository>().SingleInstance().As<IUserRepository>();
-            RegisterType<WaiverRepository>().SingleInstance().As<IWaiverRepository>();
+            this.RegisterType<CookiesRepository>().SingleInstance().As<ICookiesRepository>();
+            this.RegisterType<OrgsRepository>().SingleInstance().As<IOrgsRepository>();
+            this.RegisterType<EventsRepository>().SingleInstance().As<IEventsRepository>();
+            this.RegisterType<AttendeesRepository>().SingleInstance().As<IAttendeesRepository>();
+            this.RegisterType<UserRepository>().SingleInstance().As<IUserRepository>();
+            this.RegisterType<WaiverRepository>().SingleInstance().As<IWaiverRepository>();
 
             //-----------Services------------------
-            RegisterType<SqliteRepository>().SingleInstance();
+            this.RegisterType<SqliteRepository>().SingleInstance();
 
 
-            RegisterType<NavigationService>().SingleInstance().As<INavigationService>();
+            this.RegisterType<NavigationService>().SingleInstance().As<INavigationService>();
             // One context serves the whole app. EF Core contexts do not support overlapping
             // operations, so callers must not run queries on it concurrently.
-            RegisterType<ApplicationContext>().SingleInstance().As<IApplicationContext>();
+            this.RegisterType<ApplicationContext>().SingleInstance().As<IApplicationContext>();
 
             //-----------API-------------------
-            RegisterType<AdminApiService>().SingleInstance().As<IAdminApiService>();
-            RegisterType<AuthApiService>().SingleInstance().As<IAuthApiService>();
-            RegisterType<UserApiService>().SingleInstance().As<IUserApiService>();
-            RegisterType<SearchApiService>().SingleInstance().As<ISearchApiService>();
-            RegisterType<OrgsApiService>().SingleInstance().As<IOrgsApiService>();
-            RegisterType<FormApiService>().SingleInstance().As<IFormApiService>();
-            RegisterType<InvoiceApiService>().SingleInstance().As<IInvoiceApiService>();
-            RegisterType<ProductsApiService>().SingleInstance().As<IProductsApiService>();
+            this.RegisterType<AdminApiService>().SingleInstance().As<IAdminApiService>();
+            this.RegisterType<AuthApiService>().SingleInstance().As<IAuthApiService>();
+            this.RegisterType<UserApiService>().SingleInstance().As<IUserApiService>();
+            this.RegisterType<SearchApiService>().SingleInstance().As<ISearchApiService>();
+            this.RegisterType<OrgsApiService>().SingleInstance().As<IOrgsApiService>();
+            this.RegisterType<FormApiService>().SingleInstance().As<IFormApiService>();
+            this.RegisterType<InvoiceApiService>().SingleInstance().As<IInvoiceApiService>();
+            this.RegisterType<ProductsApiService>().SingleInstance().As<IProductsApiService>();
         }
     }
 }

@@ -1,0 +1,18 @@
+using System.Windows.Input;
+using EventCheckIn.ViewModels.Base;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace EventCheckIn.ViewModels.Popups
+{
+    /// <summary>
+    /// Closes the no-connection popup.
+    /// </summary>
+    public class NoWifiConnectionPopupViewModel : BaseViewModel
+    {
+        public ICommand CancelCommand => new Command(async () =>
+        {
+            await PopupNavigation.Instance.PopAsync();
+        });
+    }
+}

@@ -1,0 +1,66 @@
+// Local stand-in for the NuGet package Xamarin.Forms.Extended.InfiniteScrolling: the loader
+// interface an ItemsSource implements, and the collection that implements it with delegates.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+
+namespace Xamarin.Forms.Extended
+{
+    public interface IInfiniteScrollLoader
+    {
+        bool CanLoadMore { get; }
+
+        Task LoadMoreAsync();
+    }
+
+    public class InfiniteScrollCollection<T> : ObservableCollection<T>, IInfiniteScrollLoader
+    {
+        public InfiniteScrollCollection()
+        {
+        }
+
+        public InfiniteScrollCollection(IEnumerable<T> items) : base(items)
+        {
+        }
+
+        public Func<Task<IEnumerable<T>>> OnLoadMore { get; set; }
+
+        public Func<bool> OnCanLoadMore { get; set; }
+
+        public Action OnBeforeLoadMore { get; set; }
+
+        public Action OnAfterLoadMore { get; set; }
+
+        public Action<Exception> OnError { get; set; }
+
+        public bool CanLoadMore
+        {
+            get { return OnCanLoadMore?.Invoke() ?? true; }
+        }
+
+        public async Task LoadMoreAsync()
+        {
+            try
+            {
+                OnBeforeLoadMore?.Invoke();
+                var items = OnLoadMore != null ? await OnLoadMore() : null;
+                if (items != null)
+                {
+                    foreach (var item in items)
+                    {
+                        Add(item);
+                    }
+                }
+            }
+            catch (Exception e) when (OnError != null)
+            {
+                OnError(e);
+            }
+            finally
+            {
+                OnAfterLoadMore?.Invoke();
+            }
+        }
+    }
+}
