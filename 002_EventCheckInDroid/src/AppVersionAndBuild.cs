@@ -2,6 +2,7 @@ using Android.App;
 using EventCheckIn.Droid;
 using EventCheckIn.Services.Interfaces;
 using Xamarin.Forms;
+using Application = Android.App.Application;
 
 [assembly: Dependency(typeof(AppVersionAndBuild))]
 namespace EventCheckIn.Droid

@@ -2,6 +2,7 @@ using Android.App;
 using EventCheckIn.Droid;
 using EventCheckIn.Interfaces;
 using Xamarin.Forms;
+using Application = Android.App.Application;
 
 [assembly: Dependency(typeof(DeviceScreenInfo))]
 [assembly: Dependency(typeof(AndroidDbPath))]

@@ -369,7 +369,7 @@ namespace EventCheckIn.Models
 
         public async Task<bool> Any<TEntity>() where TEntity : class
         {
-            return await Set<TEntity>().AnyAsync();
+            return await EntityFrameworkQueryableExtensions.AnyAsync(Set<TEntity>());
         }
 
         /// <summary>

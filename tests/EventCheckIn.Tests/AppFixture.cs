@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using EventCheckIn.ApiServer;
+using EventCheckIn.Droid;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Headless;
+using Xunit;
+
+namespace EventCheckIn.Tests
+{
+    /// <summary>
+    /// One API stand-in and one app per test run, as the app's statics are process-wide: the
+    /// server listens on a free loopback port, and the app is started through MainActivity on
+    /// the Android stand-in with its database in a fresh HOME.
+    /// </summary>
+    public class AppFixture : IDisposable
+    {
+        public WebApplication Server { get; }
+        public ApiState State => Server.Services.GetRequiredService<ApiState>();
+        public MainActivity Activity { get; private set; }
+        public List<string> Shown { get; } = new List<string>();
+
+        public AppFixture()
+        {
+            var home = Path.Combine(Path.GetTempPath(), $"checkin-home-{Guid.NewGuid():N}");
+            Directory.CreateDirectory(Path.Combine(home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", home);
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Environment.SetEnvironmentVariable("EVENTCHECKIN_API_URL", $"http://127.0.0.1:{port}");
+            Server = ApiServerApp.Create(new[] { "--urls", $"http://127.0.0.1:{port}" });
+            Server.StartAsync().GetAwaiter().GetResult();
+
+            HeadlessForms.PageAppeared += page => { lock (Shown) Shown.Add(page.GetType().Name); };
+            UiThread.Invoke(() =>
+            {
+                Activity = new MainActivity();
+                Activity.PerformCreate(null);
+                PopupNavigation.Instance.Pushed += (sender, e) => { lock (Shown) Shown.Add(e.Page.GetType().Name); };
+                Activity.PerformStart();
+                Activity.PerformResume();
+            });
+        }
+
+        /// <summary>
+        /// Waits until the page on top (popups first) is of type T, and returns it.
+        /// </summary>
+        public T WaitFor<T>(int seconds = 20) where T : class
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < end)
+            {
+                var top = UiThread.Invoke(() => (object)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? HeadlessForms.CurrentPage);
+                if (top is T found)
+                    return found;
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException($"{typeof(T).Name} not shown; shown: {string.Join(", ", Shown)}");
+        }
+
+        public void Dispose()
+        {
+            Server.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+}
