@@ -26,7 +26,6 @@ namespace EventCheckIn.Tests
 
         public void Dispose()
         {
-            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
             File.Delete(_path);
         }
 

@@ -49,6 +49,18 @@ namespace EventCheckIn.Constants
                 case Pages.Splash: return typeof(SplashPage);
                 case Pages.Auth: return typeof(AuthPage);
                 case Pages.ForgotPassword: return typeof(ForgotPasswordPage);
+                case Pages.HostEvents: return typeof(HostEventsPage);
+                case Pages.Menu: return typeof(MenuPage);
+                case Pages.EventSetup: return typeof(EventSetupPage);
+                case Pages.Tutorial: return typeof(TutorialPage);
+                case Pages.MySettings: return typeof(MySettingsPage);
+                case Pages.CheckIn: return typeof(CheckInPage);
+                case Pages.StatsEvent: return typeof(StatsEventPage);
+                case Pages.AttendeeProfile: return typeof(AttendeeProfilePage);
+                case Pages.AttendeeInformation: return typeof(AttendeeInformationPage);
+                case Pages.AttendeeId: return typeof(AttendeeIdPage);
+                case Pages.Waiver: return typeof(WaiverPage);
+                case Pages.ScanCheckIn: return typeof(ScanCheckInPage);
                 default: throw new ArgumentOutOfRangeException(nameof(page), page, "No page for this value");
             }
         }

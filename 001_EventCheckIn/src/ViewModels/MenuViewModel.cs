@@ -200,7 +200,8 @@ namespace EventCheckIn.ViewModels
                 return new Command(() =>
                 {
                     // Guards against repeated taps while a change of event is already under way;
-                    // the flag is set and never cleared here.
+                    // the host events page clears the flag once it shows, and the check-in popup
+                    // clears it when it closes.
                     if (App.IsChangeEventClicked)
                     {
                         return;

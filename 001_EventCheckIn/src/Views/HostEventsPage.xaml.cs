@@ -1,3 +1,4 @@
+using EventCheckIn.Components;
 using EventCheckIn.Helpers;
 using EventCheckIn.ViewModels;
 using Plugin.DeviceOrientation;
@@ -16,6 +17,8 @@ namespace EventCheckIn.Views
         {
             InitializeComponent();
             (BindingContext as HostEventsViewModel).ScrollView = ScrollView;
+            BindableLayout.SetItemTemplate(EventsLayout, CreateEventTemplate());
+            BindableLayout.SetItemTemplate(OrganizationsLayout, CreateOrganizationTemplate());
             // Portrait is locked only on platforms other than Android.
             if (!Device.RuntimePlatform.ToLower().Equals("android"))
                 CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
@@ -81,6 +84,34 @@ namespace EventCheckIn.Views
             // is nothing to update.
             if (ToolbarItems.Any())
                 ToolbarItems[0].IconImageSource = ConnectivityHelper.GetConnectionStateIcon(state);
+        }
+
+        // Item template for the host's events: an event card bound to the item itself.
+        private DataTemplate CreateEventTemplate()
+        {
+            // The factory runs once per realized cell, so each item gets its own Event card; a
+            // single shared instance would be reparented across cells.
+            return new DataTemplate(() =>
+            {
+                var eventView = new Event();
+                // Binding to "." passes the whole item, not a property, so the card reads all
+                // fields from the event it displays.
+                eventView.SetBinding(BindingContextProperty, new Binding("."));
+                return eventView;
+            });
+        }
+
+        // Item template for the host's organizations: an organization card bound to the item itself.
+        private DataTemplate CreateOrganizationTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var organizationView = new Organization();
+                // Same whole-item binding as the event card; the organization card takes its data
+                // from the item itself.
+                organizationView.SetBinding(BindingContextProperty, new Binding("."));
+                return organizationView;
+            });
         }
     }
 }

@@ -9,6 +9,6 @@ namespace EventCheckIn.Services.Interfaces
     /// </summary>
     public interface IOrgsApiService
     {
-        Task<OrgsDto> GetOrgsByOrgsIds(IEnumerable<long> ids);
+        Task<IEnumerable<OrgsDto>> GetOrgsByOrgsIds(IEnumerable<long> ids);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using EventCheckIn.Constants;
@@ -21,21 +22,23 @@ namespace EventCheckIn.Services.Rest
         }
 
         /// <summary>
-        /// The ids are posted as a JSON array. The status code is not checked, so the body is
-        /// always deserialised.
+        /// The ids are posted as a JSON array and the service answers with one organisation per
+        /// id it knows. Null on a non-200 status or an exception.
         /// </summary>
-        public async Task<OrgsDto> GetOrgsByOrgsIds(IEnumerable<long> ids)
+        public async Task<IEnumerable<OrgsDto>> GetOrgsByOrgsIds(IEnumerable<long> ids)
         {
             try
             {
                 var content = JsonConvert.SerializeObject(ids);
-                // The request is built from ProductUrl, not from the OrgUrl given to the base
-                // constructor.
                 var response = await RequestRestService.SendAsync(true, HttpMethod.Post,
-                    new Uri($"{EnvironmentConfig.Current.ProductUrl}/orgservice/rest/v1/orgs/list"),
+                    new Uri($"{EnvironmentConfig.Current.OrgUrl}/orgservice/rest/v1/orgs/list"),
                     content,60);
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    return null;
+                }
 
-                return JsonConvert.DeserializeObject<OrgsDto>(await response.Content.ReadAsStringAsync());
+                return JsonConvert.DeserializeObject<List<OrgsDto>>(await response.Content.ReadAsStringAsync());
             }
             catch (Exception)
             {

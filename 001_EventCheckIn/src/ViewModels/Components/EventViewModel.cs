@@ -29,8 +29,8 @@ namespace EventCheckIn.ViewModels.Components
         
 
         /// <summary>
-        /// Shared by every event card, so one tap blocks check-in from all cards until something
-        /// resets it to false.
+        /// Shared by every event card, so one tap blocks check-in from all cards until the host
+        /// events page shows again and resets it to false.
         /// </summary>
         public static bool IsClick { get; set; }
 

@@ -1,3 +1,5 @@
+using EventCheckIn.DAL.ViewModels.Events;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using EventCheckIn.DAL.Contexts;
 using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
@@ -14,5 +16,7 @@ namespace EventCheckIn.DAL.Interfaces.Repositories
         Task<ProductCheckInSettings> GetCheckInSettingsByProductIdAsync(long productId, IApplicationContext context);
         Task<int> CreateAsync(ProductCheckInSettings productCheckInSettings, bool isNoWaiver, IApplicationContext context);
         Task<int> UpdateAsync(ProductCheckInSettings productCheckInSettings, bool isNoWaiver, IApplicationContext context);
+        Task<IEnumerable<Event>> GetEventsByOrgId(long orgId, IApplicationContext context);
+        Event Map(EventDto eventDto);
     }
 }

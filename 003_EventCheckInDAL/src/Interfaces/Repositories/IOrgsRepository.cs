@@ -1,3 +1,5 @@
+using EventCheckIn.DAL.ViewModels;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using EventCheckIn.DAL.Contexts;
 using EventCheckIn.DAL.Models;
@@ -7,5 +9,7 @@ namespace EventCheckIn.DAL.Interfaces.Repositories
     public interface IOrgsRepository
     {
         Task<Org> GetAsyncByOrgId(long orgId, IApplicationContext context);
+        Task<IEnumerable<Org>> GetAllItemsAsync(IApplicationContext context);
+        Org Map(OrgDto orgDto);
     }
 }

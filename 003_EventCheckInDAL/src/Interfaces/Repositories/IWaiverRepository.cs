@@ -1,3 +1,6 @@
+using EventCheckIn.DAL.ViewModels.Attendees;
+using EventCheckIn.DAL.Models.Attendees;
+using System.Collections.Generic;
 using EventCheckIn.DAL.Contexts;
 
 namespace EventCheckIn.DAL.Interfaces.Repositories
@@ -5,5 +8,6 @@ namespace EventCheckIn.DAL.Interfaces.Repositories
     public interface IWaiverRepository
     {
         bool Any(long productId, IApplicationContext context);
+        IEnumerable<Waiver> Map(IEnumerable<WaiverDto> waiverDtos, long productId);
     }
 }

@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using EventCheckIn.Constants;
+using EventCheckIn.DAL.Models.Repositories;
+using EventCheckIn.Models;
+using EventCheckIn.Services.Rest;
+using EventCheckIn.ViewModels;
+using EventCheckIn.ViewModels.Popups;
+using EventCheckIn.Views;
+using EventCheckIn.Views.Popups;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms.Platform.Headless;
+using Xunit;
+
+namespace EventCheckIn.Tests
+{
+    /// <summary>
+    /// Sign-in, the session check at start, forgot password and log out, against the API stand-in.
+    /// </summary>
+    [Collection("App")]
+    public class SignInTests
+    {
+        private readonly AppFixture _app;
+
+        public SignInTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        private AuthViewModel ShowSignIn()
+        {
+            UiThread.Run(async () =>
+            {
+                await PopupNavigation.Instance.PopAllAsync();
+                App.NavigationService.SetPageWithoutMasterDetail(PageConstants.Pages.Auth);
+            });
+            return (AuthViewModel)_app.WaitFor<AuthPage>().BindingContext;
+        }
+
+        private void SignIn(AuthViewModel vm, string login, string password)
+        {
+            UiThread.Invoke(() =>
+            {
+                vm.Login = login;
+                vm.Password = password;
+                vm.LoginCommand.Execute(null);
+            });
+        }
+
+        private static void SetNetwork(bool on) =>
+            Connectivity.SetNetworkAccess(on ? NetworkAccess.Internet : NetworkAccess.None, on ? new[] { ConnectionProfile.WiFi } : new ConnectionProfile[0]);
+
+        [Fact]
+        public void RightCredentialsStoreTheSessionAndOpenHostEvents()
+        {
+            SignIn(ShowSignIn(), " owner@example.test ", "Passw0rd!");
+            _app.WaitFor<HostEventsPage>();
+
+            using (var context = new ApplicationContext())
+            {
+                Assert.Equal("owner@example.test", context.UsersProp.Single(u => u.Id == 1).Email);
+                var key = context.LocalCookiesProp.Single(c => c.Name == "AUTH_KEY").Value;
+                lock (_app.State.Sync)
+                {
+                    Assert.Contains(_app.State.Sessions, s => s.AuthKey == key);
+                }
+            }
+        }
+
+        [Fact]
+        public async Task WrongOrMissingCredentialsShowTheValidationError()
+        {
+            var vm = ShowSignIn();
+            foreach (var (login, password) in new[] { ("", "x"), ("not-an-email", "x"), ("owner@example.test", "wrong") })
+            {
+                SignIn(vm, login, password);
+                await Task.Delay(1500);
+                Assert.True(vm.IsValidationError, login);
+                Assert.IsType<AuthPage>(UiThread.Invoke(() => HeadlessForms.CurrentPage));
+            }
+        }
+
+        [Fact]
+        public void OfflineSignInShowsNoConnection()
+        {
+            var vm = ShowSignIn();
+            SetNetwork(false);
+            try
+            {
+                SignIn(vm, "owner@example.test", "Passw0rd!");
+                _app.WaitFor<NoWifiConnectionPopup>();
+            }
+            finally
+            {
+                SetNetwork(true);
+            }
+        }
+
+        [Fact]
+        public void TheSessionCheckFollowsTheServer()
+        {
+            SignIn(ShowSignIn(), "owner@example.test", "Passw0rd!");
+            _app.WaitFor<HostEventsPage>();
+
+            UiThread.Run(() => App.Current.ValidateAuthTokenAsync());
+            _app.WaitFor<HostEventsPage>();
+
+            lock (_app.State.Sync)
+            {
+                _app.State.Sessions.Clear();
+            }
+            UiThread.Run(() => App.Current.ValidateAuthTokenAsync());
+            _app.WaitFor<AuthPage>();
+        }
+
+        [Fact]
+        public void SevenLogoTapsShowTheEnvironmentPicker()
+        {
+            var vm = ShowSignIn();
+            UiThread.Invoke(() =>
+            {
+                for (var i = 0; i < 7; i++)
+                    vm.LogoTappedCommand.Execute(null);
+                Assert.True(vm.IsEnvironmentsVisible);
+                vm.SelectedEnvironment = EnvironmentConfig.Test;
+            });
+            try
+            {
+                Environment.SetEnvironmentVariable("EVENTCHECKIN_TEST_API_URL", "http://127.0.0.1:9/");
+                Assert.Same(EnvironmentConfig.Test, EnvironmentConfig.Current);
+                Assert.Equal("http://127.0.0.1:9", EnvironmentConfig.Current.FormUrl);
+            }
+            finally
+            {
+                EnvironmentConfig.Current = EnvironmentConfig.Production;
+                Environment.SetEnvironmentVariable("EVENTCHECKIN_TEST_API_URL", null);
+            }
+        }
+
+        [Fact]
+        public void ForgotPasswordAsksTheServer()
+        {
+            UiThread.Invoke(() => ShowSignIn().ForgotPasswordClickCommand.Execute(null));
+            var vm = (ForgotPasswordViewModel)_app.WaitFor<ForgotPasswordPage>().BindingContext;
+
+            UiThread.Invoke(() => vm.ResetPasswordCommand.Execute(null));
+            _app.WaitFor<EmailIsEmptyPopup>();
+
+            UiThread.Invoke(() => { vm.Email = "manager@example.test"; vm.ResetPasswordCommand.Execute(null); });
+            _app.WaitFor<ResetPasswordPopup>();
+            lock (_app.State.Sync)
+            {
+                Assert.Contains("manager@example.test", _app.State.PasswordResetRequests);
+            }
+
+            SetNetwork(false);
+            try
+            {
+                UiThread.Invoke(() => vm.ResetPasswordCommand.Execute(null));
+                _app.WaitFor<NoWifiConnectionPopup>();
+            }
+            finally
+            {
+                SetNetwork(true);
+            }
+        }
+
+        [Fact]
+        public void LogOutEndsTheSessionAndClearsTheDevice()
+        {
+            SignIn(ShowSignIn(), "owner@example.test", "Passw0rd!");
+            _app.WaitFor<HostEventsPage>();
+
+            UiThread.Run(async () =>
+            {
+                await PopupNavigation.Instance.PushAsync(new LogoutPopup());
+                ((LogOutPopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext).OkCommand.Execute(null);
+            });
+            _app.WaitFor<AuthPage>();
+
+            using (var context = new ApplicationContext())
+            {
+                Assert.Empty(context.LocalCookiesProp);
+                Assert.Empty(context.UsersProp);
+                Assert.Empty(context.OrgsProp);
+            }
+            lock (_app.State.Sync)
+            {
+                Assert.Empty(_app.State.Sessions.Where(s => s.UserId == 1));
+            }
+        }
+    }
+}
