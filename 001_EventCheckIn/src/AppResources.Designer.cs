@@ -111,7 +111,7 @@ namespace EventCheckIn {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Check-in was not available for this attendee. It ended at {0} {1} on {2}.
+        ///   Looks up a localized string similar to Check-in was not available for this attendee. It ended at {0:h:mm tt} {1} on {0:MMMM d, yyyy}.
         /// </summary>
         public static string CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate {
             get {
@@ -120,7 +120,7 @@ namespace EventCheckIn {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Check-in was not available for this ticket as it is not one of the allowed ticket types.
+        ///   Looks up a localized string similar to Check-in was not available for this ticket ({0}) as it is not one of the allowed ticket types: {1}.
         /// </summary>
         public static string CheckInNotAvailableForThisTicketDueItIsNotOneOfAllowed {
             get {
@@ -129,7 +129,7 @@ namespace EventCheckIn {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Check-in was not available for this ticket yet. You can be checked in beginning at {0} {1} on {2}.
+        ///   Looks up a localized string similar to Check-in was not available for this ticket yet. You can be checked in beginning at {0:h:mm tt} {1} on {0:MMMM d, yyyy}.
         /// </summary>
         public static string CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate {
             get {

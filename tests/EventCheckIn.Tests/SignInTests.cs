@@ -33,7 +33,8 @@ namespace EventCheckIn.Tests
         {
             UiThread.Run(async () =>
             {
-                await PopupNavigation.Instance.PopAllAsync();
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    await PopupNavigation.Instance.PopAllAsync();
                 App.NavigationService.SetPageWithoutMasterDetail(PageConstants.Pages.Auth);
             });
             return (AuthViewModel)_app.WaitFor<AuthPage>().BindingContext;
@@ -142,13 +143,15 @@ namespace EventCheckIn.Tests
         [Fact]
         public void ForgotPasswordAsksTheServer()
         {
-            UiThread.Invoke(() => ShowSignIn().ForgotPasswordClickCommand.Execute(null));
-            var vm = (ForgotPasswordViewModel)_app.WaitFor<ForgotPasswordPage>().BindingContext;
+            var signIn = ShowSignIn();
+            UiThread.Invoke(() => signIn.ForgotPasswordClickCommand.Execute(null));
+            var vm = _app.WaitFor<ForgotPasswordPage>().BindingContext;
+            var reset = (System.Windows.Input.ICommand)vm.GetType().GetProperty("ResetPasswordCommand").GetValue(vm);
 
-            UiThread.Invoke(() => vm.ResetPasswordCommand.Execute(null));
+            UiThread.Invoke(() => reset.Execute(null));
             _app.WaitFor<EmailIsEmptyPopup>();
 
-            UiThread.Invoke(() => { vm.Email = "manager@example.test"; vm.ResetPasswordCommand.Execute(null); });
+            UiThread.Invoke(() => { vm.GetType().GetProperty("Email").SetValue(vm, "manager@example.test"); reset.Execute(null); });
             _app.WaitFor<ResetPasswordPopup>();
             lock (_app.State.Sync)
             {
@@ -158,7 +161,7 @@ namespace EventCheckIn.Tests
             SetNetwork(false);
             try
             {
-                UiThread.Invoke(() => vm.ResetPasswordCommand.Execute(null));
+                UiThread.Invoke(() => reset.Execute(null));
                 _app.WaitFor<NoWifiConnectionPopup>();
             }
             finally

@@ -29,14 +29,14 @@ namespace EventCheckIn.Tests
             _app.WaitFor<AuthPage>();
             lock (_app.Shown)
             {
-                Assert.Equal(new[] { "SplashPage", "AuthPage" }, _app.Shown.Take(2));
+                Assert.Equal(new[] { "SplashPage", "AuthPage" }, _app.Shown.Where(name => name != "NavigationPage").Take(2));
             }
         }
 
         [Fact]
         public void TheUpButtonRunsThePublishedBackAction()
         {
-            var home = new MenuItem(Android.Resource.Id.Home);
+            var home = new Android.Views.MenuItem(Android.Resource.Id.Home);
             var ran = 0;
 
             UiThread.Invoke(() =>

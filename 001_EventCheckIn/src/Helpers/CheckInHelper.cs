@@ -28,16 +28,30 @@ namespace EventCheckIn.Helpers
         /// </summary>
         private static async Task ReplaceAttendeeListInfo(AttendeeListInfo from, AttendeeListInfo to)
         {
+            await ReplaceAttendeeListInfos(new List<AttendeeListInfo> { from }, new List<AttendeeListInfo> { to }).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Deletes the stored graphs in "from", then saves the graphs in "to" in one batch per table,
+        /// as a downloaded attendee list needs. "from" must hold the stored rows with all their
+        /// children loaded.
+        /// </summary>
+        public static async Task ReplaceAttendeeListInfos(IEnumerable<AttendeeListInfo> from, IEnumerable<AttendeeListInfo> to)
+        {
             var sqlRepo = new SqliteRepository();
-            await DeleteAttendeeListInfo(from, sqlRepo).ConfigureAwait(false);
-            var toAttendeeListInfos = new List<AttendeeListInfo> { to };
+            foreach (var attendeeListInfo in from)
+            {
+                await DeleteAttendeeListInfo(attendeeListInfo, sqlRepo).ConfigureAwait(false);
+            }
+
+            var toAttendeeListInfos = to.ToList();
             // The question map is saved before the attendee row and child rows after it, so rows
             // that point at a parent are written once the parent exists.
-            await sqlRepo.SaveSomeAsync(toAttendeeListInfos.Select(ali => ali.QuestionAnswerMap).ToList()).ConfigureAwait(false);
-            await sqlRepo.SaveSomeAsync(toAttendeeListInfos.ToList()).ConfigureAwait(false);
-            var relatedProductMap = toAttendeeListInfos.SelectMany(matli => matli.RelatedProductMaps).ToList();
+            await sqlRepo.SaveSomeAsync(toAttendeeListInfos.Select(ali => ali.QuestionAnswerMap).Where(q => q != null).ToList()).ConfigureAwait(false);
+            await sqlRepo.SaveSomeAsync(toAttendeeListInfos).ConfigureAwait(false);
+            var relatedProductMap = toAttendeeListInfos.SelectMany(matli => matli.RelatedProductMaps ?? new List<RelatedProductMap>()).ToList();
             var relatedProductMapStrings = relatedProductMap.SelectMany(p => p.RelatedProductMapStrings).ToList();
-            var registrantCheckIns = toAttendeeListInfos.SelectMany(matli => matli.RegistrantCheckIns).ToList();
+            var registrantCheckIns = toAttendeeListInfos.SelectMany(matli => matli.RegistrantCheckIns ?? new List<RegistrantCheckIn>()).ToList();
             // A check-in with no waiver list adds nothing, so check-ins without waivers still
             // save.
             var signedWaivers = registrantCheckIns.SelectMany(c => c.SignedWaivers ?? new List<SignedWaivers>())?.ToList();
@@ -263,12 +277,12 @@ namespace EventCheckIn.Helpers
         }
 
         /// <summary>
-        /// The parameter is Unix time in milliseconds. Its DateTime is UTC, while Now is local
-        /// time, so near midnight the two can fall on different calendar days.
+        /// The parameter is Unix time in milliseconds. Both sides are compared as local calendar
+        /// days.
         /// </summary>
         public static bool IsCheckInInThisDay(long сheckInDate)
         {
-            var checkInIDateTime = System.DateTimeOffset.FromUnixTimeMilliseconds(сheckInDate).DateTime;
+            var checkInIDateTime = System.DateTimeOffset.FromUnixTimeMilliseconds(сheckInDate).ToLocalTime();
             var dateTimeNow = System.DateTimeOffset.Now;
 
             return dateTimeNow.Year == checkInIDateTime.Year && dateTimeNow.Month == checkInIDateTime.Month && dateTimeNow.Day == checkInIDateTime.Day;

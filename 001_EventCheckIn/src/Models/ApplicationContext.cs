@@ -190,7 +190,14 @@ namespace EventCheckIn.Models
         {
             try
             {
-                return await base.SaveChangesAsync(true, default(CancellationToken)).ConfigureAwait(false);
+                var result = await base.SaveChangesAsync(true, default(CancellationToken)).ConfigureAwait(false);
+                // Saved entities are let go, so that a later query's copy of the same row can be
+                // updated or deleted through this long-lived context.
+                foreach (var entry in ChangeTracker.Entries().ToList())
+                {
+                    entry.State = EntityState.Detached;
+                }
+                return result;
             }
             catch (InvalidOperationException exception)
             {

@@ -198,10 +198,12 @@ namespace EventCheckIn.ViewModels
 
             using (var context = new ApplicationContext())
             {
-                // A bib already used by any attendee of this event's product fails, even if it
-                // belongs to the current attendee.
-                var anyExists = await _attendeesRepository.AnyAttendeeListInfoWithBibNumbByAttendeeListId(
-                    App.CurrentEventViewModel.ProductId.Value, result, context);
+                // A bib fails when another attendee of this event's product holds it. The current
+                // attendee's own bib may be kept on a repeat check-in.
+                var productId = App.CurrentEventViewModel.ProductId.Value;
+                var registrationId = App.CurrentCheckInItemViewModel?.RegistrationId;
+                var anyExists = context.AttendeeListInfosWithoutReferenceProps.Any(ali =>
+                    ali.AttendeeListId == productId && ali.BibNumber == result && ali.RegistrationId != registrationId);
 
                 // IsActiveButton is left as it was on this path.
                 if (anyExists)

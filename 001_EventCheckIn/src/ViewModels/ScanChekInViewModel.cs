@@ -326,6 +326,15 @@ namespace EventCheckIn.ViewModels
                         DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInEndDate).ToLocalTime(),
                         TimeZoneInfo.Local.StandardName);
                 }
+
+                // A window with only one bound that has not been crossed leaves no reason to
+                // refuse, so the check-in goes ahead as in the list.
+                if (string.IsNullOrWhiteSpace(checkInNotAvailableDescription))
+                {
+                    await BeforeCheckIn(attendee);
+                    return;
+                }
+
                 await PushCheckInNotAvailableAsync(checkInNotAvailableDescription);
                 IsLoad = false;
                 return;

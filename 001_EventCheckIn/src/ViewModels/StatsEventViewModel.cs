@@ -61,6 +61,7 @@ namespace EventCheckIn.ViewModels
         private long _countOfTicket;
         private int _countOfCheckIn;
         private bool _isPanelChooseDay;
+        private bool _isRefreshRunning;
 
         private DonutChart _firstDonutChart;
 
@@ -162,9 +163,11 @@ namespace EventCheckIn.ViewModels
 
         public ICommand EntireCommand => new Command(async () =>
         {
-            IsRefresh = true;
-            IsPanelChooseDay = false;
+            // The label is set first: raising IsRefresh makes the page's RefreshView run
+            // RefreshCommand, which reads the mode back from it.
             DateStr = "Entire Event";
+            IsPanelChooseDay = false;
+            IsRefresh = true;
             await Task.Run(() =>
             {
                 Device.BeginInvokeOnMainThread(async () => { await Refresh(true); });
@@ -271,6 +274,14 @@ namespace EventCheckIn.ViewModels
         /// </summary>
         private async Task Refresh(bool isEntire = false, bool isInitMode = false)
         {
+            // Only one refresh runs at a time: raising IsRefresh also makes the page's RefreshView
+            // run RefreshCommand, so a command that refreshes would otherwise load twice and fill
+            // the lists twice.
+            if (_isRefreshRunning)
+            {
+                return;
+            }
+            _isRefreshRunning = true;
             try
             {
                 var donutChartEntries = new List<ChartEntry>();
@@ -332,8 +343,9 @@ namespace EventCheckIn.ViewModels
                             Types.Add(new TicketTipeViewModel
                             {
                                 Type = typeName,
-                                Count = value[1],
+                                // MaxCount first, as the Count setter works out the percentage from it.
                                 MaxCount = value[0],
+                                Count = value[1],
                                 TextColor = Color.FromHex(color)
                             });
 
@@ -392,6 +404,10 @@ namespace EventCheckIn.ViewModels
                 // Rethrowing with "throw e" resets the stack trace to this line; the event
                 // recorded above still holds the full text.
                 throw e;
+            }
+            finally
+            {
+                _isRefreshRunning = false;
             }
         }
 
@@ -478,7 +494,13 @@ namespace EventCheckIn.ViewModels
             // the 3rd, today the 5th, gives 2, so the loop adds 3 days.
             var statDays = (new DateTime(currentDate.Year, currentDate.Month, currentDate.Day) - new DateTime(minDate.Year, minDate.Month, minDate.Day)).TotalDays;
 
-            var maxVal = dateGroup.Max(x => x.Total);
+            // With no CHECKEDIN row among them there is nothing to draw, and the chart keeps its
+            // no-data state.
+            var maxVal = dateGroup.Select(x => x.Total).DefaultIfEmpty(0).Max();
+            if (maxVal == 0)
+            {
+                return;
+            }
 
             var dictValues = new Dictionary<DateTimeOffset, int>();
 
@@ -502,8 +524,7 @@ namespace EventCheckIn.ViewModels
                 foreach (var (key, value) in sortDictDates)
                 {
                     // The height is first turned into a whole percent of the busiest bar, then
-                    // scaled. Example: value 3, max 8, height 180 gives 37% then 66.6, so 66 px. A
-                    // max of 0 throws a divide-by-zero error.
+                    // scaled. Example: value 3, max 8, height 180 gives 37% then 66.6, so 66 px.
                     var barCount = (int)((int)((decimal)value / ((decimal)maxVal / new decimal(100)))
                         * ((decimal)_maxBarHeight / new decimal(100)));
 

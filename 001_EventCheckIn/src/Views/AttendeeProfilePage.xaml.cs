@@ -1,4 +1,5 @@
 using System;
+using EventCheckIn.Components;
 using EventCheckIn.CustomElements;
 using EventCheckIn.ViewModels;
 using Plugin.DeviceOrientation;
@@ -14,6 +15,7 @@ namespace EventCheckIn.Views
         public AttendeeProfilePage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(ItemsLayout, CreateAttendeeItemTemplate());
             BackButtonTitle = "Check-In";
             // The custom back button routes through OnBackButtonPressed, so both back paths share
             // one handler.
@@ -34,6 +36,16 @@ namespace EventCheckIn.Views
             // Returning true marks the back press as handled, so the page is not popped by the
             // default handling.
             return true;
+        }
+
+        private static DataTemplate CreateAttendeeItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var c = new AttendeeItem();
+                c.SetBinding(BindableObject.BindingContextProperty, new Binding("."));
+                return c;
+            });
         }
     }
 }

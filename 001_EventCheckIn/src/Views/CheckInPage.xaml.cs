@@ -2,8 +2,10 @@ using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using System;
 using System.Linq;
+using EventCheckIn.Components;
 using EventCheckIn.Helpers;
 using EventCheckIn.ViewModels;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
@@ -17,8 +19,10 @@ namespace EventCheckIn.Views
         {
             InitializeComponent();
 
+            // The rows are ViewCells built in code; CheckInItemForiOS needs its ViewCell parent.
+            AttendeesList.ItemTemplate = Device.RuntimePlatform == Device.iOS ? IosItemTemplate : AndroidItemTemplate;
+
             TextIfListIsEmpty.Text = "There are no attendees signed up\nfor this event";
-            TextIfListIsSearchEmpty.Text = "There are no attendees \nfor this search query";
 
             // Android keeps its own orientation; on every other platform the page is locked to
             // portrait.
@@ -100,8 +104,26 @@ namespace EventCheckIn.Views
             // toolbar items yet.
             if (ToolbarItems.Any())
             {
-                ((MenuItem)ToolbarItems[0]).IconImageSource = ConnectivityHelper.GetConnectionStateIcon(state);
+                ToolbarItems[0].IconImageSource = ConnectivityHelper.GetConnectionStateIcon(state);
             }
         }
+
+        /// <summary>
+        /// Each read of this property builds a new DataTemplate.
+        /// </summary>
+        private DataTemplate IosItemTemplate => new DataTemplate(() =>
+        {
+            var item = new CheckInItemForiOS();
+            // An empty Binding passes the cell's whole item down as the row view's BindingContext.
+            item.SetBinding(BindingContextProperty, new Binding());
+            return new ViewCell { View = item };
+        });
+
+        private DataTemplate AndroidItemTemplate => new DataTemplate(() =>
+        {
+            var item = new CheckInItemForAndroid();
+            item.SetBinding(BindingContextProperty, new Binding());
+            return new ViewCell { View = item };
+        });
     }
 }

@@ -1,4 +1,6 @@
+using EventCheckIn.Components;
 using EventCheckIn.ViewModels;
+using Microcharts.Forms;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Xamarin.Forms;
@@ -12,6 +14,15 @@ namespace EventCheckIn.Views
         public StatsEventPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(TicketTypesLayout, TicketTypeTemplate);
+            BindableLayout.SetItemTemplate(TicketCountLayout, TicketCountTemplate);
+
+            // The donut view is made here rather than in XAML, so the page names the chart
+            // package only from C#.
+            var donutChartView = new ChartView();
+            donutChartView.SetBinding(ChartView.ChartProperty, nameof(StatsEventViewModel.FirstDonutChart));
+            DonutChartHolder.Content = donutChartView;
+
             // Every platform except Android is locked to portrait here.
             if (!Device.RuntimePlatform.ToLower().Equals("android"))
             {
@@ -25,6 +36,54 @@ namespace EventCheckIn.Views
             // Returning true marks the back press as handled, so the default pop never runs and
             // the view model alone decides where to go.
             return true;
+        }
+
+        /// <summary>
+        /// Each access builds a new template, so every read hands out a separate instance.
+        /// </summary>
+        private DataTemplate TicketCountTemplate => new DataTemplate(() =>
+        {
+            var grid = new Grid();
+            grid.SetValue(Grid.ColumnDefinitionsProperty,
+                new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,Auto"));
+
+            var typeLabel = new Label();
+            Grid.SetColumn(typeLabel, 0);
+            typeLabel.SetBinding(Label.TextProperty, "Type");
+            // Both labels take the item's colour and size bindings, so a row stays uniform.
+            typeLabel.SetBinding(Label.TextColorProperty, "TextColor");
+            typeLabel.SetBinding(Label.FontSizeProperty, "Fs17");
+            typeLabel.FontFamily = FindFontFamily("OpenSans");
+            grid.Children.Add(typeLabel);
+
+            var countLabel = new Label();
+            Grid.SetColumn(countLabel, 1);
+            countLabel.SetBinding(Label.TextProperty, "Count");
+            countLabel.SetBinding(Label.TextColorProperty, "TextColor");
+            countLabel.SetBinding(Label.FontSizeProperty, "Fs17");
+            countLabel.FontFamily = FindFontFamily("OpenSans");
+            grid.Children.Add(countLabel);
+
+            return grid;
+        });
+
+        private DataTemplate TicketTypeTemplate => new DataTemplate(() =>
+        {
+            var ticketType = new TicketType();
+            // Binding to "." hands the whole list item on as the view's own context.
+            ticketType.SetBinding(BindableObject.BindingContextProperty, new Binding("."));
+            return ticketType;
+        });
+
+        private string FindFontFamily(string key)
+        {
+            // Page resources win over application ones; a missing key yields null. The font keys
+            // hold OnPlatform<string>, which gives this platform's value.
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value is OnPlatform<string> onPlatform ? (string)onPlatform : value as string;
+            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+                return value is OnPlatform<string> onPlatform ? (string)onPlatform : value as string;
+            return null;
         }
     }
 }

@@ -459,9 +459,10 @@ namespace EventCheckIn.ViewModels.Components
         /// <summary>
         /// Routes to the first enabled extra step in this fixed order: details, then attendee
         /// number, then waiver. The send happens only when none is enabled. For each step the busy
-        /// flag is released after the modal opens, so the list accepts input again.
+        /// flag is released after the modal opens, so the list accepts input again. The repeat
+        /// check-in popup runs it too, once confirmed.
         /// </summary>
-        private async Task BeforeCheckIn() 
+        public async Task BeforeCheckIn()
         {
             if (App.IsRegDetail)
             {
@@ -517,13 +518,14 @@ namespace EventCheckIn.ViewModels.Components
                     CrossVibrate.Current.Vibration(TimeSpan.FromSeconds(1));
                 }
 
-                // The busy flag is only cleared on success or local storage. Other results leave
-                // IsLoad as it is.
+                // Success is shown on a server OK or local storage. The busy flag is cleared
+                // whatever the result, so the list never stays locked.
                 if (success || result == DataLoadStatus.Local)
                 {
                     await PopupNavigation.Instance.PushAsync(new CheckInSuccessPopup());
-                    App.CurrentCheckInViewModel.IsLoad = false;
                 }
+
+                App.CurrentCheckInViewModel.IsLoad = false;
 
                 App.IsDoubleCheckin = false;
             }
@@ -537,9 +539,8 @@ namespace EventCheckIn.ViewModels.Components
             // "Latest check-in - March 05, 2024 - 3:07 PM".
             LastCheckIn = ("Latest check-in - " + DateTimeOffset.FromUnixTimeMilliseconds(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()).ToLocalTime().ToString("MMMM dd, yyyy - h:mm tt", new CultureInfo("en-US")));
             LastCheckInIsVisible = true;
-            // This stores DateTime ticks, while CommandCheckIn stores Unix milliseconds in the
-            // same property.
-            CheckInDate = DateTime.Now.Ticks;
+            // Unix milliseconds, as everywhere else CheckInDate is read or written.
+            CheckInDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
         }
         #endregion

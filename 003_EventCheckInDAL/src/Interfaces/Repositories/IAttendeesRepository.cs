@@ -6,6 +6,7 @@ using EventCheckIn.DAL.Contexts;
 using EventCheckIn.DAL.Models.Attendees;
 using EventCheckIn.DAL.Models.Attendees.Registrant;
 using EventCheckIn.DAL.Models.Product;
+using EventCheckIn.DAL.ViewModels.Attendees;
 using EventCheckIn.DAL.ViewModels.Attendees.Registrant;
 using EventCheckIn.DAL.ViewModels.CheckIns;
 using EventCheckIn.DAL.ViewModels.Events.Products;
@@ -30,5 +31,10 @@ namespace EventCheckIn.DAL.Interfaces.Repositories
         IQueryable<AttendeeListInfo> GetGroupForBars(long attendeeListId, DateTimeOffset dateTime, IApplicationContext context);
         Task<bool> AnyCheckedInAttendeeFromDate(long attendeeListId, DateTimeOffset dateTime, IApplicationContext context);
         Task<bool> SaveProductVariants(long productId, IEnumerable<ProductVariant> productVariants, IApplicationContext context);
+        AttendeeList Map(AttendeeListDto attendeeListDto, long productId);
+        Task<IEnumerable<AttendeeListInfo>> MapAttendeeListInfo(AttendeeList attendeeList, IEnumerable<AttendeeListInfoDto> attendeeListInfoDtoList, IApplicationContext context);
+        Task<AttendeeList> FindItemsAsync(long? id, IApplicationContext context);
+        Task<IList<AttendeeListInfo>> GetAttendeeListInfosAsync(long productId, int skip, int take, IApplicationContext applicationContext, string searchString = "");
+        Task<int> UpdateLastUpdateDate(AttendeeList attendeeList, IApplicationContext context);
     }
 }
