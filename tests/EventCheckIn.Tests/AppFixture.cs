@@ -8,6 +8,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using EventCheckIn.ApiServer;
 using EventCheckIn.Droid;
+using EventCheckIn.ViewModels;
+using EventCheckIn.Views;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Rg.Plugins.Popup.Services;
@@ -68,6 +70,41 @@ namespace EventCheckIn.Tests
                 Thread.Sleep(50);
             }
             throw new TimeoutException($"{typeof(T).Name} not shown; shown: {string.Join(", ", Shown)}");
+        }
+
+        /// <summary>
+        /// Closes any popup and logs out, which ends on the sign-in page.
+        /// </summary>
+        public AuthViewModel ShowSignIn()
+        {
+            UiThread.Run(async () =>
+            {
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    await PopupNavigation.Instance.PopAllAsync();
+                await App.Current.LogoutAsync();
+            });
+            return (AuthViewModel)WaitFor<AuthPage>().BindingContext;
+        }
+
+        public void SignIn(AuthViewModel vm, string login, string password = "Passw0rd!")
+        {
+            UiThread.Invoke(() =>
+            {
+                vm.Login = login;
+                vm.Password = password;
+                vm.LoginCommand.Execute(null);
+            });
+        }
+
+        public static void WaitUntil(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!UiThread.Invoke(condition))
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("condition not met");
+                Thread.Sleep(50);
+            }
         }
 
         public void Dispose()

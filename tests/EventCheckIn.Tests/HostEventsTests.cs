@@ -3,6 +3,9 @@ using System.Linq;
 using System.Threading;
 using EventCheckIn.Constants;
 using EventCheckIn.ViewModels;
+using EventCheckIn.ViewModels.Popups;
+using EventCheckIn.Views.Popups;
+using Xamarin.Forms;
 using EventCheckIn.Views;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Platform.Headless;
@@ -23,35 +26,13 @@ namespace EventCheckIn.Tests
             _app = app;
         }
 
-        private static void WaitUntil(Func<bool> condition)
-        {
-            var end = DateTime.UtcNow.AddSeconds(20);
-            while (!UiThread.Invoke(condition))
-            {
-                Assert.True(DateTime.UtcNow < end, "timed out");
-                Thread.Sleep(50);
-            }
-        }
-
         [Fact]
         public void OrganisationsAndEventsAreListedAndSearched()
         {
-            UiThread.Run(async () =>
-            {
-                if (PopupNavigation.Instance.PopupStack.Count > 0)
-                    await PopupNavigation.Instance.PopAllAsync();
-                App.NavigationService.SetPageWithoutMasterDetail(PageConstants.Pages.Auth);
-            });
-            var auth = (AuthViewModel)_app.WaitFor<AuthPage>().BindingContext;
-            UiThread.Invoke(() =>
-            {
-                auth.Login = "owner@example.test";
-                auth.Password = "Passw0rd!";
-                auth.LoginCommand.Execute(null);
-            });
+            _app.SignIn(_app.ShowSignIn(), "owner@example.test");
             var vm = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;
 
-            WaitUntil(() => vm.Organizations.Count == 2 && vm.Events.Count > 2);
+            AppFixture.WaitUntil(() => vm.Organizations.Count == 2 && vm.Events.Count > 2);
             Assert.Contains(vm.Events, e => e.Name == "Spring 10K");
             Assert.DoesNotContain(vm.Events, e => e.Name == "Gallery Night");
 
@@ -60,8 +41,78 @@ namespace EventCheckIn.Tests
                 vm.SearchString = "spring";
                 vm.SearchCommand.Execute(null);
             });
-            WaitUntil(() => vm.Events.Count == 1);
+            AppFixture.WaitUntil(() => vm.Events.Count == 1);
             Assert.Equal("Spring 10K", UiThread.Invoke(() => vm.Events.Single().Name));
+        }
+
+        private EventSetupViewModel OpenEvent(string login, string name)
+        {
+            _app.SignIn(_app.ShowSignIn(), login);
+            var vm = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;
+            AppFixture.WaitUntil(() => vm.Events.Any(e => e.Name == name) && !vm.IsRefresh);
+            UiThread.Invoke(() => vm.Events.First(e => e.Name == name).CheckInCommand.Execute(null));
+
+            var setup = (EventSetupViewModel)_app.WaitFor<EventSetupPage>().BindingContext;
+            AppFixture.WaitUntil(() => setup.RoleType != null && !setup.IsLoad);
+            Assert.IsType<MasterDetailPage>(UiThread.Invoke(() => Application.Current.MainPage));
+            return setup;
+        }
+
+        [Fact]
+        public void ARefreshShowsANewEvent()
+        {
+            _app.SignIn(_app.ShowSignIn(), "owner@example.test");
+            var vm = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;
+            AppFixture.WaitUntil(() => vm.Events.Count > 2 && !vm.IsRefresh);
+            lock (_app.State.Sync)
+            {
+                _app.State.Events.Add(new ApiServer.Event { EventId = 299, OrgId = 101, Name = "Night Run", ProductId = 301, Live = true });
+            }
+
+            UiThread.Invoke(() => vm.RefreshCommand.Execute(null));
+            AppFixture.WaitUntil(() => vm.Events.Any(e => e.Name == "Night Run"));
+        }
+
+        [Fact]
+        public void SettingsUpdatedByAManagerReachTheServerAndLockStaff()
+        {
+            var setup = OpenEvent("manager@example.test", "Spring 10K");
+            UiThread.Invoke(() =>
+            {
+                setup.AssingingBibNumbers.Value = false;
+                setup.RegDetailsIsLockedToggleCommand.Execute(null);
+                Assert.True(setup.IsUpdateEnabled);
+                setup.UpdateSettingsCommand.Execute(null);
+            });
+            AppFixture.WaitUntil(() =>
+            {
+                lock (_app.State.Sync)
+                {
+                    var settings = _app.State.FindProduct(301).CheckInSettings;
+                    return settings != null && !settings.AssingingBibNumbers && settings.RegistrationDetailsIsLocked;
+                }
+            });
+
+            var staff = OpenEvent("staff@example.test", "Spring 10K");
+            UiThread.Invoke(() =>
+            {
+                Assert.False(staff.RegistrationDetails.IsEnabled);
+                Assert.True(staff.AssingingBibNumbers.IsEnabled);
+            });
+        }
+
+        [Fact]
+        public void CheckInStartsAndTheEventCanBeChanged()
+        {
+            var setup = OpenEvent("owner@example.test", "Spring 10K");
+            UiThread.Invoke(() => setup.StartCheckInCommand.Execute(null));
+            _app.WaitFor<CheckInPage>();
+
+            UiThread.Invoke(() => App.CurrentMenuViewModel.GoToHostEventsCommand.Execute(null));
+            var popup = _app.WaitFor<BackClickPopup>();
+            UiThread.Invoke(() => ((BackClickPopupViewModel)popup.BindingContext).OkCommand.Execute(null));
+            _app.WaitFor<HostEventsPage>();
+            Assert.False(App.IsChangeEventClicked);
         }
     }
 }

@@ -29,34 +29,13 @@ namespace EventCheckIn.Tests
             _app = app;
         }
 
-        private AuthViewModel ShowSignIn()
-        {
-            UiThread.Run(async () =>
-            {
-                if (PopupNavigation.Instance.PopupStack.Count > 0)
-                    await PopupNavigation.Instance.PopAllAsync();
-                App.NavigationService.SetPageWithoutMasterDetail(PageConstants.Pages.Auth);
-            });
-            return (AuthViewModel)_app.WaitFor<AuthPage>().BindingContext;
-        }
-
-        private void SignIn(AuthViewModel vm, string login, string password)
-        {
-            UiThread.Invoke(() =>
-            {
-                vm.Login = login;
-                vm.Password = password;
-                vm.LoginCommand.Execute(null);
-            });
-        }
-
         private static void SetNetwork(bool on) =>
             Connectivity.SetNetworkAccess(on ? NetworkAccess.Internet : NetworkAccess.None, on ? new[] { ConnectionProfile.WiFi } : new ConnectionProfile[0]);
 
         [Fact]
         public void RightCredentialsStoreTheSessionAndOpenHostEvents()
         {
-            SignIn(ShowSignIn(), " owner@example.test ", "Passw0rd!");
+            _app.SignIn(_app.ShowSignIn(), " owner@example.test ", "Passw0rd!");
             _app.WaitFor<HostEventsPage>();
 
             using (var context = new ApplicationContext())
@@ -73,10 +52,10 @@ namespace EventCheckIn.Tests
         [Fact]
         public async Task WrongOrMissingCredentialsShowTheValidationError()
         {
-            var vm = ShowSignIn();
+            var vm = _app.ShowSignIn();
             foreach (var (login, password) in new[] { ("", "x"), ("not-an-email", "x"), ("owner@example.test", "wrong") })
             {
-                SignIn(vm, login, password);
+                _app.SignIn(vm, login, password);
                 await Task.Delay(1500);
                 Assert.True(vm.IsValidationError, login);
                 Assert.IsType<AuthPage>(UiThread.Invoke(() => HeadlessForms.CurrentPage));
@@ -86,11 +65,11 @@ namespace EventCheckIn.Tests
         [Fact]
         public void OfflineSignInShowsNoConnection()
         {
-            var vm = ShowSignIn();
+            var vm = _app.ShowSignIn();
             SetNetwork(false);
             try
             {
-                SignIn(vm, "owner@example.test", "Passw0rd!");
+                _app.SignIn(vm, "owner@example.test", "Passw0rd!");
                 _app.WaitFor<NoWifiConnectionPopup>();
             }
             finally
@@ -102,7 +81,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void TheSessionCheckFollowsTheServer()
         {
-            SignIn(ShowSignIn(), "owner@example.test", "Passw0rd!");
+            _app.SignIn(_app.ShowSignIn(), "owner@example.test", "Passw0rd!");
             _app.WaitFor<HostEventsPage>();
 
             UiThread.Run(() => App.Current.ValidateAuthTokenAsync());
@@ -119,7 +98,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void SevenLogoTapsShowTheEnvironmentPicker()
         {
-            var vm = ShowSignIn();
+            var vm = _app.ShowSignIn();
             UiThread.Invoke(() =>
             {
                 for (var i = 0; i < 7; i++)
@@ -143,7 +122,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void ForgotPasswordAsksTheServer()
         {
-            var signIn = ShowSignIn();
+            var signIn = _app.ShowSignIn();
             UiThread.Invoke(() => signIn.ForgotPasswordClickCommand.Execute(null));
             var vm = _app.WaitFor<ForgotPasswordPage>().BindingContext;
             var reset = (System.Windows.Input.ICommand)vm.GetType().GetProperty("ResetPasswordCommand").GetValue(vm);
@@ -173,7 +152,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void LogOutEndsTheSessionAndClearsTheDevice()
         {
-            SignIn(ShowSignIn(), "owner@example.test", "Passw0rd!");
+            _app.SignIn(_app.ShowSignIn(), "owner@example.test", "Passw0rd!");
             _app.WaitFor<HostEventsPage>();
 
             UiThread.Run(async () =>

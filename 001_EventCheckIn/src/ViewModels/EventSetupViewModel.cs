@@ -665,6 +665,10 @@ namespace EventCheckIn.ViewModels {
 					return;
 				}
 
+				// The server keeps the settings for the event's other devices; it accepts them
+				// from a manager only, and the local copy stands either way.
+				await _productsApiService.UpdateProductCheckinSettings(_checkInSettings);
+
 				StoreInitialValues();
 				SetUpdateIsEnabled();
 

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
+using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
 using EventCheckIn.DAL.ViewModels;
 using EventCheckIn.DAL.ViewModels.Attendees;
 using EventCheckIn.DAL.ViewModels.Products;
@@ -15,5 +17,7 @@ namespace EventCheckIn.Services.Interfaces
         Task<IEnumerable<WaiverDto>> GetWaiverVersionByProductIdSpecial(long productId, string locale);
 
         Task<ProductDto> GetVariantsByProductIdSpecial(long productId);
+
+        Task<HttpStatusCode> UpdateProductCheckinSettings(ProductCheckInSettings checkInSettings);
     }
 }

@@ -4,12 +4,14 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using EventCheckIn.Constants;
+using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
 using EventCheckIn.DAL.ViewModels.Attendees;
 using EventCheckIn.DAL.ViewModels.Products;
 using EventCheckIn.Services.Interfaces;
 using EventCheckIn.Services.Interfaces.Rest;
 using EventCheckIn.Services.Rest.Base;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace EventCheckIn.Services.Rest
 {
@@ -65,6 +67,25 @@ namespace EventCheckIn.Services.Rest
             catch (Exception)
             {
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Sends the event's check-in settings, lock flags included, in the service's camel case;
+        /// the variant ids go as the local comma string. BadRequest on an exception.
+        /// </summary>
+        public async Task<HttpStatusCode> UpdateProductCheckinSettings(ProductCheckInSettings checkInSettings)
+        {
+            try
+            {
+                var content = JsonConvert.SerializeObject(checkInSettings,
+                    new JsonSerializerSettings { ContractResolver = new CamelCasePropertyNamesContractResolver() });
+                var response = await GetService(EnvironmentConfig.Current.ProductUrl).UpdateProductCheckinSettings(content);
+                return response.StatusCode;
+            }
+            catch (Exception)
+            {
+                return HttpStatusCode.BadRequest;
             }
         }
     }
