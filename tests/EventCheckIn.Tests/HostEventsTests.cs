@@ -106,7 +106,8 @@ namespace EventCheckIn.Tests
         {
             var setup = OpenEvent("owner@example.test", "Spring 10K");
             UiThread.Invoke(() => setup.StartCheckInCommand.Execute(null));
-            _app.WaitFor<CheckInPage>();
+            var list = (CheckInViewModel)_app.WaitFor<CheckInPage>().BindingContext;
+            AppFixture.WaitUntil(() => list.SearchCheckIn != null && list.SearchCheckIn.Count > 0 && !list.IsLoad);
 
             UiThread.Invoke(() => App.CurrentMenuViewModel.GoToHostEventsCommand.Execute(null));
             var popup = _app.WaitFor<BackClickPopup>();

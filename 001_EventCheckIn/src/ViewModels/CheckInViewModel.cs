@@ -39,6 +39,9 @@ namespace EventCheckIn.ViewModels
         private readonly IFormApiService _formApiService;
         private readonly IProductsApiService _productsApiService;
         private readonly IAttendeesRepository _attendeesRepository;
+        // The event this list belongs to, kept so that work still running after a log out or a
+        // change of event stays on it.
+        private readonly long _productId;
         private readonly TimerHelper _timer;
 
         private ObservableCollection<CheckInItemViewModel> _searchCheckIn = new ObservableCollection<CheckInItemViewModel>();
@@ -256,6 +259,7 @@ namespace EventCheckIn.ViewModels
             Title = "Check-In";
             App.CurrentCheckInViewModel = this;
             App.IsNowEvent = true;
+            _productId = App.CurrentEventViewModel.ProductId.Value;
             Fs25_2 = App.Current.Fs25;
             Fst15 = new Thickness(App.Current.Fs15, 0);
             IsNetwork = App.Current.IsConnected;
@@ -313,7 +317,7 @@ namespace EventCheckIn.ViewModels
                 // and no variant check-in window.
                 if (App.Current.IsConnected)
                 {
-                    Product = await _productsApiService.GetVariantsByProductIdSpecial(App.CurrentEventViewModel.ProductId.Value);
+                    Product = await _productsApiService.GetVariantsByProductIdSpecial(_productId);
                 }
 
                 await DownloadAttendeesAsync();
@@ -338,7 +342,7 @@ namespace EventCheckIn.ViewModels
                 return;
 
             _isDownloading = true;
-            var productId = App.CurrentEventViewModel.ProductId.Value;
+            var productId = _productId;
 
             try
             {
@@ -382,20 +386,24 @@ namespace EventCheckIn.ViewModels
                             .ToListAsync();
                     }
 
+                    // The attendee rows point at the list row, so a new list is stored first.
+                    if (isFirstLoad)
+                    {
+                        using (var context = new ApplicationContext())
+                        {
+                            context.AddSpecialEntity(attendeeList);
+                            await context.SaveChangesAsync();
+                        }
+                    }
+
                     var unsyncedIds = storedInfos.Where(ali => !ali.IsCheckinSynchronized).Select(ali => ali.AttendeeListInfoId).ToList();
                     await CheckInHelper.ReplaceAttendeeListInfos(
                         storedInfos.Where(ali => !unsyncedIds.Contains(ali.AttendeeListInfoId)),
                         attendeeListInfos.Where(ali => !unsyncedIds.Contains(ali.AttendeeListInfoId)));
 
-                    // The list row goes last: until it is stored, the next load is again a full one.
-                    using (var context = new ApplicationContext())
+                    if (!isFirstLoad)
                     {
-                        if (isFirstLoad)
-                        {
-                            context.AddSpecialEntity(attendeeList);
-                            await context.SaveChangesAsync();
-                        }
-                        else
+                        using (var context = new ApplicationContext())
                         {
                             await _attendeesRepository.UpdateLastUpdateDate(attendeeList, context);
                         }
@@ -434,7 +442,7 @@ namespace EventCheckIn.ViewModels
             using (var context = new ApplicationContext())
             {
                 countOfUnsynced = await context.AttendeeListInfosWithoutReferenceProps
-                    .CountAsync(ali => ali.AttendeeListId == App.CurrentEventViewModel.ProductId.Value && !ali.IsCheckinSynchronized);
+                    .CountAsync(ali => ali.AttendeeListId == _productId && !ali.IsCheckinSynchronized);
             }
 
             App.CountOfUnsyncedCheckIns = countOfUnsynced;
@@ -464,7 +472,7 @@ namespace EventCheckIn.ViewModels
             IList<AttendeeListInfo> attendees;
             using (var context = new ApplicationContext())
             {
-                attendees = await _attendeesRepository.GetAttendeeListInfosAsync(App.CurrentEventViewModel.ProductId.Value,
+                attendees = await _attendeesRepository.GetAttendeeListInfosAsync(_productId,
                     skip, PageSize, context, SearchString?.Trim() ?? string.Empty);
             }
 
@@ -486,7 +494,7 @@ namespace EventCheckIn.ViewModels
             List<AttendeeListInfo> attendees;
             using (var context = new ApplicationContext())
             {
-                var productId = App.CurrentEventViewModel.ProductId.Value;
+                var productId = _productId;
                 attendees = await context.AttendeeListInfosProp
                     .Where(ali => ali.AttendeeListId == productId && registrationIds.Contains(ali.RegistrationId))
                     .ToListAsync();
@@ -520,7 +528,7 @@ namespace EventCheckIn.ViewModels
                 AttendeeListInfo = attendee,
                 AttendeeListInfoId = attendee.AttendeeListInfoId,
                 AttendeeListId = attendee.AttendeeListId,
-                ProductId = App.CurrentEventViewModel.ProductId.Value,
+                ProductId = _productId,
                 ProductVariantId = attendee.ProductVariantId,
                 RegistrantId = attendee.RegistrantId.GetValueOrDefault(),
                 RegistrationId = attendee.RegistrationId.GetValueOrDefault(),

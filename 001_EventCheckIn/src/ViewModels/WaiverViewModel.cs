@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using EventCheckIn.Constants;
+using EventCheckIn.DAL.Interfaces.Repositories;
 using EventCheckIn.DAL.Models.Attendees;
 using EventCheckIn.DAL.ViewModels.Attendees.Registrant;
 using EventCheckIn.DAL.ViewModels.CheckIns;
@@ -30,6 +31,7 @@ namespace EventCheckIn.ViewModels
         #region Fields
 
         private readonly IProductsApiService _productsApiService;
+        private readonly IWaiverRepository _waiverRepository;
         private readonly IInvoiceApiService _invoiceApiService;
         private readonly List<SignedWaiversDto> _signedWaivers = new List<SignedWaiversDto>();
         private List<Waiver> _waivers = new List<Waiver>();
@@ -79,6 +81,7 @@ namespace EventCheckIn.ViewModels
             Title = "Waiver";
             _productsApiService = DependencyLocator.Resolve<IProductsApiService>();
             _invoiceApiService = DependencyLocator.Resolve<IInvoiceApiService>();
+            _waiverRepository = DependencyLocator.Resolve<IWaiverRepository>();
 
             // Started on the main thread, so the page's items are only changed there.
             Device.BeginInvokeOnMainThread(async () => await InitAsync());
@@ -126,21 +129,11 @@ namespace EventCheckIn.ViewModels
                     return storedWaivers;
                 }
 
-                var waivers = waiverDtos.Select(wd => new Waiver
-                {
-                    WaiverId = wd.WaiverId,
-                    ProductId = productId,
-                    ErrorMessage = wd.ErrorMessage,
-                    Name = wd.Name,
-                    Content = wd.Content,
-                    WaiverVersionId = wd.WaiverVersionId,
-                    ProductVariantIds = string.Join(",", wd.ProductVariantIds ?? new List<long>()),
-                    AllVariants = wd.AllVariants
-                }).ToList();
+                var waivers = _waiverRepository.Map(waiverDtos, productId).ToList();
 
                 // The old rows are deleted and saved first: a waiver with the same id cannot be
                 // tracked twice in one save.
-                context.DeleteEntity(storedWaivers);
+                context.DeleteEntity<Waiver>(storedWaivers);
                 await context.SaveChangesAsync();
                 context.AddSpecialEntities(waivers);
                 await context.SaveChangesAsync();

@@ -51,7 +51,7 @@ namespace EventCheckIn.DAL.Models.Repositories
         public Waiver Map(WaiverDto waiverDto, long productId)
         {
             // ProductId comes from the argument, not the DTO. ProductVariantIds must not be null.
-            // The ids are joined with no separator, so ids 12 and 3 give "123", and an empty list
+            // The ids are joined with commas, so ids 12 and 3 give "12,3", and an empty list
             // gives "".
             return new Waiver
             {
@@ -61,7 +61,7 @@ namespace EventCheckIn.DAL.Models.Repositories
                 Name = waiverDto.Name,
                 Content = waiverDto.Content,
                 WaiverVersionId = waiverDto.WaiverVersionId,
-                ProductVariantIds = string.Concat(waiverDto.ProductVariantIds.Select(id => id.ToString())),
+                ProductVariantIds = string.Join(",", waiverDto.ProductVariantIds),
                 AllVariants = waiverDto.AllVariants
             };
         }

@@ -1,0 +1,198 @@
+using System.Collections.Generic;
+using System.Linq;
+using EventCheckIn.ViewModels;
+using EventCheckIn.ViewModels.Components;
+using EventCheckIn.ViewModels.Popups;
+using EventCheckIn.Views;
+using EventCheckIn.Views.Popups;
+using SignaturePad.Forms;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Headless;
+using Xunit;
+
+namespace EventCheckIn.Tests
+{
+    /// <summary>
+    /// The check-in list of "Spring 10K" (product 301) and the check-in steps its settings ask for.
+    /// </summary>
+    [Collection("App")]
+    public class CheckInTests
+    {
+        private readonly AppFixture _app;
+
+        public CheckInTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        /// <summary>
+        /// Signs in as the owner, stores the event's check-in steps through event set-up and
+        /// starts check-in; returns the list once it shows the attendees.
+        /// </summary>
+        private CheckInViewModel StartCheckIn(bool details, bool number, bool waiver)
+        {
+            _app.SignIn(_app.ShowSignIn(), "owner@example.test");
+            var host = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;
+            AppFixture.WaitUntil(() => host.Events.Any(e => e.Name == "Spring 10K") && !host.IsRefresh);
+            UiThread.Invoke(() => host.Events.First(e => e.Name == "Spring 10K").CheckInCommand.Execute(null));
+            var setup = (EventSetupViewModel)_app.WaitFor<EventSetupPage>().BindingContext;
+            AppFixture.WaitUntil(() => setup.RoleType != null && !setup.IsLoad);
+            UiThread.Invoke(() =>
+            {
+                setup.RegistrationDetails.Value = details;
+                setup.AssingingBibNumbers.Value = number;
+                setup.WaiverSign.Value = waiver;
+                setup.UpdateSettingsCommand.Execute(null);
+            });
+            AppFixture.WaitUntil(() => !setup.IsLoad && !setup.IsUpdateEnabled);
+            UiThread.Invoke(() => setup.StartCheckInCommand.Execute(null));
+
+            var list = (CheckInViewModel)_app.WaitFor<CheckInPage>().BindingContext;
+            AppFixture.WaitUntil(() => list.SearchCheckIn != null && list.SearchCheckIn.Count > 3 && !list.IsLoad && !list.IsRefresh, 30);
+            return list;
+        }
+
+        private static CheckInItemViewModel Row(CheckInViewModel list, long registrantId) =>
+            UiThread.Invoke(() => list.SearchCheckIn.First(r => r.RegistrantId == registrantId));
+
+        private string ServerStatus(long registrantId)
+        {
+            lock (_app.State.Sync)
+            {
+                return _app.State.FindRegistrant(registrantId).Latest()?.CheckinStatus;
+            }
+        }
+
+        private static IEnumerable<Element> Tree(Element element) =>
+            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Tree));
+
+        [Fact]
+        public void AttendeesAreDownloadedSearchedAndRefreshed()
+        {
+            var list = StartCheckIn(false, false, false);
+            string name;
+            lock (_app.State.Sync)
+            {
+                name = _app.State.FindRegistrant(7001).FirstName;
+            }
+
+            UiThread.Invoke(() =>
+            {
+                list.SearchString = name;
+                list.SearchAttendeeCommand.Execute(null);
+            });
+            AppFixture.WaitUntil(() => list.SearchCheckIn.Count >= 1 && list.SearchCheckIn.All(r => r.FirstName == name));
+
+            lock (_app.State.Sync)
+            {
+                var registration = _app.State.FindRegistrant(7001);
+                registration.FirstName = "Renamed";
+                registration.ChangedAt = ApiServer.ApiState.Now();
+            }
+            UiThread.Invoke(() =>
+            {
+                list.SearchString = "Renamed";
+                list.RefreshCommand.Execute(null);
+            });
+            AppFixture.WaitUntil(() => !list.IsRefresh && list.SearchCheckIn.Count == 1 && list.SearchCheckIn[0].FirstName == "Renamed", 30);
+        }
+
+        [Fact]
+        public void ACheckInWithEveryStepReachesTheServer()
+        {
+            var list = StartCheckIn(true, true, true);
+            UiThread.Invoke(() => Row(list, 7001).CommandCheckIn.Execute(null));
+
+            var details = (AttendeeInformationViewModel)_app.WaitFor<AttendeeInformationPage>().BindingContext;
+            UiThread.Invoke(() => details.NextCommand.Execute(null));
+
+            var number = (AttendeeIdViewModel)_app.WaitFor<AttendeeIdPage>().BindingContext;
+            UiThread.Invoke(() =>
+            {
+                number.ResulScanQrStr = "501";
+                number.NextCommand.Execute(null);
+            });
+
+            var waiverPage = _app.WaitFor<WaiverPage>();
+            AppFixture.WaitUntil(() => Tree(waiverPage).OfType<SignaturePadView>().Any());
+            UiThread.Invoke(() =>
+            {
+                var pad = Tree(waiverPage).OfType<SignaturePadView>().Single();
+                pad.AddStroke(new Point(1, 1), new Point(20, 12), new Point(40, 3));
+                ((WaiverItemViewModel)pad.BindingContext).DoneSigningCommand.Execute(null);
+            });
+
+            _app.WaitFor<CheckInSuccessPopup>();
+            lock (_app.State.Sync)
+            {
+                var registration = _app.State.FindRegistrant(7001);
+                Assert.Equal("CHECKEDIN", registration.Latest().CheckinStatus);
+                Assert.Equal("501", registration.BibNumber);
+                Assert.NotEmpty(registration.Latest().SignedWaivers);
+            }
+        }
+
+        [Fact]
+        public void ACheckedInAttendeeAsksAgainAndCanBeCheckedOut()
+        {
+            var list = StartCheckIn(false, false, false);
+            UiThread.Invoke(() => Row(list, 7002).CommandCheckIn.Execute(null));
+            var popup = _app.WaitFor<DoubleCheckInPopup>();
+            UiThread.Invoke(() => ((DoubleCheckInPopupViewModel)popup.BindingContext).CancelCommand.Execute(null));
+            _app.WaitFor<CheckInPage>();
+
+            UiThread.Invoke(() => Row(list, 7002).CommandCheckOut.Execute(null));
+            var checkOut = _app.WaitFor<CheckOutPopup>();
+            UiThread.Invoke(() => ((CheckOutPopupViewModel)checkOut.BindingContext).OkCommand.Execute(null));
+            AppFixture.WaitUntil(() => ServerStatus(7002) == "CHECKEDOUT" && !App.IsCheckOutPopupShow);
+            _app.WaitFor<CheckInPage>();
+        }
+
+        [Fact]
+        public void ATicketOutsideItsWindowIsNotCheckedIn()
+        {
+            var list = StartCheckIn(false, false, false);
+            UiThread.Invoke(() => Row(list, 7004).CommandCheckIn.Execute(null));
+            var popup = _app.WaitFor<CheckInNotAvailable>();
+            Assert.False(string.IsNullOrEmpty(UiThread.Invoke(() => popup.FindByName<Label>("Description").Text)));
+
+            UiThread.Invoke(() => ((CheckInNotAvailableViewModel)popup.BindingContext).CancelCommand.Execute(null));
+            _app.WaitFor<CheckInPage>();
+            Assert.NotEqual("CHECKEDIN", ServerStatus(7004));
+        }
+
+        [Fact]
+        public void ATakenAttendeeNumberIsRefused()
+        {
+            var list = StartCheckIn(false, true, false);
+            UiThread.Invoke(() => Row(list, 7006).CommandCheckIn.Execute(null));
+            var number = (AttendeeIdViewModel)_app.WaitFor<AttendeeIdPage>().BindingContext;
+            UiThread.Invoke(() =>
+            {
+                number.ResulScanQrStr = "101";
+                number.NextCommand.Execute(null);
+            });
+            _app.WaitFor<AreadyExistsPopup>();
+            Assert.NotEqual("CHECKEDIN", ServerStatus(7006));
+        }
+
+        [Fact]
+        public void AnOfflineCheckInIsSentWhenTheNetworkReturns()
+        {
+            var list = StartCheckIn(false, false, false);
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            try
+            {
+                UiThread.Invoke(() => Row(list, 7003).CommandCheckIn.Execute(null));
+                AppFixture.WaitUntil(() => list.CountOfUnsyncedCheckIns == 1);
+                Assert.NotEqual("CHECKEDIN", ServerStatus(7003));
+            }
+            finally
+            {
+                Connectivity.SetNetworkAccess(NetworkAccess.Internet, ConnectionProfile.WiFi);
+            }
+            AppFixture.WaitUntil(() => ServerStatus(7003) == "CHECKEDIN" && list.CountOfUnsyncedCheckIns == 0, 30);
+        }
+    }
+}
