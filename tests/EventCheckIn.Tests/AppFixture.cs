@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using EventCheckIn.ApiServer;
 using EventCheckIn.Droid;
 using EventCheckIn.ViewModels;
+using EventCheckIn.ViewModels.Components;
 using EventCheckIn.Views;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -104,6 +105,74 @@ namespace EventCheckIn.Tests
                 if (DateTime.UtcNow > end)
                     throw new TimeoutException("condition not met");
                 Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// Signs in and opens the named event, which shows event set-up under the menu.
+        /// </summary>
+        public EventSetupViewModel OpenEvent(string login, string name)
+        {
+            SignIn(ShowSignIn(), login);
+            var vm = (HostEventsViewModel)WaitFor<HostEventsPage>().BindingContext;
+            AppFixture.WaitUntil(() => vm.Events.Any(e => e.Name == name) && !vm.IsRefresh);
+            UiThread.Invoke(() => vm.Events.First(e => e.Name == name).CheckInCommand.Execute(null));
+
+            var setup = (EventSetupViewModel)WaitFor<EventSetupPage>().BindingContext;
+            AppFixture.WaitUntil(() => setup.RoleType != null && !setup.IsLoad);
+            Assert.IsType<MasterDetailPage>(UiThread.Invoke(() => Application.Current.MainPage));
+            return setup;
+        }
+
+        /// <summary>
+        /// Signs in as the owner, stores the event's check-in steps through event set-up and
+        /// starts check-in; returns the list once it shows the attendees.
+        /// </summary>
+        public CheckInViewModel StartCheckIn(bool details, bool number, bool waiver)
+        {
+            var setup = OpenEvent("owner@example.test", "Spring 10K");
+            UiThread.Invoke(() =>
+            {
+                setup.RegistrationDetails.Value = details;
+                setup.AssingingBibNumbers.Value = number;
+                setup.WaiverSign.Value = waiver;
+                setup.UpdateSettingsCommand.Execute(null);
+            });
+            AppFixture.WaitUntil(() => !setup.IsLoad && !setup.IsUpdateEnabled);
+            UiThread.Invoke(() => setup.StartCheckInCommand.Execute(null));
+
+            var list = (CheckInViewModel)WaitFor<CheckInPage>().BindingContext;
+            AppFixture.WaitUntil(() => list.SearchCheckIn != null && list.SearchCheckIn.Count > 3 && !list.IsLoad && !list.IsRefresh, 30);
+            return list;
+        }
+
+        /// <summary>
+        /// A new General ticket of "Spring 10K" on the server, with the code QR-{registrantId}.
+        /// </summary>
+        public void AddAttendee(long registrantId)
+        {
+            lock (State.Sync)
+            {
+                State.Registrations.Add(new Registration
+                {
+                    RegistrationId = registrantId - 2000,
+                    RegistrantId = registrantId,
+                    Uuid = $"QR-{registrantId}",
+                    ProductId = 301,
+                    ProductVariantId = 3011,
+                    FirstName = "Sam",
+                    LastName = $"Example{registrantId}",
+                    Email = $"sam{registrantId}@example.test",
+                    ChangedAt = ApiState.Now()
+                });
+            }
+        }
+
+        public string ServerStatus(long registrantId)
+        {
+            lock (State.Sync)
+            {
+                return State.FindRegistrant(registrantId).Latest()?.CheckinStatus;
             }
         }
 

@@ -26,51 +26,16 @@ namespace EventCheckIn.Tests
             _app = app;
         }
 
-        /// <summary>
-        /// Signs in as the owner, stores the event's check-in steps through event set-up and
-        /// starts check-in; returns the list once it shows the attendees.
-        /// </summary>
-        private CheckInViewModel StartCheckIn(bool details, bool number, bool waiver)
-        {
-            _app.SignIn(_app.ShowSignIn(), "owner@example.test");
-            var host = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;
-            AppFixture.WaitUntil(() => host.Events.Any(e => e.Name == "Spring 10K") && !host.IsRefresh);
-            UiThread.Invoke(() => host.Events.First(e => e.Name == "Spring 10K").CheckInCommand.Execute(null));
-            var setup = (EventSetupViewModel)_app.WaitFor<EventSetupPage>().BindingContext;
-            AppFixture.WaitUntil(() => setup.RoleType != null && !setup.IsLoad);
-            UiThread.Invoke(() =>
-            {
-                setup.RegistrationDetails.Value = details;
-                setup.AssingingBibNumbers.Value = number;
-                setup.WaiverSign.Value = waiver;
-                setup.UpdateSettingsCommand.Execute(null);
-            });
-            AppFixture.WaitUntil(() => !setup.IsLoad && !setup.IsUpdateEnabled);
-            UiThread.Invoke(() => setup.StartCheckInCommand.Execute(null));
-
-            var list = (CheckInViewModel)_app.WaitFor<CheckInPage>().BindingContext;
-            AppFixture.WaitUntil(() => list.SearchCheckIn != null && list.SearchCheckIn.Count > 3 && !list.IsLoad && !list.IsRefresh, 30);
-            return list;
-        }
-
-        private static CheckInItemViewModel Row(CheckInViewModel list, long registrantId) =>
+        public static CheckInItemViewModel Row(CheckInViewModel list, long registrantId) =>
             UiThread.Invoke(() => list.SearchCheckIn.First(r => r.RegistrantId == registrantId));
 
-        private string ServerStatus(long registrantId)
-        {
-            lock (_app.State.Sync)
-            {
-                return _app.State.FindRegistrant(registrantId).Latest()?.CheckinStatus;
-            }
-        }
-
-        private static IEnumerable<Element> Tree(Element element) =>
+        public static IEnumerable<Element> Tree(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Tree));
 
         [Fact]
         public void AttendeesAreDownloadedSearchedAndRefreshed()
         {
-            var list = StartCheckIn(false, false, false);
+            var list = _app.StartCheckIn(false, false, false);
             string name;
             lock (_app.State.Sync)
             {
@@ -101,7 +66,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void ACheckInWithEveryStepReachesTheServer()
         {
-            var list = StartCheckIn(true, true, true);
+            var list = _app.StartCheckIn(true, true, true);
             UiThread.Invoke(() => Row(list, 7001).CommandCheckIn.Execute(null));
 
             var details = (AttendeeInformationViewModel)_app.WaitFor<AttendeeInformationPage>().BindingContext;
@@ -136,7 +101,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void ACheckedInAttendeeAsksAgainAndCanBeCheckedOut()
         {
-            var list = StartCheckIn(false, false, false);
+            var list = _app.StartCheckIn(false, false, false);
             UiThread.Invoke(() => Row(list, 7002).CommandCheckIn.Execute(null));
             var popup = _app.WaitFor<DoubleCheckInPopup>();
             UiThread.Invoke(() => ((DoubleCheckInPopupViewModel)popup.BindingContext).CancelCommand.Execute(null));
@@ -145,27 +110,27 @@ namespace EventCheckIn.Tests
             UiThread.Invoke(() => Row(list, 7002).CommandCheckOut.Execute(null));
             var checkOut = _app.WaitFor<CheckOutPopup>();
             UiThread.Invoke(() => ((CheckOutPopupViewModel)checkOut.BindingContext).OkCommand.Execute(null));
-            AppFixture.WaitUntil(() => ServerStatus(7002) == "CHECKEDOUT" && !App.IsCheckOutPopupShow);
+            AppFixture.WaitUntil(() => _app.ServerStatus(7002) == "CHECKEDOUT" && !App.IsCheckOutPopupShow);
             _app.WaitFor<CheckInPage>();
         }
 
         [Fact]
         public void ATicketOutsideItsWindowIsNotCheckedIn()
         {
-            var list = StartCheckIn(false, false, false);
+            var list = _app.StartCheckIn(false, false, false);
             UiThread.Invoke(() => Row(list, 7004).CommandCheckIn.Execute(null));
             var popup = _app.WaitFor<CheckInNotAvailable>();
             Assert.False(string.IsNullOrEmpty(UiThread.Invoke(() => popup.FindByName<Label>("Description").Text)));
 
             UiThread.Invoke(() => ((CheckInNotAvailableViewModel)popup.BindingContext).CancelCommand.Execute(null));
             _app.WaitFor<CheckInPage>();
-            Assert.NotEqual("CHECKEDIN", ServerStatus(7004));
+            Assert.NotEqual("CHECKEDIN", _app.ServerStatus(7004));
         }
 
         [Fact]
         public void ATakenAttendeeNumberIsRefused()
         {
-            var list = StartCheckIn(false, true, false);
+            var list = _app.StartCheckIn(false, true, false);
             UiThread.Invoke(() => Row(list, 7006).CommandCheckIn.Execute(null));
             var number = (AttendeeIdViewModel)_app.WaitFor<AttendeeIdPage>().BindingContext;
             UiThread.Invoke(() =>
@@ -174,25 +139,25 @@ namespace EventCheckIn.Tests
                 number.NextCommand.Execute(null);
             });
             _app.WaitFor<AreadyExistsPopup>();
-            Assert.NotEqual("CHECKEDIN", ServerStatus(7006));
+            Assert.NotEqual("CHECKEDIN", _app.ServerStatus(7006));
         }
 
         [Fact]
         public void AnOfflineCheckInIsSentWhenTheNetworkReturns()
         {
-            var list = StartCheckIn(false, false, false);
+            var list = _app.StartCheckIn(false, false, false);
             Connectivity.SetNetworkAccess(NetworkAccess.None);
             try
             {
                 UiThread.Invoke(() => Row(list, 7003).CommandCheckIn.Execute(null));
                 AppFixture.WaitUntil(() => list.CountOfUnsyncedCheckIns == 1);
-                Assert.NotEqual("CHECKEDIN", ServerStatus(7003));
+                Assert.NotEqual("CHECKEDIN", _app.ServerStatus(7003));
             }
             finally
             {
                 Connectivity.SetNetworkAccess(NetworkAccess.Internet, ConnectionProfile.WiFi);
             }
-            AppFixture.WaitUntil(() => ServerStatus(7003) == "CHECKEDIN" && list.CountOfUnsyncedCheckIns == 0, 30);
+            AppFixture.WaitUntil(() => _app.ServerStatus(7003) == "CHECKEDIN" && list.CountOfUnsyncedCheckIns == 0, 30);
         }
     }
 }

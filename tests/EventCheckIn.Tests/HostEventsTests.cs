@@ -45,19 +45,6 @@ namespace EventCheckIn.Tests
             Assert.Equal("Spring 10K", UiThread.Invoke(() => vm.Events.Single().Name));
         }
 
-        private EventSetupViewModel OpenEvent(string login, string name)
-        {
-            _app.SignIn(_app.ShowSignIn(), login);
-            var vm = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;
-            AppFixture.WaitUntil(() => vm.Events.Any(e => e.Name == name) && !vm.IsRefresh);
-            UiThread.Invoke(() => vm.Events.First(e => e.Name == name).CheckInCommand.Execute(null));
-
-            var setup = (EventSetupViewModel)_app.WaitFor<EventSetupPage>().BindingContext;
-            AppFixture.WaitUntil(() => setup.RoleType != null && !setup.IsLoad);
-            Assert.IsType<MasterDetailPage>(UiThread.Invoke(() => Application.Current.MainPage));
-            return setup;
-        }
-
         [Fact]
         public void ARefreshShowsANewEvent()
         {
@@ -76,7 +63,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void SettingsUpdatedByAManagerReachTheServerAndLockStaff()
         {
-            var setup = OpenEvent("manager@example.test", "Spring 10K");
+            var setup = _app.OpenEvent("manager@example.test", "Spring 10K");
             UiThread.Invoke(() =>
             {
                 setup.AssingingBibNumbers.Value = false;
@@ -93,7 +80,7 @@ namespace EventCheckIn.Tests
                 }
             });
 
-            var staff = OpenEvent("staff@example.test", "Spring 10K");
+            var staff = _app.OpenEvent("staff@example.test", "Spring 10K");
             UiThread.Invoke(() =>
             {
                 Assert.False(staff.RegistrationDetails.IsEnabled);
@@ -104,7 +91,7 @@ namespace EventCheckIn.Tests
         [Fact]
         public void CheckInStartsAndTheEventCanBeChanged()
         {
-            var setup = OpenEvent("owner@example.test", "Spring 10K");
+            var setup = _app.OpenEvent("owner@example.test", "Spring 10K");
             UiThread.Invoke(() => setup.StartCheckInCommand.Execute(null));
             var list = (CheckInViewModel)_app.WaitFor<CheckInPage>().BindingContext;
             AppFixture.WaitUntil(() => list.SearchCheckIn != null && list.SearchCheckIn.Count > 0 && !list.IsLoad);
