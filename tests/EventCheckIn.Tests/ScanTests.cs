@@ -44,6 +44,7 @@ namespace EventCheckIn.Tests
             AppFixture.WaitUntil(() => scanner.IsScan);
             UiThread.Invoke(() => scanner.CheckInCommand.Execute(null));
             AppFixture.WaitUntil(() => _app.ServerStatus(7201) == "CHECKEDIN");
+            _app.WaitFor<CheckInSuccessPopup>();
         }
 
         [Fact]
