@@ -147,24 +147,30 @@ namespace EventCheckIn.Tests
         }
 
         /// <summary>
-        /// A new General ticket of "Spring 10K" on the server, with the code QR-{registrantId}.
+        /// A new attendee on the server, with the code QR-{registrantId}: by default a General
+        /// ticket of "Spring 10K", checked in at checkedInAt when one is given.
         /// </summary>
-        public void AddAttendee(long registrantId)
+        public void AddAttendee(long registrantId, long productId = 301, long variantId = 3011, DateTimeOffset? checkedInAt = null)
         {
             lock (State.Sync)
             {
-                State.Registrations.Add(new Registration
+                var registration = new Registration
                 {
                     RegistrationId = registrantId - 2000,
                     RegistrantId = registrantId,
                     Uuid = $"QR-{registrantId}",
-                    ProductId = 301,
-                    ProductVariantId = 3011,
+                    ProductId = productId,
+                    ProductVariantId = variantId,
                     FirstName = "Sam",
                     LastName = $"Example{registrantId}",
                     Email = $"sam{registrantId}@example.test",
                     ChangedAt = ApiState.Now()
-                });
+                };
+                if (checkedInAt != null)
+                {
+                    registration.Checkins.Add(new CheckinRecord { CheckinStatus = "CHECKEDIN", CheckinDate = checkedInAt.Value.ToUnixTimeMilliseconds() });
+                }
+                State.Registrations.Add(registration);
             }
         }
 

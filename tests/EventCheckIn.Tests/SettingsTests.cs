@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using EventCheckIn.ApiServer;
 using EventCheckIn.ViewModels;
 using EventCheckIn.Views;
 using EventCheckIn.Views.Popups;
@@ -22,34 +21,14 @@ namespace EventCheckIn.Tests
             _app = app;
         }
 
-        private void AddCheckedIn(long registrantId, DateTimeOffset checkedInAt)
-        {
-            lock (_app.State.Sync)
-            {
-                var registration = new Registration
-                {
-                    RegistrationId = registrantId - 2000,
-                    RegistrantId = registrantId,
-                    Uuid = $"QR-{registrantId}",
-                    ProductId = 306,
-                    ProductVariantId = 3061,
-                    FirstName = "Kim",
-                    LastName = $"Example{registrantId}",
-                    ChangedAt = ApiState.Now()
-                };
-                registration.Checkins.Add(new CheckinRecord { CheckinStatus = "CHECKEDIN", CheckinDate = checkedInAt.ToUnixTimeMilliseconds() });
-                _app.State.Registrations.Add(registration);
-            }
-        }
-
         [Fact]
         public void StatsCountTodayTheWholeEventAndADay()
         {
             var now = DateTimeOffset.Now;
             var otherDay = now.AddDays(-3);
-            AddCheckedIn(7611, now.AddMinutes(-1));
-            AddCheckedIn(7612, now.AddMinutes(-2));
-            AddCheckedIn(7613, otherDay);
+            _app.AddAttendee(7611, 306, 3061, now.AddMinutes(-1));
+            _app.AddAttendee(7612, 306, 3061, now.AddMinutes(-2));
+            _app.AddAttendee(7613, 306, 3061, otherDay);
 
             _app.SignIn(_app.ShowSignIn(), "owner@example.test");
             var host = (HostEventsViewModel)_app.WaitFor<HostEventsPage>().BindingContext;

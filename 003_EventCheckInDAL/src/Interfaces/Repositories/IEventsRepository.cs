@@ -1,9 +1,9 @@
-using EventCheckIn.DAL.ViewModels.Events;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using EventCheckIn.DAL.Contexts;
 using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
 using EventCheckIn.DAL.Models.Events;
+using EventCheckIn.DAL.ViewModels.Events;
 
 namespace EventCheckIn.DAL.Interfaces.Repositories
 {

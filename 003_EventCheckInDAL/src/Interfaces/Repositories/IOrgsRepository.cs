@@ -1,8 +1,8 @@
-using EventCheckIn.DAL.ViewModels;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using EventCheckIn.DAL.Contexts;
 using EventCheckIn.DAL.Models;
+using EventCheckIn.DAL.ViewModels;
 
 namespace EventCheckIn.DAL.Interfaces.Repositories
 {

@@ -1,7 +1,7 @@
-using EventCheckIn.DAL.ViewModels.Attendees;
-using EventCheckIn.DAL.Models.Attendees;
 using System.Collections.Generic;
 using EventCheckIn.DAL.Contexts;
+using EventCheckIn.DAL.Models.Attendees;
+using EventCheckIn.DAL.ViewModels.Attendees;
 
 namespace EventCheckIn.DAL.Interfaces.Repositories
 {
