@@ -44,7 +44,7 @@ namespace EventCheckIn.Tests
 
             UiThread.Invoke(() => App.CurrentMenuViewModel.GoToStatsCommand.Execute(null));
             var stats = (StatsEventViewModel)_app.WaitFor<StatsEventPage>().BindingContext;
-            AppFixture.WaitUntil(() => !stats.IsRefresh && stats.CountOfCheckIn == 3);
+            AppFixture.WaitUntil(() => !stats.IsLoad && !stats.IsRefresh && stats.CountOfCheckIn == 3);
             Assert.Equal(4, stats.CountOfTicket);
 
             UiThread.Invoke(() => stats.TodayCommand.Execute(null));
