@@ -48,6 +48,20 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
+        public void AScannedAttendeeAlreadyCheckedInAsksFirst()
+        {
+            _app.AddAttendee(7204, checkedInAt: System.DateTimeOffset.Now.AddMinutes(-5));
+            var scanner = OpenScanner(_app.StartCheckIn(false, false, false));
+
+            Scan("QR-7204");
+            AppFixture.WaitUntil(() => scanner.IsScan);
+            UiThread.Invoke(() => scanner.CheckInCommand.Execute(null));
+            var popup = _app.WaitFor<DoubleCheckInPopup>();
+            UiThread.Invoke(() => ((DoubleCheckInPopupViewModel)popup.BindingContext).CancelCommand.Execute(null));
+            _app.WaitFor<ScanCheckInPage>();
+        }
+
+        [Fact]
         public void AnUnknownCodeIsRefusedUntilClosed()
         {
             OpenScanner(_app.StartCheckIn(false, false, false));
