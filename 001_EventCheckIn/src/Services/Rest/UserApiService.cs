@@ -1,24 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Http;
 using System.Threading.Tasks;
 using EventCheckIn.Constants;
 using EventCheckIn.DAL.ViewModels;
 using EventCheckIn.Services.Interfaces;
 using EventCheckIn.Services.Interfaces.Rest;
 using EventCheckIn.Services.Rest.Base;
+using EventCheckIn.ViewModels.Base;
 using Newtonsoft.Json;
 
 namespace EventCheckIn.Services.Rest
 {
     public class UserApiService : BaseRestService<IUserApiRestService>, IUserApiService
     {
-        private BaseRequestRestService RequestRestService { get; }
-
         public UserApiService() : base(EnvironmentConfig.Current.UserUrl)
         {
-            RequestRestService = new BaseRequestRestService();
         }
 
         /// <summary>
@@ -42,24 +39,12 @@ namespace EventCheckIn.Services.Rest
             }
         }
 
-        public async Task<IEnumerable<OrgsDto>> GetOrgsByOrgsIds(IEnumerable<long> ids)
+        /// <summary>
+        /// The same orgs list request as the org service makes, so it is sent through it.
+        /// </summary>
+        public Task<IEnumerable<OrgsDto>> GetOrgsByOrgsIds(IEnumerable<long> ids)
         {
-            try
-            {
-                var response = await RequestRestService.SendAsync(true, HttpMethod.Post,
-                    new Uri($"{EnvironmentConfig.Current.OrgUrl}/orgservice/rest/v1/orgs/list"),
-                    JsonConvert.SerializeObject(ids), 60);
-                if (response.StatusCode != HttpStatusCode.OK)
-                {
-                    return null;
-                }
-
-                return JsonConvert.DeserializeObject<List<OrgsDto>>(await response.Content.ReadAsStringAsync());
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return DependencyLocator.Resolve<IOrgsApiService>().GetOrgsByOrgsIds(ids);
         }
     }
 }
