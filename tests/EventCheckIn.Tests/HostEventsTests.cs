@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using EventCheckIn.Constants;
 using EventCheckIn.ViewModels;
+using EventCheckIn.ViewModels.Components;
 using EventCheckIn.ViewModels.Popups;
 using EventCheckIn.Views.Popups;
 using Xamarin.Forms;
@@ -66,7 +67,9 @@ namespace EventCheckIn.Tests
             var setup = _app.OpenEvent("manager@example.test", "Spring 10K");
             UiThread.Invoke(() =>
             {
+                Assert.True(setup.AssingingBibNumbers.IsLocked);
                 setup.AssingingBibNumbers.Value = false;
+                setup.AttendeeNumIsLockedToggleCommand.Execute(null);
                 setup.RegDetailsIsLockedToggleCommand.Execute(null);
                 Assert.True(setup.IsUpdateEnabled);
                 setup.UpdateSettingsCommand.Execute(null);
@@ -76,7 +79,7 @@ namespace EventCheckIn.Tests
                 lock (_app.State.Sync)
                 {
                     var settings = _app.State.FindProduct(301).CheckInSettings;
-                    return settings != null && !settings.AssingingBibNumbers && settings.RegistrationDetailsIsLocked;
+                    return settings != null && !settings.AssingingBibNumbers && !settings.AssingingBibNumbersIsLocked && settings.RegistrationDetailsIsLocked;
                 }
             });
 
@@ -85,6 +88,38 @@ namespace EventCheckIn.Tests
             {
                 Assert.False(staff.RegistrationDetails.IsEnabled);
                 Assert.True(staff.AssingingBibNumbers.IsEnabled);
+            });
+        }
+
+        [Fact]
+        public void EventSetupStartsFromTheServersSettingsWithTheirLocks()
+        {
+            lock (_app.State.Sync)
+            {
+                var product = new ApiServer.Product { ProductId = 307 };
+                product.Variants.Add(new ApiServer.Variant { ProductId = 307, ProductVariantId = 3071, Name = "Adult" });
+                product.Variants.Add(new ApiServer.Variant { ProductId = 307, ProductVariantId = 3072, Name = "Child" });
+                product.Variants.Add(new ApiServer.Variant { ProductId = 307, ProductVariantId = 3073, Name = "Family" });
+                product.CheckInSettings = new ApiServer.CheckInSettings
+                {
+                    Id = 7, ProductId = 307, ProductVariantIds = { 3071, 3072 },
+                    RegistrationDetailsIsLocked = true, AssingingBibNumbersIsLocked = true, ProductVariantsIsLocked = true
+                };
+                _app.State.Products.Add(product);
+                _app.State.Events.Add(new ApiServer.Event { EventId = 207, OrgId = 101, Name = "Harbour Swim", ProductId = 307, Live = true });
+                _app.State.Memberships.Single(m => m.UserId == 3).ProductAccessList.Add("307");
+            }
+
+            var staff = _app.OpenEvent("staff@example.test", "Harbour Swim");
+            AppFixture.WaitUntil(() => staff.ProductVariantsCollection.Count == 3);
+            UiThread.Invoke(() =>
+            {
+                Assert.False((bool)staff.RegistrationDetails.Value);
+                Assert.False((bool)staff.AssingingBibNumbers.Value);
+                Assert.True(staff.RegistrationDetails.IsLocked && staff.AssingingBibNumbers.IsLocked && staff.ProductVariants.IsLocked);
+                Assert.False(staff.RegistrationDetails.IsEnabled || staff.AssingingBibNumbers.IsEnabled || staff.ProductVariants.IsEnabled);
+                Assert.Equal(new[] { "Adult", "Child" }, staff.SelectedProductVariantsCollection.Cast<ListItemViewModel>().Select(v => v.Name));
+                Assert.Equal(SelectionMode.None, staff.ProductVariantsSelectionMode);
             });
         }
 

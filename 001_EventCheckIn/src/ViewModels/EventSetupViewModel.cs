@@ -300,21 +300,28 @@ namespace EventCheckIn.ViewModels {
 		#region Set Up option values
 
 		private async Task InitCheckInSettingsAsync() {
+			// Online, the settings the event has on the server replace the stored ones. Offline,
+			// or when the server has none, the stored row or else the defaults stand.
+			var serverCheckInSettings = ConnectivityHelper.Current.IsConnected
+				? await _productsApiService.GetProductCheckinSettings(App.CurrentEventViewModel.ProductId.Value)
+				: null;
+
 			using (var context = new ApplicationContext()) {
 				var existingCheckInSettings =
 					await _eventsRepository.GetCheckInSettingsByProductIdAsync(
 						App.CurrentEventViewModel.ProductId.Value, context);
 
-				// If no local settings exist yet, the constructor defaults are saved. They then
-				// become the initial values, because InitValues reads _checkInSettings.
+				// If no local settings exist yet, the server's or else the constructor defaults
+				// are saved. They then become the initial values, because InitValues reads
+				// _checkInSettings.
 				if (existingCheckInSettings == null) {
-					existingCheckInSettings = _checkInSettings;
+					existingCheckInSettings = _checkInSettings = serverCheckInSettings ?? _checkInSettings;
 
 					await _eventsRepository.CreateAsync(existingCheckInSettings, IsNoWaiver, context);
 					return;
 				}
 
-				_checkInSettings = existingCheckInSettings;
+				_checkInSettings = serverCheckInSettings ?? existingCheckInSettings;
 
 				await UpdateCheckInSettingsAsync(context);
 			}

@@ -18,6 +18,8 @@ namespace EventCheckIn.Services.Interfaces
 
         Task<ProductDto> GetVariantsByProductIdSpecial(long productId);
 
+        Task<ProductCheckInSettings> GetProductCheckinSettings(long productId);
+
         Task<HttpStatusCode> UpdateProductCheckinSettings(ProductCheckInSettings checkInSettings);
     }
 }

@@ -11,6 +11,7 @@ using EventCheckIn.Services.Interfaces;
 using EventCheckIn.Services.Interfaces.Rest;
 using EventCheckIn.Services.Rest.Base;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace EventCheckIn.Services.Rest
@@ -63,6 +64,31 @@ namespace EventCheckIn.Services.Rest
                     return null;
                 }
                 return JsonConvert.DeserializeObject<ProductDto>(await response.Content.ReadAsStringAsync());
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Reads the event's check-in settings, lock flags included, from the service's camel case;
+        /// the variant id array becomes the local comma string, and the server's id is not taken
+        /// as the local row's. Null on non-200 or exception.
+        /// </summary>
+        public async Task<ProductCheckInSettings> GetProductCheckinSettings(long productId)
+        {
+            try
+            {
+                var response = await GetService(EnvironmentConfig.Current.ProductUrl).GetProductCheckinSettings(productId);
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    return null;
+                }
+                var body = JObject.Parse(await response.Content.ReadAsStringAsync());
+                body.Remove("id");
+                body["productVariantIds"] = body["productVariantIds"] is JArray ids && ids.Count > 0 ? string.Join(",", ids) : null;
+                return body.ToObject<ProductCheckInSettings>();
             }
             catch (Exception)
             {
