@@ -377,7 +377,7 @@ namespace EventCheckIn.ApiServer
                 }
                 var now = ApiState.Now();
                 var rows = c.S.Registrations
-                    .Where(r => r.ProductId == productId && (from == null || r.ChangedAt >= from) && (to == null || r.ChangedAt < to))
+                    .Where(r => r.ProductId == productId && r.Status != "CANCELLED" && (from == null || r.ChangedAt >= from) && (to == null || r.ChangedAt < to))
                     .Select(r => Wire.AttendeeRow(c.S, r)).ToList();
                 return Ok(new { attendeeListInfoDtos = rows, serverTime = now, totalPotentialCheckins = c.S.PotentialCheckins(product) });
             }));

@@ -1,13 +1,11 @@
 // Local stand-in for the NuGet package Xamarin.Forms.Extended.InfiniteScrolling
 // (Xamarin.Forms.Extended.InfiniteScrollBehavior). When the ListView reports its last item
 // appearing (ItemAppearing, sent by the renderer on a device or by ListView.SendCellAppearing in a
-// test), it loads more: through the ItemsSource's IInfiniteScrollLoader, or else the bound
-// LoadMoreCommand, and keeps IsLoadingMore true while that runs.
+// test), it loads more through the ItemsSource's IInfiniteScrollLoader, and keeps IsLoadingMore
+// true while that runs.
 using System;
 using System.Collections;
 using System.Linq;
-using System.Threading.Tasks;
-using System.Windows.Input;
 
 namespace Xamarin.Forms.Extended
 {
@@ -16,21 +14,12 @@ namespace Xamarin.Forms.Extended
         public static readonly BindableProperty IsLoadingMoreProperty = BindableProperty.Create(nameof(IsLoadingMore),
             typeof(bool), typeof(InfiniteScrollBehavior), false, BindingMode.OneWayToSource);
 
-        public static readonly BindableProperty LoadMoreCommandProperty =
-            BindableProperty.Create(nameof(LoadMoreCommand), typeof(ICommand), typeof(InfiniteScrollBehavior), null);
-
         private ListView _listView;
 
         public bool IsLoadingMore
         {
             get { return (bool)GetValue(IsLoadingMoreProperty); }
             set { SetValue(IsLoadingMoreProperty, value); }
-        }
-
-        public ICommand LoadMoreCommand
-        {
-            get { return (ICommand)GetValue(LoadMoreCommandProperty); }
-            set { SetValue(LoadMoreCommandProperty, value); }
         }
 
         protected override void OnAttachedTo(ListView bindable)
@@ -59,11 +48,20 @@ namespace Xamarin.Forms.Extended
 
         private async void OnItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            if (IsLoadingMore || _listView == null || !IsLastItem(_listView.ItemsSource, e))
+            if (IsLoadingMore || _listView == null || !IsLastItem(_listView.ItemsSource, e)
+                || !(_listView.ItemsSource is IInfiniteScrollLoader loader) || !loader.CanLoadMore)
             {
                 return;
             }
-            await LoadMoreAsync(_listView.ItemsSource);
+            IsLoadingMore = true;
+            try
+            {
+                await loader.LoadMoreAsync();
+            }
+            finally
+            {
+                IsLoadingMore = false;
+            }
         }
 
         private static bool IsLastItem(IEnumerable items, ItemVisibilityEventArgs e)
@@ -82,40 +80,6 @@ namespace Xamarin.Forms.Extended
                 return e.ItemIndex == list.Count - 1;
             }
             return Equals(list[list.Count - 1], e.Item);
-        }
-
-        private async Task LoadMoreAsync(IEnumerable items)
-        {
-            if (items is IInfiniteScrollLoader loader)
-            {
-                if (!loader.CanLoadMore)
-                {
-                    return;
-                }
-                IsLoadingMore = true;
-                try
-                {
-                    await loader.LoadMoreAsync();
-                }
-                finally
-                {
-                    IsLoadingMore = false;
-                }
-                return;
-            }
-            var command = LoadMoreCommand;
-            if (command != null && command.CanExecute(null))
-            {
-                IsLoadingMore = true;
-                try
-                {
-                    command.Execute(null);
-                }
-                finally
-                {
-                    IsLoadingMore = false;
-                }
-            }
         }
     }
 }

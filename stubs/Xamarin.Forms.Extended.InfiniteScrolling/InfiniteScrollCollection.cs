@@ -28,12 +28,6 @@ namespace Xamarin.Forms.Extended
 
         public Func<bool> OnCanLoadMore { get; set; }
 
-        public Action OnBeforeLoadMore { get; set; }
-
-        public Action OnAfterLoadMore { get; set; }
-
-        public Action<Exception> OnError { get; set; }
-
         public bool CanLoadMore
         {
             get { return OnCanLoadMore?.Invoke() ?? true; }
@@ -41,25 +35,13 @@ namespace Xamarin.Forms.Extended
 
         public async Task LoadMoreAsync()
         {
-            try
+            var items = OnLoadMore != null ? await OnLoadMore() : null;
+            if (items != null)
             {
-                OnBeforeLoadMore?.Invoke();
-                var items = OnLoadMore != null ? await OnLoadMore() : null;
-                if (items != null)
+                foreach (var item in items)
                 {
-                    foreach (var item in items)
-                    {
-                        Add(item);
-                    }
+                    Add(item);
                 }
-            }
-            catch (Exception e) when (OnError != null)
-            {
-                OnError(e);
-            }
-            finally
-            {
-                OnAfterLoadMore?.Invoke();
             }
         }
     }

@@ -128,9 +128,9 @@ namespace EventCheckIn.Tests
         /// Signs in as the owner, stores the event's check-in steps through event set-up and
         /// starts check-in; returns the list once it shows the attendees.
         /// </summary>
-        public CheckInViewModel StartCheckIn(bool details, bool number, bool waiver)
+        public CheckInViewModel StartCheckIn(bool details, bool number, bool waiver, string eventName = "Spring 10K")
         {
-            var setup = OpenEvent("owner@example.test", "Spring 10K");
+            var setup = OpenEvent("owner@example.test", eventName);
             UiThread.Invoke(() =>
             {
                 setup.RegistrationDetails.Value = details;

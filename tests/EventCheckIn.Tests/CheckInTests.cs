@@ -64,6 +64,38 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
+        public void PagesLoadedAfterACheckInShowEveryAttendeeOnce()
+        {
+            lock (_app.State.Sync)
+            {
+                var product = new ApiServer.Product { ProductId = 308 };
+                product.Variants.Add(new ApiServer.Variant { ProductId = 308, ProductVariantId = 3081, Name = "General" });
+                _app.State.Products.Add(product);
+                _app.State.Events.Add(new ApiServer.Event { EventId = 208, OrgId = 101, Name = "City Marathon", ProductId = 308, Live = true });
+            }
+            for (long registrantId = 8001; registrantId <= 8118; registrantId++)
+            {
+                _app.AddAttendee(registrantId, 308, 3081);
+            }
+            var list = _app.StartCheckIn(false, false, false, "City Marathon");
+            Assert.Equal(50, UiThread.Invoke(() => list.SearchCheckIn.Count));
+
+            UiThread.Invoke(() => Row(list, 8002).CommandCheckIn.Execute(null));
+            _app.WaitFor<CheckInSuccessPopup>();
+            AppFixture.WaitUntil(() => Row(list, 8002).IsCheckIn);
+
+            // The infinite scroll loads the next page each time the list's last row appears.
+            var rows = _app.WaitFor<CheckInPage>().FindByName<ListView>("AttendeesList");
+            foreach (var expected in new[] { 100, 118 })
+            {
+                UiThread.Invoke(() => rows.SendCellAppearing(new TextCell { BindingContext = list.SearchCheckIn.Last() }));
+                AppFixture.WaitUntil(() => list.SearchCheckIn.Count == expected && !list.IsBusy);
+            }
+            var ids = UiThread.Invoke(() => list.SearchCheckIn.Select(r => r.RegistrantId).ToList());
+            Assert.Equal(Enumerable.Range(8001, 118).Select(i => (long)i), ids);
+        }
+
+        [Fact]
         public void ACheckInWithEveryStepReachesTheServer()
         {
             var list = _app.StartCheckIn(true, true, true);

@@ -342,7 +342,8 @@ namespace EventCheckIn.Models
         /// <summary>
         /// Leaving out skip drops the first 50000 rows. A blank search loads check-ins, answers and
         /// related products. The word search below uses AttendeeListInfos without these includes,
-        /// so those collections are not loaded there.
+        /// so those collections are not loaded there. Both page in registration order, so a row
+        /// re-saved by a check-in keeps its place.
         /// </summary>
         public async Task<IList<AttendeeListInfo>> GetAttendeeListInfosProp(long id, int skip = 50000, int take = int.MaxValue,string searchString="" )
         {
@@ -350,7 +351,7 @@ namespace EventCheckIn.Models
             {
                 try
                 {
-                    return await AttendeeListInfosProp.Where(ali => ali.AttendeeListId == id).Skip(skip).Take(take).ToListAsync();
+                    return await AttendeeListInfosProp.Where(ali => ali.AttendeeListId == id).OrderBy(ali => ali.RegistrationId).Skip(skip).Take(take).ToListAsync();
                 }
                 catch (Exception)
                 {
@@ -371,7 +372,7 @@ namespace EventCheckIn.Models
                 (ali.BibNumber != null && ali.BibNumber.ToLower().Contains(word.ToLower())) || (ali.TeamName != null && ali.TeamName.ToLower().Contains(word.ToLower()))));               
             }
 
-            return  await attendeesLists.Skip(skip).Take(take).ToListAsync();
+            return  await attendeesLists.OrderBy(ali => ali.RegistrationId).Skip(skip).Take(take).ToListAsync();
         }
 
         public async Task<bool> Any<TEntity>() where TEntity : class

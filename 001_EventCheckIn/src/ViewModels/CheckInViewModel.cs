@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -19,6 +18,7 @@ using EventCheckIn.Views.Popups;
 using Microsoft.EntityFrameworkCore;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Extended;
 
 namespace EventCheckIn.ViewModels
 {
@@ -44,7 +44,7 @@ namespace EventCheckIn.ViewModels
         private readonly long _productId;
         private readonly TimerHelper _timer;
 
-        private ObservableCollection<CheckInItemViewModel> _searchCheckIn = new ObservableCollection<CheckInItemViewModel>();
+        private InfiniteScrollCollection<CheckInItemViewModel> _searchCheckIn = new InfiniteScrollCollection<CheckInItemViewModel>();
         private string _searchString = string.Empty;
         private int _countOfUnsyncedCheckIns;
         private bool _isNetwork;
@@ -64,7 +64,6 @@ namespace EventCheckIn.ViewModels
         /// False once a page came back shorter than PageSize, so scrolling stops asking for more.
         /// </summary>
         private bool _canLoadMore;
-        private bool _isLoadingMore;
         private bool _isDownloading;
 
         #endregion
@@ -78,7 +77,10 @@ namespace EventCheckIn.ViewModels
 
         public ProductDto Product { get; set; }
 
-        public ObservableCollection<CheckInItemViewModel> SearchCheckIn
+        /// <summary>
+        /// The list's infinite scroll asks it for the next page when its last row appears.
+        /// </summary>
+        public InfiniteScrollCollection<CheckInItemViewModel> SearchCheckIn
         {
             get => _searchCheckIn;
             set => SetProperty(ref _searchCheckIn, value);
@@ -244,11 +246,6 @@ namespace EventCheckIn.ViewModels
             await ReloadAsync();
             IsRefresh = false;
         });
-
-        /// <summary>
-        /// Run by the list's infinite scroll when its last row appears.
-        /// </summary>
-        public ICommand LoadMoreCommand => new Command(async () => await LoadMoreAsync());
 
         #endregion
 
@@ -430,7 +427,11 @@ namespace EventCheckIn.ViewModels
         private async Task ReloadAsync()
         {
             var rows = await ReadRowsAsync(0);
-            SearchCheckIn = new ObservableCollection<CheckInItemViewModel>(rows);
+            SearchCheckIn = new InfiniteScrollCollection<CheckInItemViewModel>(rows)
+            {
+                OnLoadMore = LoadMoreAsync,
+                OnCanLoadMore = () => _canLoadMore
+            };
             _canLoadMore = rows.Count == PageSize;
 
             var isSearch = !string.IsNullOrWhiteSpace(SearchString);
@@ -448,20 +449,11 @@ namespace EventCheckIn.ViewModels
             App.CountOfUnsyncedCheckIns = countOfUnsynced;
         }
 
-        private async Task LoadMoreAsync()
+        private async Task<IEnumerable<CheckInItemViewModel>> LoadMoreAsync()
         {
-            if (_isLoadingMore || !_canLoadMore)
-                return;
-
-            _isLoadingMore = true;
             var rows = await ReadRowsAsync(SearchCheckIn.Count);
-            foreach (var row in rows)
-            {
-                SearchCheckIn.Add(row);
-            }
-
             _canLoadMore = rows.Count == PageSize;
-            _isLoadingMore = false;
+            return rows;
         }
 
         /// <summary>
