@@ -160,18 +160,29 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
-        public void ATakenAttendeeNumberIsRefused()
+        public void AnotherAttendeesNumberIsRefusedAndTheAttendeesOwnIsKept()
         {
+            _app.AddAttendee(7205);
+            _app.AddAttendee(7206);
+            lock (_app.State.Sync)
+            {
+                _app.State.FindRegistrant(7205).BibNumber = "B-5";
+                _app.State.FindRegistrant(7206).BibNumber = "B-6";
+            }
             var list = _app.StartCheckIn(false, true, false);
-            UiThread.Invoke(() => Row(list, 7006).CommandCheckIn.Execute(null));
+            UiThread.Invoke(() => Row(list, 7205).CommandCheckIn.Execute(null));
             var number = (AttendeeIdViewModel)_app.WaitFor<AttendeeIdPage>().BindingContext;
             UiThread.Invoke(() =>
             {
-                number.ResulScanQrStr = "101";
+                number.ResulScanQrStr = "B-6";
+                Assert.Equal(Color.Red, number.IsDoubleBibColor);
+                number.ResulScanQrStr = "B-5";
+                Assert.Equal(Color.Black, number.IsDoubleBibColor);
+                number.ResulScanQrStr = "B-6";
                 number.NextCommand.Execute(null);
             });
             _app.WaitFor<AreadyExistsPopup>();
-            Assert.NotEqual("CHECKEDIN", _app.ServerStatus(7006));
+            Assert.NotEqual("CHECKEDIN", _app.ServerStatus(7205));
         }
 
         [Fact]

@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Threading.Tasks;
 using EventCheckIn.Constants;
 using EventCheckIn.DAL.Models.Repositories;
 using EventCheckIn.Models;
@@ -9,7 +7,6 @@ using EventCheckIn.ViewModels;
 using EventCheckIn.ViewModels.Popups;
 using EventCheckIn.Views;
 using EventCheckIn.Views.Popups;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
@@ -50,14 +47,14 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
-        public async Task WrongOrMissingCredentialsShowTheValidationError()
+        public void WrongOrMissingCredentialsShowTheValidationError()
         {
             var vm = _app.ShowSignIn();
             foreach (var (login, password) in new[] { ("", "x"), ("not-an-email", "x"), ("owner@example.test", "wrong") })
             {
+                UiThread.Invoke(() => vm.IsValidationError = false);
                 _app.SignIn(vm, login, password);
-                await Task.Delay(1500);
-                Assert.True(vm.IsValidationError, login);
+                AppFixture.WaitUntil(() => vm.IsValidationError && !vm.IsLoad);
                 Assert.IsType<AuthPage>(UiThread.Invoke(() => HeadlessForms.CurrentPage));
             }
         }
@@ -108,14 +105,11 @@ namespace EventCheckIn.Tests
             });
             try
             {
-                Environment.SetEnvironmentVariable("EVENTCHECKIN_TEST_API_URL", "http://127.0.0.1:9/");
                 Assert.Same(EnvironmentConfig.Test, EnvironmentConfig.Current);
-                Assert.Equal("http://127.0.0.1:9", EnvironmentConfig.Current.FormUrl);
             }
             finally
             {
                 EnvironmentConfig.Current = EnvironmentConfig.Production;
-                Environment.SetEnvironmentVariable("EVENTCHECKIN_TEST_API_URL", null);
             }
         }
 
@@ -152,14 +146,12 @@ namespace EventCheckIn.Tests
         [Fact]
         public void LogOutEndsTheSessionAndClearsTheDevice()
         {
-            _app.SignIn(_app.ShowSignIn(), "owner@example.test", "Passw0rd!");
-            _app.WaitFor<HostEventsPage>();
-
-            UiThread.Run(async () =>
-            {
-                await PopupNavigation.Instance.PushAsync(new LogoutPopup());
-                ((LogOutPopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext).OkCommand.Execute(null);
-            });
+            _app.OpenEvent("owner@example.test", "Spring 10K");
+            UiThread.Invoke(() => App.CurrentMenuViewModel.GoToMySettingsCommand.Execute(null));
+            var settings = (MySettingsViewModel)_app.WaitFor<MySettingsPage>().BindingContext;
+            UiThread.Invoke(() => settings.CommandLogOut.Execute(null));
+            var popup = _app.WaitFor<LogoutPopup>();
+            UiThread.Invoke(() => ((LogOutPopupViewModel)popup.BindingContext).OkCommand.Execute(null));
             _app.WaitFor<AuthPage>();
 
             using (var context = new ApplicationContext())

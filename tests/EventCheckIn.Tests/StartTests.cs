@@ -57,6 +57,7 @@ namespace EventCheckIn.Tests
         {
             UiThread.Invoke(() =>
             {
+                _app.Activity.SetSupportActionBar(null);
                 MessagingCenter.Send<object, bool>(this, "ReloadToolbar", true);
                 Assert.NotNull(_app.Activity.SupportActionBar);
             });

@@ -4,8 +4,9 @@ namespace EventCheckIn.Constants
 {
     /// <summary>
     /// The server addresses of one environment. Production and Test are single instances, so
-    /// callers compare them by reference; each reads its base address from the environment
-    /// (EVENTCHECKIN_API_URL, EVENTCHECKIN_TEST_API_URL), else the local API stand-in.
+    /// callers compare them by reference; each reads its base address from its setting, the
+    /// environment variable EVENTCHECKIN_API_URL or EVENTCHECKIN_TEST_API_URL, else
+    /// http://127.0.0.1:5080.
     /// </summary>
     public class EnvironmentConfig
     {

@@ -200,10 +200,8 @@ namespace EventCheckIn.ViewModels
             {
                 // A bib fails when another attendee of this event's product holds it. The current
                 // attendee's own bib may be kept on a repeat check-in.
-                var productId = App.CurrentEventViewModel.ProductId.Value;
-                var registrationId = App.CurrentCheckInItemViewModel?.RegistrationId;
-                var anyExists = context.AttendeeListInfosWithoutReferenceProps.Any(ali =>
-                    ali.AttendeeListId == productId && ali.BibNumber == result && ali.RegistrationId != registrationId);
+                var anyExists = await _attendeesRepository.AnyAttendeeListInfoWithBibNumbByAttendeeListId(
+                    App.CurrentEventViewModel.ProductId.Value, result, App.CurrentCheckInItemViewModel?.RegistrationId, context);
 
                 // IsActiveButton is left as it was on this path.
                 if (anyExists)

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using EventCheckIn.DAL.Interfaces.Repositories;
 using EventCheckIn.DAL.Models;
-using EventCheckIn.DAL.Models.Attendees;
 using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
 using EventCheckIn.DAL.Models.Events;
 using EventCheckIn.DAL.Models.Product;
@@ -211,7 +210,7 @@ namespace EventCheckIn.ViewModels {
 			try {
 				IsLoad = true;
 
-				await RefreshWaiversAsync();
+				await WaiverViewModel.LoadWaiversAsync(App.CurrentEventViewModel.ProductId.Value);
 
 				using (var context = new ApplicationContext()) {
 					var org = await _orgsRepository.GetAsyncByOrgId(App.CurrentEventViewModel.OrgId, context);
@@ -448,43 +447,6 @@ namespace EventCheckIn.ViewModels {
 					ProductVariantsSelectionMode = SelectionMode.None;
 				}
 			});
-		}
-
-		/// <summary>
-		/// Online, the product's waivers replace the stored ones, so the waiver option and the
-		/// check-in waiver page follow the event. Offline, or when the service fails, the stored
-		/// waivers stay.
-		/// </summary>
-		private async Task RefreshWaiversAsync() {
-			if (!ConnectivityHelper.Current.IsConnected) {
-				return;
-			}
-
-			var productId = App.CurrentEventViewModel.ProductId.Value;
-			var waiverDtos = await _productsApiService.GetWaiverVersionByProductIdSpecial(productId, "en_US");
-
-			if (waiverDtos == null) {
-				return;
-			}
-
-			try {
-				using (var context = new ApplicationContext()) {
-					var storedWaivers = context.WaiversProp.Where(w => w.ProductId == productId).ToList();
-
-					// The old rows are removed and saved first, so re-added rows never meet their
-					// own keys in one save.
-					if (storedWaivers.Any()) {
-						context.DeleteEntity<Waiver>(storedWaivers);
-						await context.SaveChangesAsync();
-					}
-
-					context.AddSpecialEntities(_waiverRepository.Map(waiverDtos, productId));
-					await context.SaveChangesAsync();
-				}
-			}
-			catch (Exception e) {
-				Crashes.TrackError(e);
-			}
 		}
 
 		private async Task<List<ProductVariant>> GetProductVariantsAsync() {

@@ -240,16 +240,7 @@ namespace EventCheckIn.ViewModels
                         {
                             var storedOrgs = (await _orgsRepository.GetAllItemsAsync(context))
                                 .Where(o => o.UserId == userId).ToList();
-                            // The old rows are removed and saved first, so re-added rows never
-                            // meet their own keys in one save.
-                            if (storedOrgs.Any())
-                            {
-                                context.DeleteEntity<Org>(storedOrgs);
-                                await context.SaveChangesAsync();
-                            }
-
-                            context.AddSpecialEntities(orgs);
-                            await context.SaveChangesAsync();
+                            await ReplaceStoredRowsAsync(context, storedOrgs, orgs);
                         }
                     }
                     catch (Exception e)
@@ -318,20 +309,29 @@ namespace EventCheckIn.ViewModels
                         e.IsUploadData = storedEvents.FirstOrDefault(s => s.EventId == e.EventId)?.IsUploadData ?? false;
                     }
 
-                    if (storedEvents.Any())
-                    {
-                        context.DeleteEntity<Event>(storedEvents);
-                        await context.SaveChangesAsync();
-                    }
-
-                    context.AddSpecialEntities(events);
-                    await context.SaveChangesAsync();
+                    await ReplaceStoredRowsAsync(context, storedEvents, events);
                 }
             }
             catch (Exception e)
             {
                 Crashes.TrackError(e);
             }
+        }
+
+        /// <summary>
+        /// The old rows are removed and saved first, so re-added rows never meet their own keys in
+        /// one save.
+        /// </summary>
+        private static async Task ReplaceStoredRowsAsync<TEntity>(ApplicationContext context, List<TEntity> storedRows, List<TEntity> rows) where TEntity : class
+        {
+            if (storedRows.Any())
+            {
+                context.DeleteEntity<TEntity>(storedRows);
+                await context.SaveChangesAsync();
+            }
+
+            context.AddSpecialEntities(rows);
+            await context.SaveChangesAsync();
         }
 
         /// <summary>

@@ -30,8 +30,6 @@ namespace EventCheckIn.ViewModels
     {
         #region Fields
 
-        private readonly IProductsApiService _productsApiService;
-        private readonly IWaiverRepository _waiverRepository;
         private readonly IInvoiceApiService _invoiceApiService;
         private readonly List<SignedWaiversDto> _signedWaivers = new List<SignedWaiversDto>();
         private List<Waiver> _waivers = new List<Waiver>();
@@ -79,9 +77,7 @@ namespace EventCheckIn.ViewModels
         public WaiverViewModel()
         {
             Title = "Waiver";
-            _productsApiService = DependencyLocator.Resolve<IProductsApiService>();
             _invoiceApiService = DependencyLocator.Resolve<IInvoiceApiService>();
-            _waiverRepository = DependencyLocator.Resolve<IWaiverRepository>();
 
             // Started on the main thread, so the page's items are only changed there.
             Device.BeginInvokeOnMainThread(async () => await InitAsync());
@@ -113,12 +109,13 @@ namespace EventCheckIn.ViewModels
 
         /// <summary>
         /// Takes the event's current waivers from the server and keeps a copy on the device, so
-        /// waivers can be signed without a network too.
+        /// waivers can be signed without a network too. Event set-up runs it as well, so its
+        /// waiver option follows the event.
         /// </summary>
-        private async Task<List<Waiver>> LoadWaiversAsync(long productId)
+        public static async Task<List<Waiver>> LoadWaiversAsync(long productId)
         {
             var waiverDtos = App.Current.IsConnected
-                ? await _productsApiService.GetWaiverVersionByProductIdSpecial(productId, "en_US")
+                ? await DependencyLocator.Resolve<IProductsApiService>().GetWaiverVersionByProductIdSpecial(productId, "en_US")
                 : null;
 
             using (var context = new ApplicationContext())
@@ -129,7 +126,7 @@ namespace EventCheckIn.ViewModels
                     return storedWaivers;
                 }
 
-                var waivers = _waiverRepository.Map(waiverDtos, productId).ToList();
+                var waivers = DependencyLocator.Resolve<IWaiverRepository>().Map(waiverDtos, productId).ToList();
 
                 // The old rows are deleted and saved first: a waiver with the same id cannot be
                 // tracked twice in one save.

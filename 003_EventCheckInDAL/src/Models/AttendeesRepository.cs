@@ -952,10 +952,13 @@ namespace EventCheckIn.DAL.Models
             );
         }
 
-        public async Task<bool> AnyAttendeeListInfoWithBibNumbByAttendeeListId(long id, string bibNumb, IApplicationContext context)
+        /// <summary>
+        /// The attendee with exceptRegistrationId may keep their own bib number.
+        /// </summary>
+        public async Task<bool> AnyAttendeeListInfoWithBibNumbByAttendeeListId(long id, string bibNumb, long? exceptRegistrationId, IApplicationContext context)
         {
             return await context.AttendeeListsProp.AnyAsync(x => (x.AttendeeListId == id)
-                                                                && (x.AttendeeListInfos != null && x.AttendeeListInfos.Any(ali => !string.IsNullOrEmpty(ali.BibNumber) && ali.BibNumber == bibNumb))
+                                                                && (x.AttendeeListInfos != null && x.AttendeeListInfos.Any(ali => !string.IsNullOrEmpty(ali.BibNumber) && ali.BibNumber == bibNumb && ali.RegistrationId != exceptRegistrationId))
             );
         }
 

@@ -24,7 +24,7 @@ namespace EventCheckIn.DAL.Interfaces.Repositories
         Task<List<AttendeeListInfo>> GetAttendeeListInfosAsync(string checkinStatusType, bool isCheckinSynchronized, IApplicationContext context);
         Task<int> UpdateCheckInStatusAndSynchronizedAsync(IDictionary<AttendeeListInfo, CheckInRequest> checkIns, IApplicationContext context);
         Task<AttendeeListInfo> UpdateCheckInStatusAndSynchronizedAsync(long id, long registrationId, string status, bool isInDay, bool isCheckinSynchronized, IEnumerable<CheckInRequest> checkIns, IApplicationContext context);
-        Task<bool> AnyAttendeeListInfoWithBibNumbByAttendeeListId(long id, string bibNumb, IApplicationContext context);
+        Task<bool> AnyAttendeeListInfoWithBibNumbByAttendeeListId(long id, string bibNumb, long? exceptRegistrationId, IApplicationContext context);
         long GetPotencialCheckins(long attendeeListId, IApplicationContext context);
         int GetCheckinsCount(long attendeeListId, DateTimeOffset dateTime, IApplicationContext context);
         Task<Dictionary<string, int[]>> GetTypesAndCountOfTicketAsync(long attendeeListId, DateTimeOffset dateTime, IApplicationContext context);
