@@ -18,7 +18,6 @@ namespace Plugin.Connectivity.Abstractions
         Cellular,
         WiFi,
         Desktop,
-        Wimax,
         Other,
         Bluetooth
     }

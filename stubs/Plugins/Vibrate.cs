@@ -1,7 +1,6 @@
 // Local stand-in for the NuGet package Xam.Plugins.Vibrate (Plugin.Vibrate, Plugin.Vibrate.Abstractions).
-// The stand-in device has a vibrator; each vibration is counted and announced, nothing else happens.
+// The stand-in device has a vibrator; a vibration does nothing beyond checking its duration.
 using System;
-using System.Threading;
 using Plugin.Vibrate.Abstractions;
 
 namespace Plugin.Vibrate.Abstractions
@@ -23,19 +22,9 @@ namespace Plugin.Vibrate
 
     public class VibrateImplementation : IVibrate
     {
-        private int _count;
-
-        // Raised with the duration of each vibration (500 ms when none is given).
-        public static event EventHandler<TimeSpan> Vibrated;
-
         public bool CanVibrate
         {
             get { return true; }
-        }
-
-        public int Count
-        {
-            get { return Volatile.Read(ref _count); }
         }
 
         public void Vibration(TimeSpan? duration = null)
@@ -45,8 +34,6 @@ namespace Plugin.Vibrate
             {
                 throw new ArgumentOutOfRangeException(nameof(duration));
             }
-            Interlocked.Increment(ref _count);
-            Vibrated?.Invoke(this, length);
         }
     }
 }

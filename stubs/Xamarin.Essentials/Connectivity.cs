@@ -13,14 +13,11 @@ namespace Xamarin.Essentials
     {
         Unknown = 0,
         None = 1,
-        Local = 2,
-        ConstrainedInternet = 3,
         Internet = 4
     }
 
     public enum ConnectionProfile
     {
-        Unknown = 0,
         Bluetooth = 1,
         Cellular = 2,
         Ethernet = 3,
@@ -31,17 +28,6 @@ namespace Xamarin.Essentials
     {
         public ConnectivityChangedEventArgs(NetworkAccess access, IEnumerable<ConnectionProfile> connectionProfiles)
         {
-            NetworkAccess = access;
-            ConnectionProfiles = connectionProfiles;
-        }
-
-        public NetworkAccess NetworkAccess { get; }
-
-        public IEnumerable<ConnectionProfile> ConnectionProfiles { get; }
-
-        public override string ToString()
-        {
-            return $"{nameof(NetworkAccess)}: {NetworkAccess}, {nameof(ConnectionProfiles)}: [{string.Join(", ", ConnectionProfiles ?? Enumerable.Empty<ConnectionProfile>())}]";
         }
     }
 
@@ -75,8 +61,8 @@ namespace Xamarin.Essentials
             }
         }
 
-        // Test hook: switches the stand-in device's network. Without profiles, Internet and Local
-        // mean Wi-Fi and None means no connection. Blocks until the handlers ran on the UI thread.
+        // Test hook: switches the stand-in device's network. Without profiles, Internet means Wi-Fi
+        // and None means no connection. Blocks until the handlers ran on the UI thread.
         public static void SetNetworkAccess(NetworkAccess networkAccess, params ConnectionProfile[] connectionProfiles)
         {
             if (connectionProfiles == null || connectionProfiles.Length == 0)

@@ -1,7 +1,6 @@
 // Local stand-in, so the app runs without a device: Xamarin.Essentials Platform, the Android-only
 // entry points the head calls (Init, OnRequestPermissionsResult).
 using Android.App;
-using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 
@@ -9,13 +8,8 @@ namespace Xamarin.Essentials
 {
     public static class Platform
     {
-        public static Activity CurrentActivity { get; private set; }
-
-        public static Context AppContext => Application.Context;
-
         public static void Init(Activity activity, Bundle bundle)
         {
-            CurrentActivity = activity;
         }
 
         // A device completes the pending Permissions.RequestAsync calls; none are made here.

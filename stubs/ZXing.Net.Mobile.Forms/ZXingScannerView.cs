@@ -11,8 +11,6 @@ using ZXing;
 
 namespace ZXing.Net.Mobile.Forms
 {
-    public delegate void ScanResultDelegate(Result result);
-
     public class ZXingScannerView : View
     {
         private static readonly object Gate = new object();
@@ -27,13 +25,8 @@ namespace ZXing.Net.Mobile.Forms
         public static readonly BindableProperty IsTorchOnProperty =
             BindableProperty.Create(nameof(IsTorchOn), typeof(bool), typeof(ZXingScannerView), false);
 
-        public static readonly BindableProperty ResultProperty =
-            BindableProperty.Create(nameof(Result), typeof(Result), typeof(ZXingScannerView), null, BindingMode.OneWayToSource);
-
         public static readonly BindableProperty ScanResultCommandProperty =
             BindableProperty.Create(nameof(ScanResultCommand), typeof(ICommand), typeof(ZXingScannerView), null);
-
-        public event ScanResultDelegate OnScanResult;
 
         public bool IsScanning
         {
@@ -53,21 +46,10 @@ namespace ZXing.Net.Mobile.Forms
             set { SetValue(IsTorchOnProperty, value); }
         }
 
-        public Result Result
-        {
-            get { return (Result)GetValue(ResultProperty); }
-            set { SetValue(ResultProperty, value); }
-        }
-
         public ICommand ScanResultCommand
         {
             get { return (ICommand)GetValue(ScanResultCommandProperty); }
             set { SetValue(ScanResultCommandProperty, value); }
-        }
-
-        public bool HasTorch
-        {
-            get { return true; }
         }
 
         // Scanner views currently in a visual tree (a page's scanner), newest last: a test finds the camera here.
@@ -82,17 +64,9 @@ namespace ZXing.Net.Mobile.Forms
             }
         }
 
-        public void ToggleTorch()
-        {
-            IsTorchOn = !IsTorchOn;
-        }
-
-        // Delivers one decoded result as the scanner does: Result, OnScanResult, then ScanResultCommand,
-        // on the calling thread.
+        // Delivers one decoded result as the scanner does, to ScanResultCommand, on the calling thread.
         public void RaiseScanResult(Result result)
         {
-            Result = result;
-            OnScanResult?.Invoke(result);
             var command = ScanResultCommand;
             if (command != null && command.CanExecute(result))
             {

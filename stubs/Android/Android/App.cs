@@ -2,7 +2,6 @@
 // ActivityAttribute) and AndroidX AppCompatActivity of Mono.Android/AndroidX. The launcher plays the
 // system's part through the Perform* calls, on the stand-in's UI thread.
 using System;
-using System.Reflection;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -52,37 +51,10 @@ namespace Android.App
     public class Activity : ContextWrapper
     {
         readonly ViewGroup content;
-        bool stopped;
 
         public Activity()
         {
             content = new ViewGroup(this);
-            // The system applies the manifest entry that [Activity] generates.
-            ActivityAttribute attribute = GetType().GetCustomAttribute<ActivityAttribute>(true);
-            RequestedOrientation = attribute?.ScreenOrientation ?? ScreenOrientation.Unspecified;
-            Title = attribute?.Label;
-        }
-
-        public ScreenOrientation RequestedOrientation { get; set; }
-
-        public string Title { get; set; }
-
-        public bool IsFinishing { get; private set; }
-
-        public bool IsDestroyed { get; private set; }
-
-        public void SetContentView(View view)
-        {
-            content.RemoveAllViews();
-            if (view != null)
-            {
-                content.AddView(view);
-            }
-        }
-
-        public void SetContentView(int layoutResId)
-        {
-            SetContentView(LayoutInflater.Inflate(this, layoutResId));
         }
 
         public void AddContentView(View view)
@@ -93,28 +65,6 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View
         {
             return content.FindViewById<T>(id);
-        }
-
-        public void RunOnUiThread(Action action)
-        {
-            if (UiThread.IsCurrent)
-            {
-                action();
-            }
-            else
-            {
-                UiThread.Post(action);
-            }
-        }
-
-        public virtual void Finish()
-        {
-            IsFinishing = true;
-        }
-
-        public virtual void OnBackPressed()
-        {
-            Finish();
         }
 
         public virtual bool OnOptionsItemSelected(IMenuItem item)
@@ -134,23 +84,7 @@ namespace Android.App
         {
         }
 
-        protected virtual void OnRestart()
-        {
-        }
-
         protected virtual void OnResume()
-        {
-        }
-
-        protected virtual void OnPause()
-        {
-        }
-
-        protected virtual void OnStop()
-        {
-        }
-
-        protected virtual void OnDestroy()
         {
         }
 
@@ -164,12 +98,6 @@ namespace Android.App
         public void PerformStart()
         {
             CheckThread();
-            if (stopped)
-            {
-                stopped = false;
-                OnRestart();
-            }
-
             OnStart();
         }
 
@@ -177,26 +105,6 @@ namespace Android.App
         {
             CheckThread();
             OnResume();
-        }
-
-        public void PerformPause()
-        {
-            CheckThread();
-            OnPause();
-        }
-
-        public void PerformStop()
-        {
-            CheckThread();
-            stopped = true;
-            OnStop();
-        }
-
-        public void PerformDestroy()
-        {
-            CheckThread();
-            IsDestroyed = true;
-            OnDestroy();
         }
 
         static void CheckThread()

@@ -10,8 +10,6 @@ namespace Android.Content
         // The packaged assets: the app's Assets folder copied beside the program.
         public virtual Android.Content.Res.AssetManager Assets => Android.Content.Res.AssetManager.Instance;
 
-        public virtual Context ApplicationContext => Android.App.Application.Context;
-
         public virtual string PackageName => Android.Content.PM.PackageManager.Installed.PackageName;
 
         public virtual Android.Content.PM.PackageManager PackageManager => Android.Content.PM.PackageManager.Instance;
@@ -43,12 +41,6 @@ namespace Android.Content.Res
 
             return File.OpenRead(path);
         }
-
-        public string[] List(string path)
-        {
-            string dir = Path.Combine(RootDirectory, path);
-            return Directory.Exists(dir) ? Array.ConvertAll(Directory.GetFileSystemEntries(dir), Path.GetFileName) : new string[0];
-        }
     }
 }
 
@@ -64,7 +56,6 @@ namespace Android.Content.PM
     public enum ScreenOrientation
     {
         Unspecified = -1,
-        Landscape = 0,
         Portrait = 1
     }
 

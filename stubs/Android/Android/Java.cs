@@ -4,11 +4,8 @@ using System;
 
 namespace Java.Lang
 {
-    public class Object : IDisposable
+    public class Object
     {
-        public virtual void Dispose()
-        {
-        }
     }
 }
 
@@ -40,10 +37,6 @@ namespace Android
         public sealed class Permission
         {
             public const string Camera = "android.permission.CAMERA";
-            public const string Internet = "android.permission.INTERNET";
-            public const string AccessNetworkState = "android.permission.ACCESS_NETWORK_STATE";
-            public const string Vibrate = "android.permission.VIBRATE";
-            public const string Flashlight = "android.permission.FLASHLIGHT";
         }
     }
 

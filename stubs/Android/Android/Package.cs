@@ -14,8 +14,6 @@ namespace Android.Content.PM
         public string VersionName { get; internal set; }
 
         public int VersionCode { get; internal set; }
-
-        public long LongVersionCode => VersionCode;
     }
 
     public sealed class PackageManager : Java.Lang.Object
@@ -79,13 +77,7 @@ namespace Android.Util
 {
     public enum DisplayMetricsDensity
     {
-        Low = 120,
-        Medium = 160,
-        High = 240,
-        Xhigh = 320,
-        D420 = 420,
-        Xxhigh = 480,
-        Xxxhigh = 640
+        D420 = 420
     }
 
     public sealed class DisplayMetrics : Java.Lang.Object
@@ -94,10 +86,6 @@ namespace Android.Util
 
         public int HeightPixels { get; set; } = 1920;
 
-        public float Density { get; set; } = 2.625f;
-
         public DisplayMetricsDensity DensityDpi { get; set; } = DisplayMetricsDensity.D420;
-
-        public float ScaledDensity { get; set; } = 2.625f;
     }
 }

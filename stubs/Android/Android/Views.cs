@@ -14,10 +14,7 @@ namespace Android.Views
     {
         public View(Context context)
         {
-            Context = context;
         }
-
-        public Context Context { get; }
 
         public int Id { get; set; }
 
@@ -40,15 +37,7 @@ namespace Android.Views
         {
         }
 
-        public int ChildCount => children.Count;
-
-        public View GetChildAt(int index) => children[index];
-
         public void AddView(View child) => children.Add(child);
-
-        public void RemoveView(View child) => children.Remove(child);
-
-        public void RemoveAllViews() => children.Clear();
 
         public override View FindViewById(int id)
         {
@@ -79,33 +68,12 @@ namespace Android.Views
         public int ItemId { get; }
     }
 
-    // Layout resources: a registered factory, else res/layout/NAME.xml from the program's folder
-    // (Resources/layout, as the head ships it), NAME and the ids being the app's Resource constants.
+    // Layout resources: res/layout/NAME.xml from the program's folder (Resources/layout, as the head
+    // ships it), NAME and the ids being the app's Resource constants.
     public static class LayoutInflater
     {
-        static readonly Dictionary<int, Func<Context, View>> layouts = new Dictionary<int, Func<Context, View>>();
-
-        public static void Register(int layoutResId, Func<Context, View> inflate)
-        {
-            lock (layouts)
-            {
-                layouts[layoutResId] = inflate;
-            }
-        }
-
         public static View Inflate(Context context, int layoutResId)
         {
-            Func<Context, View> inflate;
-            lock (layouts)
-            {
-                layouts.TryGetValue(layoutResId, out inflate);
-            }
-
-            if (inflate != null)
-            {
-                return inflate(context);
-            }
-
             string name = ResourceName(context, "Layout", layoutResId);
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "layout");
             string file = name == null || !Directory.Exists(dir) ? null
@@ -171,8 +139,6 @@ namespace AndroidX.AppCompat.Widget
         public Toolbar(Context context) : base(context)
         {
         }
-
-        public string Title { get; set; }
     }
 }
 
@@ -182,27 +148,14 @@ namespace AndroidX.AppCompat.App
     {
         internal ActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar)
         {
-            Toolbar = toolbar;
-        }
-
-        // Stand-in addition: the toolbar this action bar was set from.
-        public AndroidX.AppCompat.Widget.Toolbar Toolbar { get; }
-
-        public string Title
-        {
-            get => Toolbar.Title;
-            set => Toolbar.Title = value;
         }
     }
 }
 
 namespace AndroidX.Core.Content
 {
+    // MainActivity imports this namespace but calls nothing in it; the type keeps the namespace there.
     public static class ContextCompat
     {
-        public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission)
-        {
-            return Android.Content.PM.Permission.Granted;
-        }
     }
 }

@@ -15,8 +15,6 @@ namespace Xamarin.Forms
 
         public static bool IsInitialized { get; private set; }
 
-        public static global::Android.Content.Context Context { get; private set; }
-
         public static void SetFlags(params string[] flags)
         {
             // Set once per process: a second activity's OnCreate (a configuration change) may call it
@@ -41,7 +39,6 @@ namespace Xamarin.Forms
 
         public static void Init(global::Android.Content.Context activity, global::Android.OS.Bundle bundle, Assembly resourceAssembly)
         {
-            Context = activity;
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.Info = new HeadlessDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
@@ -63,10 +60,6 @@ namespace Xamarin.Forms
     public sealed class ExportRendererAttribute : HandlerAttribute
     {
         public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
-        {
-        }
-
-        public ExportRendererAttribute(Type handler, Type target, Type[] supportedVisuals) : base(handler, target, supportedVisuals)
         {
         }
     }

@@ -16,29 +16,10 @@ namespace Xamarin.Forms.Platform.Headless
     // The public hooks of the headless platform.
     public static class HeadlessForms
     {
-        static readonly List<Uri> openedUris = new List<Uri>();
         static PageTracker tracker;
 
         // Raised on the UI thread right after a page is sent Appearing (a page is shown).
         public static event Action<Page> PageAppeared;
-
-        public static event Action<Page> PageDisappeared;
-
-        // Device.OpenUri: a device would hand the address to the browser.
-        public static event Action<Uri> UriOpened;
-
-        public static bool QuitRequested { get; private set; }
-
-        public static IReadOnlyList<Uri> OpenedUris
-        {
-            get
-            {
-                lock (openedUris)
-                {
-                    return openedUris.ToArray();
-                }
-            }
-        }
 
         // The pages now on screen, outermost first; the last one is the innermost.
         public static IReadOnlyList<Page> VisiblePages => tracker?.Visible ?? (IReadOnlyList<Page>)Array.Empty<Page>();
@@ -56,35 +37,19 @@ namespace Xamarin.Forms.Platform.Headless
             tracker?.SetWindowAttached(attached);
         }
 
-        internal static bool SendBackButtonPressed()
-        {
-            return tracker != null && tracker.SendBackButtonPressed();
-        }
-
         internal static void OnAppeared(Page page)
         {
             PageAppeared?.Invoke(page);
         }
 
-        internal static void OnDisappeared(Page page)
-        {
-            PageDisappeared?.Invoke(page);
-        }
-
+        // Device.OpenUri: a device would hand the address to the browser.
         internal static void OnUriOpened(Uri uri)
         {
-            lock (openedUris)
-            {
-                openedUris.Add(uri);
-            }
-
             Console.WriteLine("OpenUri: " + uri);
-            UriOpened?.Invoke(uri);
         }
 
         internal static void OnQuit()
         {
-            QuitRequested = true;
             Console.WriteLine("QuitApplication");
         }
     }
@@ -122,31 +87,6 @@ namespace Xamarin.Forms.Platform.Headless
         {
             windowAttached = attached;
             Refresh();
-        }
-
-        // The activity's back key: the top modal (or MainPage) handles it first, an unhandled back on
-        // a modal closes the modal.
-        public bool SendBackButtonPressed()
-        {
-            IReadOnlyList<Page> modals = navigation.ModalStack;
-            Page top = modals.Count > 0 ? modals[modals.Count - 1] : application.MainPage;
-            if (top == null)
-            {
-                return false;
-            }
-
-            if (top.SendBackButtonPressed())
-            {
-                return true;
-            }
-
-            if (modals.Count > 0)
-            {
-                _ = application.NavigationProxy.PopModalAsync();
-                return true;
-            }
-
-            return false;
         }
 
         public void Refresh()
@@ -191,7 +131,6 @@ namespace Xamarin.Forms.Platform.Headless
                 {
                     page.PropertyChanged -= OnPropertyChanged;
                     page.SendDisappearing();
-                    HeadlessForms.OnDisappeared(page);
                 }
             }
 

@@ -12,9 +12,7 @@ namespace Xamarin.Forms.Platform.Headless
     public static class UiThread
     {
         static readonly BlockingCollection<(SendOrPostCallback callback, object state)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
-        static readonly object idleLock = new object();
         static readonly Thread thread;
-        static int pending;
 
         static UiThread()
         {
@@ -38,11 +36,6 @@ namespace Xamarin.Forms.Platform.Headless
 
         internal static void Post(SendOrPostCallback callback, object state)
         {
-            lock (idleLock)
-            {
-                pending++;
-            }
-
             queue.Add((callback, state));
         }
 
@@ -112,32 +105,6 @@ namespace Xamarin.Forms.Platform.Headless
             InvokeAsync(func).GetAwaiter().GetResult();
         }
 
-        public static T Run<T>(Func<Task<T>> func)
-        {
-            CheckNotUi();
-            return InvokeAsync(func).GetAwaiter().GetResult();
-        }
-
-        // Waits until nothing is queued or running on the UI thread; false on timeout.
-        public static bool WaitIdle(TimeSpan? timeout = null)
-        {
-            CheckNotUi();
-            DateTime end = DateTime.UtcNow + (timeout ?? TimeSpan.FromSeconds(30));
-            lock (idleLock)
-            {
-                while (pending > 0)
-                {
-                    TimeSpan left = end - DateTime.UtcNow;
-                    if (left <= TimeSpan.Zero || !Monitor.Wait(idleLock, left))
-                    {
-                        return pending == 0;
-                    }
-                }
-            }
-
-            return true;
-        }
-
         static void CheckNotUi()
         {
             if (IsCurrent)
@@ -158,17 +125,6 @@ namespace Xamarin.Forms.Platform.Headless
                 catch (Exception ex)
                 {
                     Report(ex);
-                }
-                finally
-                {
-                    lock (idleLock)
-                    {
-                        pending--;
-                        if (pending == 0)
-                        {
-                            Monitor.PulseAll(idleLock);
-                        }
-                    }
                 }
             }
         }

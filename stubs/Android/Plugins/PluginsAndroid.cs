@@ -1,24 +1,17 @@
 // Local stand-in, so the app runs without a device: the Android-side init calls of the plugins
 // MainActivity makes (Rg.Plugins.Popup, Plugin.CurrentActivity, ZXing.Net.Mobile, FFImageLoading,
-// Refractored PullToRefresh). Each records that it ran; no renderer exists headless.
+// Refractored PullToRefresh). No renderer exists headless, so the inits do nothing.
 using System;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.OS;
 
 namespace Rg.Plugins.Popup
 {
     public static class Popup
     {
-        public static bool IsInitialized { get; private set; }
-
-        public static Context Context { get; private set; }
-
         public static void Init(Context context)
         {
-            Context = context;
-            IsInitialized = true;
         }
     }
 }
@@ -28,10 +21,6 @@ namespace Plugin.CurrentActivity
     public interface ICurrentActivity
     {
         Activity Activity { get; set; }
-
-        Context AppContext { get; }
-
-        void Init(Activity activity, Bundle bundle);
     }
 
     public static class CrossCurrentActivity
@@ -42,13 +31,6 @@ namespace Plugin.CurrentActivity
     public sealed class CurrentActivityImplementation : ICurrentActivity
     {
         public Activity Activity { get; set; }
-
-        public Context AppContext => Application.Context;
-
-        public void Init(Activity activity, Bundle bundle)
-        {
-            Activity = activity;
-        }
     }
 }
 
@@ -56,11 +38,8 @@ namespace ZXing.Net.Mobile.Forms.Android
 {
     public static class Platform
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
-            IsInitialized = true;
         }
     }
 }
@@ -83,14 +62,8 @@ namespace FFImageLoading.Forms.Platform
 {
     public class CachedImageRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
-        public static bool? FastRenderer { get; private set; }
-
         public static void Init(bool? enableFastRenderer)
         {
-            FastRenderer = enableFastRenderer;
-            IsInitialized = true;
         }
     }
 }
@@ -99,11 +72,8 @@ namespace Refractored.XamForms.PullToRefresh.Droid
 {
     public class PullToRefreshLayoutRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
-            IsInitialized = true;
         }
     }
 }
