@@ -1,5 +1,5 @@
-// Stand-in for the app's REST backend (user, org, admin, search, product, form, invoice services), written for local runs and tests.
-// Routes follow the shared contract gaps/api.md (§3 endpoints, §7 rules). All paths are served from one base address.
+// Stand-in for the app's REST backend (user, org, admin, product, form, invoice services), written for local runs and tests.
+// Only the routes the app requests, each with the server's rules. All paths are served from one base address.
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -13,7 +13,6 @@ namespace EventCheckIn.ApiServer
         public ApiState S { get; set; }
         public long UserId { get; set; }
         public JsonNode Body { get; set; }
-        public HttpContext Http { get; set; }
     }
 
     public static class ApiServerApp
@@ -26,7 +25,7 @@ namespace EventCheckIn.ApiServer
             Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
         };
 
-        /// <summary>Builds the server with fresh state from seed.json. Honours --urls (the host is always forced to 127.0.0.1) and --seed &lt;path&gt;.</summary>
+        /// <summary>Builds the server with fresh state from seed.json. Honours --urls (the host is always forced to 127.0.0.1).</summary>
         public static WebApplication Create(string[] args)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
@@ -39,30 +38,15 @@ namespace EventCheckIn.ApiServer
             urls = Regex.Replace(urls, @"://[^:/;]+", "://127.0.0.1");
             builder.WebHost.UseUrls(urls.Split(';', StringSplitOptions.RemoveEmptyEntries));
 
-            var seed = builder.Configuration["seed"];
-            if (string.IsNullOrEmpty(seed) || !File.Exists(seed))
-            {
-                seed = Path.Combine(AppContext.BaseDirectory, "seed.json");
-            }
-            if (!File.Exists(seed))
-            {
-                seed = Path.Combine(Path.GetDirectoryName(typeof(ApiServerApp).Assembly.Location) ?? ".", "seed.json");
-            }
-            builder.Services.AddSingleton(ApiState.Load(seed));
+            builder.Services.AddSingleton(ApiState.Load(Path.Combine(AppContext.BaseDirectory, "seed.json")));
 
             var app = builder.Build();
             MapUser(app);
-            MapOrgAdminSearch(app);
+            MapOrgAdmin(app);
             MapForm(app);
             MapInvoice(app);
             MapProduct(app);
             return app;
-        }
-
-        /// <summary>The live state of a server made by Create (lock State.Sync while reading it from another thread).</summary>
-        public static ApiState State(WebApplication app)
-        {
-            return app.Services.GetRequiredService<ApiState>();
         }
 
         // --- Plumbing ---
@@ -92,21 +76,14 @@ namespace EventCheckIn.ApiServer
                 var text = await reader.ReadToEndAsync();
                 if (!string.IsNullOrWhiteSpace(text))
                 {
-                    try
-                    {
-                        body = JsonNode.Parse(text, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
-                    }
-                    catch (JsonException)
-                    {
-                        body = null;
-                    }
+                    body = JsonNode.Parse(text);
                 }
             }
             var state = http.RequestServices.GetRequiredService<ApiState>();
             IResult result;
             lock (state.Sync)
             {
-                var call = new Call { S = state, Body = body, Http = http };
+                var call = new Call { S = state, Body = body };
                 var session = SessionFromCookies(state, http.Request);
                 if (session != null)
                 {
@@ -166,32 +143,12 @@ namespace EventCheckIn.ApiServer
         private static long? L(JsonNode node, string key)
         {
             var v = key == null ? node : Get(node, key);
-            if (v is JsonValue jv)
-            {
-                if (jv.TryGetValue<long>(out var l))
-                {
-                    return l;
-                }
-                if (jv.TryGetValue<double>(out var d))
-                {
-                    return (long)d;
-                }
-                if (jv.TryGetValue<string>(out var s) && long.TryParse(s, out l))
-                {
-                    return l;
-                }
-            }
-            return null;
+            return v is JsonValue jv && jv.TryGetValue<long>(out var l) ? l : null;
         }
 
         private static string Str(JsonNode node, string key)
         {
-            var v = Get(node, key);
-            if (v is JsonValue jv)
-            {
-                return jv.TryGetValue<string>(out var s) ? s : v.ToJsonString();
-            }
-            return null;
+            return Get(node, key) is JsonValue jv && jv.TryGetValue<string>(out var s) ? s : null;
         }
 
         private static bool? B(JsonNode node, string key)
@@ -199,13 +156,7 @@ namespace EventCheckIn.ApiServer
             return Get(node, key) is JsonValue jv && jv.TryGetValue<bool>(out var b) ? b : null;
         }
 
-        private static string PathValue(string value)
-        {
-            // Routing leaves an escaped '/' as %2F inside a segment.
-            return (value ?? "").Replace("%2F", "/").Replace("%2f", "/");
-        }
-
-        // --- User service (U1-U5) ---
+        // --- User service: sign-in, session check, sign-out, password reset, the user's orgs ---
 
         private static void MapUser(WebApplication app)
         {
@@ -273,21 +224,19 @@ namespace EventCheckIn.ApiServer
                 return Done();
             }));
 
-            Func<HttpContext, long, Task> orgsOfUser = (http, userid) => Run(http, true, c =>
+            app.MapGet(u + "/orgs/{userid:long}", (HttpContext http, long userid) => Run(http, true, c =>
             {
                 if (userid != c.UserId)
                 {
                     return Err(403, "Forbidden");
                 }
                 return Ok(c.S.Memberships.Where(m => m.UserId == userid).Select(m => Wire.Membership(c.S, m)).ToList());
-            });
-            app.MapGet(u + "/orgs/{userid:long}", orgsOfUser);
-            app.MapGet(u + "/{userid:long}/orgs", orgsOfUser);
+            }));
         }
 
-        // --- Org, admin and search services (O1, A1, S1) ---
+        // --- Org and admin services: the orgs by id, the events of an org ---
 
-        private static void MapOrgAdminSearch(WebApplication app)
+        private static void MapOrgAdmin(WebApplication app)
         {
             app.MapPost("/orgservice/rest/v1/orgs/list", (HttpContext http) => Run(http, true, c =>
             {
@@ -310,32 +259,11 @@ namespace EventCheckIn.ApiServer
                 }
                 return Ok(c.S.VisibleEvents(c.UserId, id).Select(e => Wire.Event(c.S, e)).ToList());
             }));
-
-            app.MapGet("/searchservice/rest/v1/events/org/{orgid:long}/{pagenumber:long}/{pagesize:long}",
-                (HttpContext http, long orgid, long pagenumber, long pagesize) => Run(http, true, c =>
-            {
-                if (pagesize <= 0 || pagenumber < 0)
-                {
-                    return Err(400, "Bad page");
-                }
-                if (c.S.MembershipOf(c.UserId, orgid) == null)
-                {
-                    return Err(403, "Not a member of this organisation");
-                }
-                var all = c.S.VisibleEvents(c.UserId, orgid).OrderByDescending(e => e.StartDate ?? 0).ThenBy(e => e.EventId).ToList();
-                var page = all.Skip((int)Math.Min(int.MaxValue, pagenumber * pagesize)).Take((int)Math.Min(int.MaxValue, pagesize))
-                    .Select(e => Wire.Event(c.S, e)).ToList();
-                return Ok(new
-                {
-                    errorMessage = (string)null, pageNumber = pagenumber, pageSize = pagesize, rows = page.Count,
-                    totalRows = all.Count, totalPages = (all.Count + pagesize - 1) / pagesize, events = page
-                });
-            }));
         }
 
-        // --- Form service (F1-F3) ---
+        // --- Form service: the attendee list, an attendee's details, check-in and check-out ---
 
-        /// <summary>Unix ms; a value in .NET ticks (what AttendeeList.LastUpdateDate holds) is converted.</summary>
+        /// <summary>A date segment in Unix ms; null when empty, bad when not a number.</summary>
         private static long? ToMs(string segment, out bool bad)
         {
             bad = false;
@@ -348,7 +276,7 @@ namespace EventCheckIn.ApiServer
                 bad = true;
                 return null;
             }
-            return v > 100_000_000_000_000L ? (v - 621355968000000000L) / 10000 : v;
+            return v;
         }
 
         private static void MapForm(WebApplication app)
@@ -415,12 +343,10 @@ namespace EventCheckIn.ApiServer
                 });
             }));
 
-            Func<HttpContext, Task> checkins = http => Run(http, true, CheckIns);
-            app.MapPut(f + "/registrations/checkin/registrants", checkins);
-            app.MapPut(f + "/registrations/checkinregistrants", checkins);
+            app.MapPut(f + "/registrations/checkin/registrants", (HttpContext http) => Run(http, true, CheckIns));
         }
 
-        /// <summary>F3: validates the whole batch first, then applies it (all or nothing).</summary>
+        /// <summary>Check-ins and check-outs: validates the whole batch first, then applies it (all or nothing).</summary>
         private static IResult CheckIns(Call c)
         {
             if (Get(c.Body, "registrantCheckinDtos") is not JsonArray items)
@@ -482,7 +408,6 @@ namespace EventCheckIn.ApiServer
                     record.BibNumber = r.BibNumber;
                     record.SelfieImageUrl = Str(item, "selfieImageUrl") ?? record.SelfieImageUrl;
                     record.SignatureImageUrl = Str(item, "signatureImageUrl") ?? record.SignatureImageUrl;
-                    record.SignatureImageBase64 = Str(item, "signatureImageBase64") ?? record.SignatureImageBase64;
                     record.CheckinEmailRequested = B(item, "checkinEmailRequested") ?? false;
                     if (Get(item, "signedWaivers") is JsonArray waivers)
                     {
@@ -516,7 +441,7 @@ namespace EventCheckIn.ApiServer
             return Done();
         }
 
-        // --- Invoice service (I1, I2) ---
+        // --- Invoice service: fulfilled quantities of add-ons ---
 
         private static IResult Fulfil(Call c, IEnumerable<JsonNode> items)
         {
@@ -553,11 +478,9 @@ namespace EventCheckIn.ApiServer
             const string i = "/invoiceservice/rest/v1/mobile/orderline/fulfillment";
             app.MapPut(i + "/list", (HttpContext http) => Run(http, true, c =>
                 Get(c.Body, "fulfilledQuantityList") is JsonArray list ? Fulfil(c, list) : Err(400, "fulfilledQuantityList is required")));
-            app.MapPut(i, (HttpContext http) => Run(http, true, c =>
-                c.Body is JsonObject ? Fulfil(c, new[] { c.Body }) : Err(400, "A RequestFulfilledQuantity body is required")));
         }
 
-        // --- Product service (P1-P7) ---
+        // --- Product service: waivers, variants, check-in settings ---
 
         /// <summary>Runs the handler for a known product the caller can access (404 / 403 otherwise).</summary>
         private static Task ForProduct(HttpContext http, long productId, Func<Call, Product, IResult> handler)
@@ -593,52 +516,17 @@ namespace EventCheckIn.ApiServer
             app.MapGet(p + "/products/productcheckinsettings/{productid:long}", (HttpContext http, long productid) => ForProduct(http, productid, (c, product) =>
                 product.CheckInSettings == null ? Err(404, "No check-in settings") : Ok(Wire.Settings(product.CheckInSettings))));
 
-            Func<HttpContext, Task> saveSettings = http => Run(http, true, SaveSettings);
-            app.MapPost(p + "/products/productcheckinsettings", saveSettings);
-            app.MapPut(p + "/products/productcheckinsettings", saveSettings);
-
-            app.MapGet(p + "/mobile/product/{productId:long}/device/{deviceId}", (HttpContext http, long productId, string deviceId) => ForProduct(http, productId, (c, product) =>
-            {
-                var device = product.Devices.FirstOrDefault(d => d.DeviceId == PathValue(deviceId));
-                return device == null ? Err(404, "Device not registered") : Ok(device.DeviceName);
-            }));
-
-            app.MapPut(p + "/mobile/product/{productId:long}/device/{deviceId}/name/{deviceName}", (HttpContext http, long productId, string deviceId, string deviceName) =>
-                ForProduct(http, productId, (c, product) =>
-            {
-                var id = PathValue(deviceId);
-                var name = PathValue(deviceName).Trim();
-                if (name.Length == 0)
-                {
-                    return Err(400, "Device name is empty");
-                }
-                if (product.Devices.Any(d => d.DeviceId != id && string.Equals(d.DeviceName, name, StringComparison.OrdinalIgnoreCase)))
-                {
-                    return Err(409, "Device name in use");
-                }
-                var device = product.Devices.FirstOrDefault(d => d.DeviceId == id);
-                if (device == null)
-                {
-                    product.Devices.Add(new Device { DeviceId = id, DeviceName = name });
-                }
-                else
-                {
-                    device.DeviceName = name;
-                }
-                return Ok(name);
-            }));
+            app.MapPut(p + "/products/productcheckinsettings", (HttpContext http) => Run(http, true, SaveSettings));
         }
 
-        /// <summary>P4/P5: upsert by productId (or by id when productId is missing); fields left out keep their stored value.</summary>
+        /// <summary>Saves a product's check-in settings (upsert by productId); fields left out keep their stored value.</summary>
         private static IResult SaveSettings(Call c)
         {
             if (c.Body is not JsonObject)
             {
                 return Err(400, "A ProductCheckInSettingsDto body is required");
             }
-            var id = L(c.Body, "id");
-            var productId = L(c.Body, "productId")
-                ?? c.S.Products.FirstOrDefault(x => id != null && id != 0 && x.CheckInSettings?.Id == id)?.ProductId;
+            var productId = L(c.Body, "productId");
             var product = productId == null ? null : c.S.FindProduct(productId.Value);
             if (product == null)
             {
@@ -664,12 +552,8 @@ namespace EventCheckIn.ApiServer
                 WaiverSignIsLocked = B(c.Body, "waiverSignIsLocked") ?? old?.WaiverSignIsLocked ?? false,
                 ProductVariantsIsLocked = B(c.Body, "productVariantsIsLocked") ?? old?.ProductVariantsIsLocked ?? false
             };
-            var ids = Get(c.Body, "productVariantIds");
-            if (ids is JsonArray arr)
-            {
-                s.ProductVariantIds = arr.Select(n => L(n, null)).Where(n => n != null).Select(n => n.Value).ToList();
-            }
-            else if (ids is JsonValue v && v.TryGetValue<string>(out var csv))
+            var csv = Str(c.Body, "productVariantIds");
+            if (csv != null)
             {
                 // The app's local model keeps the ids as a comma string.
                 s.ProductVariantIds = csv.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(x => long.TryParse(x.Trim(), out var n) ? n : 0).Where(n => n != 0).ToList();

@@ -21,16 +21,6 @@ namespace FFImageLoading
 
 namespace FFImageLoading.Args
 {
-    public class DownloadStartedEventArgs : EventArgs
-    {
-        public DownloadStartedEventArgs(string url)
-        {
-            Url = url;
-        }
-
-        public string Url { get; }
-    }
-
     public class DownloadProgressEventArgs : EventArgs
     {
         public DownloadProgressEventArgs(DownloadProgress downloadProgress)

@@ -1,8 +1,8 @@
 // Local stand-in for the NuGet package Xamarin.FFImageLoading.Forms (FFImageLoading.Forms.CachedImage).
 // Once the view is in a visual tree (as a renderer would start it) it really loads its Source:
-// a URI is downloaded with HttpClient, with RetryCount retries RetryDelay ms apart, progress events
-// off the UI thread, and an in-memory cache; then exactly one of SuccessCommand / ErrorCommand runs,
-// on the UI thread. A file name that is not a rooted path counts as a bundled app resource.
+// a URI (the only source the app sets) is downloaded with HttpClient, with RetryCount retries
+// RetryDelay ms apart, progress events off the UI thread, and an in-memory cache; then exactly one of
+// SuccessCommand / ErrorCommand runs, on the UI thread.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -16,11 +16,8 @@ namespace FFImageLoading.Forms
 {
     public static class CachedImageEvents
     {
-        public class DownloadStartedEventArgs : FFImageLoading.Args.DownloadStartedEventArgs
+        public class DownloadStartedEventArgs : EventArgs
         {
-            public DownloadStartedEventArgs(string url) : base(url)
-            {
-            }
         }
 
         public class DownloadProgressEventArgs : FFImageLoading.Args.DownloadProgressEventArgs
@@ -28,32 +25,6 @@ namespace FFImageLoading.Forms
             public DownloadProgressEventArgs(DownloadProgress progress) : base(progress)
             {
             }
-        }
-
-        public class SuccessEventArgs : EventArgs
-        {
-            public SuccessEventArgs(string key, int sizeInBytes, bool fromCache)
-            {
-                Key = key;
-                SizeInBytes = sizeInBytes;
-                FromCache = fromCache;
-            }
-
-            public string Key { get; }
-
-            public int SizeInBytes { get; }
-
-            public bool FromCache { get; }
-        }
-
-        public class ErrorEventArgs : EventArgs
-        {
-            public ErrorEventArgs(Exception exception)
-            {
-                Exception = exception;
-            }
-
-            public Exception Exception { get; }
         }
     }
 
@@ -72,9 +43,6 @@ namespace FFImageLoading.Forms
         public static readonly BindableProperty ErrorPlaceholderProperty =
             BindableProperty.Create(nameof(ErrorPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
 
-        public static readonly BindableProperty LoadingPlaceholderProperty =
-            BindableProperty.Create(nameof(LoadingPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
-
         public static readonly BindableProperty DownsampleToViewSizeProperty =
             BindableProperty.Create(nameof(DownsampleToViewSize), typeof(bool), typeof(CachedImage), false);
 
@@ -90,13 +58,7 @@ namespace FFImageLoading.Forms
         public static readonly BindableProperty ErrorCommandProperty =
             BindableProperty.Create(nameof(ErrorCommand), typeof(ICommand), typeof(CachedImage), null);
 
-        public event EventHandler<CachedImageEvents.DownloadStartedEventArgs> DownloadStarted;
-
         public event EventHandler<CachedImageEvents.DownloadProgressEventArgs> DownloadProgress;
-
-        public event EventHandler<CachedImageEvents.SuccessEventArgs> Success;
-
-        public event EventHandler<CachedImageEvents.ErrorEventArgs> Error;
 
         [TypeConverter(typeof(ImageSourceConverter))]
         public ImageSource Source
@@ -116,13 +78,6 @@ namespace FFImageLoading.Forms
         {
             get { return (ImageSource)GetValue(ErrorPlaceholderProperty); }
             set { SetValue(ErrorPlaceholderProperty, value); }
-        }
-
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource LoadingPlaceholder
-        {
-            get { return (ImageSource)GetValue(LoadingPlaceholderProperty); }
-            set { SetValue(LoadingPlaceholderProperty, value); }
         }
 
         public bool DownsampleToViewSize
@@ -184,47 +139,13 @@ namespace FFImageLoading.Forms
 
         private async Task LoadAsync(ImageSource source, int version, int retries, int delay)
         {
-            string key = source.ToString();
-            int size = 0;
-            bool fromCache = false;
             Exception error = null;
             try
             {
-                switch (source)
+                var uri = ((UriImageSource)source).Uri;
+                if (!Cache.ContainsKey(uri.AbsoluteUri))
                 {
-                    case UriImageSource uriSource:
-                        key = uriSource.Uri?.AbsoluteUri;
-                        if (key == null)
-                        {
-                            throw new ArgumentException("UriImageSource without a Uri");
-                        }
-                        if (Cache.TryGetValue(key, out var cached))
-                        {
-                            fromCache = true;
-                            size = cached.Length;
-                            break;
-                        }
-                        DownloadStarted?.Invoke(this, new CachedImageEvents.DownloadStartedEventArgs(key));
-                        var bytes = await DownloadWithRetries(uriSource.Uri, retries, delay);
-                        Cache[key] = bytes;
-                        size = bytes.Length;
-                        break;
-                    case FileImageSource fileSource:
-                        key = fileSource.File;
-                        if (string.IsNullOrEmpty(key) || (Path.IsPathRooted(key) && !File.Exists(key)))
-                        {
-                            throw new FileNotFoundException("Image file not found", key);
-                        }
-                        break;
-                    case StreamImageSource streamSource:
-                        using (var stream = await streamSource.Stream(CancellationToken.None))
-                        {
-                            if (stream == null)
-                            {
-                                throw new InvalidOperationException("The stream source gave no stream");
-                            }
-                        }
-                        break;
+                    Cache[uri.AbsoluteUri] = await DownloadWithRetries(uri, retries, delay);
                 }
             }
             catch (Exception e)
@@ -239,18 +160,7 @@ namespace FFImageLoading.Forms
                 {
                     return;
                 }
-                if (error == null)
-                {
-                    var args = new CachedImageEvents.SuccessEventArgs(key, size, fromCache);
-                    Success?.Invoke(this, args);
-                    Run(SuccessCommand, args);
-                }
-                else
-                {
-                    var args = new CachedImageEvents.ErrorEventArgs(error);
-                    Error?.Invoke(this, args);
-                    Run(ErrorCommand, args);
-                }
+                Run(error == null ? SuccessCommand : ErrorCommand);
             });
         }
 
@@ -299,11 +209,11 @@ namespace FFImageLoading.Forms
             }
         }
 
-        private static void Run(ICommand command, object parameter)
+        private static void Run(ICommand command)
         {
-            if (command != null && command.CanExecute(parameter))
+            if (command != null && command.CanExecute(null))
             {
-                command.Execute(parameter);
+                command.Execute(null);
             }
         }
     }

@@ -12,10 +12,7 @@ namespace Rg.Plugins.Popup.Services
 {
     public interface IPopupNavigation
     {
-        event EventHandler<PopupNavigationEventArgs> Pushing;
         event EventHandler<PopupNavigationEventArgs> Pushed;
-        event EventHandler<PopupNavigationEventArgs> Popping;
-        event EventHandler<PopupNavigationEventArgs> Popped;
 
         IReadOnlyList<PopupPage> PopupStack { get; }
 
@@ -24,8 +21,6 @@ namespace Rg.Plugins.Popup.Services
         Task PopAsync(bool animate = true);
 
         Task PopAllAsync(bool animate = true);
-
-        Task RemovePageAsync(PopupPage page, bool animate = true);
     }
 
     public static class PopupNavigation
@@ -36,11 +31,6 @@ namespace Rg.Plugins.Popup.Services
         {
             get { return _instance ?? (_instance = new PopupNavigationImpl()); }
         }
-
-        public static void SetInstance(IPopupNavigation instance)
-        {
-            _instance = instance;
-        }
     }
 
     internal sealed class PopupNavigationImpl : IPopupNavigation
@@ -48,10 +38,7 @@ namespace Rg.Plugins.Popup.Services
         private readonly object _gate = new object();
         private readonly List<PopupPage> _stack = new List<PopupPage>();
 
-        public event EventHandler<PopupNavigationEventArgs> Pushing;
         public event EventHandler<PopupNavigationEventArgs> Pushed;
-        public event EventHandler<PopupNavigationEventArgs> Popping;
-        public event EventHandler<PopupNavigationEventArgs> Popped;
 
         // A snapshot, so readers on other threads (CheckInSuccessPopup) never see it change under them.
         public IReadOnlyList<PopupPage> PopupStack
@@ -71,7 +58,7 @@ namespace Rg.Plugins.Popup.Services
             {
                 throw new ArgumentNullException(nameof(page));
             }
-            return Device.InvokeOnMainThreadAsync(async () =>
+            return Device.InvokeOnMainThreadAsync(() =>
             {
                 lock (_gate)
                 {
@@ -80,17 +67,14 @@ namespace Rg.Plugins.Popup.Services
                         throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before to push it again");
                     }
                 }
-                Pushing?.Invoke(this, new PopupNavigationEventArgs(page, animate));
                 // Shown as a page is shown: attached to the application (resources, bindings), then Appearing.
                 page.Parent = Application.Current;
                 lock (_gate)
                 {
                     _stack.Add(page);
                 }
-                await page.AppearingAnimationBegin();
                 page.SendAppearing();
-                await page.AppearingAnimationEnd();
-                Pushed?.Invoke(this, new PopupNavigationEventArgs(page, animate));
+                Pushed?.Invoke(this, new PopupNavigationEventArgs(page));
             });
         }
 
@@ -107,7 +91,7 @@ namespace Rg.Plugins.Popup.Services
                     }
                     page = _stack[_stack.Count - 1];
                 }
-                await RemoveOnUiThread(page, animate);
+                await RemoveOnUiThread(page);
             });
         }
 
@@ -126,31 +110,12 @@ namespace Rg.Plugins.Popup.Services
                 }
                 foreach (var page in pages)
                 {
-                    await RemoveOnUiThread(page, animate);
+                    await RemoveOnUiThread(page);
                 }
             });
         }
 
-        public Task RemovePageAsync(PopupPage page, bool animate = true)
-        {
-            if (page == null)
-            {
-                throw new ArgumentNullException(nameof(page));
-            }
-            return Device.InvokeOnMainThreadAsync(async () =>
-            {
-                lock (_gate)
-                {
-                    if (!_stack.Contains(page))
-                    {
-                        throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
-                    }
-                }
-                await RemoveOnUiThread(page, animate);
-            });
-        }
-
-        private async Task RemoveOnUiThread(PopupPage page, bool animate)
+        private async Task RemoveOnUiThread(PopupPage page)
         {
             lock (_gate)
             {
@@ -160,8 +125,6 @@ namespace Rg.Plugins.Popup.Services
                     return;
                 }
             }
-            Popping?.Invoke(this, new PopupNavigationEventArgs(page, animate));
-            await page.DisappearingAnimationBegin();
             page.SendDisappearing();
             lock (_gate)
             {
@@ -169,7 +132,6 @@ namespace Rg.Plugins.Popup.Services
             }
             await page.DisappearingAnimationEnd();
             page.Parent = null;
-            Popped?.Invoke(this, new PopupNavigationEventArgs(page, animate));
         }
     }
 }
@@ -178,14 +140,11 @@ namespace Rg.Plugins.Popup.Events
 {
     public class PopupNavigationEventArgs : EventArgs
     {
-        public PopupNavigationEventArgs(PopupPage page, bool isAnimated)
+        public PopupNavigationEventArgs(PopupPage page)
         {
             Page = page;
-            IsAnimated = isAnimated;
         }
 
         public PopupPage Page { get; }
-
-        public bool IsAnimated { get; }
     }
 }

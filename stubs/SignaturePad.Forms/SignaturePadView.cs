@@ -2,7 +2,6 @@
 // There is no touch screen: a test draws with AddStroke (one finger-down..finger-up stroke, in view
 // coordinates) as the touch layer would deliver it, on the UI thread. GetImageStreamAsync renders
 // the strokes into a real PNG.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,19 +13,16 @@ namespace SignaturePad.Forms
 {
     public enum SignatureImageFormat
     {
-        Png,
-        Jpeg
+        Png
     }
 
     public class SignaturePadView : Grid
     {
+        // The package's default ink, which the app keeps.
+        private const float StrokeWidth = 2f;
+        private static readonly Color StrokeColor = Color.Black;
+
         private readonly List<Point[]> _strokes = new List<Point[]>();
-
-        public static readonly BindableProperty StrokeColorProperty =
-            BindableProperty.Create(nameof(StrokeColor), typeof(Color), typeof(SignaturePadView), Color.Black);
-
-        public static readonly BindableProperty StrokeWidthProperty =
-            BindableProperty.Create(nameof(StrokeWidth), typeof(float), typeof(SignaturePadView), 2f);
 
         public static readonly BindableProperty SignatureLineColorProperty =
             BindableProperty.Create(nameof(SignatureLineColor), typeof(Color), typeof(SignaturePadView), Color.Gray);
@@ -42,22 +38,6 @@ namespace SignaturePad.Forms
 
         public static readonly BindableProperty ClearedCommandProperty =
             BindableProperty.Create(nameof(ClearedCommand), typeof(ICommand), typeof(SignaturePadView), null);
-
-        public event EventHandler StrokeCompleted;
-
-        public event EventHandler Cleared;
-
-        public Color StrokeColor
-        {
-            get { return (Color)GetValue(StrokeColorProperty); }
-            set { SetValue(StrokeColorProperty, value); }
-        }
-
-        public float StrokeWidth
-        {
-            get { return (float)GetValue(StrokeWidthProperty); }
-            set { SetValue(StrokeWidthProperty, value); }
-        }
 
         public Color SignatureLineColor
         {
@@ -89,62 +69,29 @@ namespace SignaturePad.Forms
             set { SetValue(ClearedCommandProperty, value); }
         }
 
-        public IEnumerable<IEnumerable<Point>> Strokes
-        {
-            get { return _strokes.Select(s => (IEnumerable<Point>)s.ToArray()).ToArray(); }
-        }
-
         // Every point of every stroke, in drawing order.
         public IEnumerable<Point> Points
         {
             get { return _strokes.SelectMany(s => s).ToArray(); }
         }
 
-        public bool IsBlank
-        {
-            get { return _strokes.Count == 0; }
-        }
-
         // Test hook playing the touch screen: one stroke from finger down to finger up.
-        public void AddStroke(IEnumerable<Point> points)
-        {
-            var stroke = (points ?? Enumerable.Empty<Point>()).ToArray();
-            if (stroke.Length == 0)
-            {
-                return;
-            }
-            _strokes.Add(stroke);
-            StrokeCompleted?.Invoke(this, EventArgs.Empty);
-            Run(StrokeCompletedCommand);
-        }
-
         public void AddStroke(params Point[] points)
         {
-            AddStroke((IEnumerable<Point>)points);
-        }
-
-        // Also what the pad's own clear button does.
-        public void Clear()
-        {
-            _strokes.Clear();
-            Cleared?.Invoke(this, EventArgs.Empty);
-            Run(ClearedCommand);
+            _strokes.Add(points.ToArray());
+            Run(StrokeCompletedCommand);
         }
 
         // The signature cropped to its strokes; null when nothing is drawn.
         public Task<Stream> GetImageStreamAsync(SignatureImageFormat format)
         {
-            if (format != SignatureImageFormat.Png)
-            {
-                throw new NotSupportedException("This stand-in renders PNG only");
-            }
-            if (IsBlank)
+            if (_strokes.Count == 0)
             {
                 return Task.FromResult<Stream>(null);
             }
             var strokes = _strokes.ToArray();
             var background = BackgroundColor.A > 0 ? BackgroundColor : Color.Transparent;
-            byte[] png = PngWriter.Render(strokes, Math.Max(1f, StrokeWidth), StrokeColor, background);
+            byte[] png = PngWriter.Render(strokes, StrokeWidth, StrokeColor, background);
             return Task.FromResult<Stream>(new MemoryStream(png));
         }
 
