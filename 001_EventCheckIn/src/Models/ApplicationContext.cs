@@ -255,6 +255,22 @@ namespace EventCheckIn.Models
             Set<TEntity>().Add(entity);
         }
 
+        /// <summary>
+        /// The old rows are removed and saved first, so re-added rows never meet their own keys in
+        /// one save.
+        /// </summary>
+        public async Task ReplaceEntitiesAsync<TEntity>(List<TEntity> storedRows, List<TEntity> rows) where TEntity : class
+        {
+            if (storedRows.Any())
+            {
+                DeleteEntity<TEntity>(storedRows);
+                await SaveChangesAsync();
+            }
+
+            AddSpecialEntities(rows);
+            await SaveChangesAsync();
+        }
+
         public void UpdateEntitySpecial<TEntity>(TEntity entity) where TEntity : class
         {
             Set<TEntity>().Update(entity);

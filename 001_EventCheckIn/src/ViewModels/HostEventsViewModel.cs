@@ -240,7 +240,7 @@ namespace EventCheckIn.ViewModels
                         {
                             var storedOrgs = (await _orgsRepository.GetAllItemsAsync(context))
                                 .Where(o => o.UserId == userId).ToList();
-                            await ReplaceStoredRowsAsync(context, storedOrgs, orgs);
+                            await context.ReplaceEntitiesAsync(storedOrgs, orgs);
                         }
                     }
                     catch (Exception e)
@@ -309,29 +309,13 @@ namespace EventCheckIn.ViewModels
                         e.IsUploadData = storedEvents.FirstOrDefault(s => s.EventId == e.EventId)?.IsUploadData ?? false;
                     }
 
-                    await ReplaceStoredRowsAsync(context, storedEvents, events);
+                    await context.ReplaceEntitiesAsync(storedEvents, events);
                 }
             }
             catch (Exception e)
             {
                 Crashes.TrackError(e);
             }
-        }
-
-        /// <summary>
-        /// The old rows are removed and saved first, so re-added rows never meet their own keys in
-        /// one save.
-        /// </summary>
-        private static async Task ReplaceStoredRowsAsync<TEntity>(ApplicationContext context, List<TEntity> storedRows, List<TEntity> rows) where TEntity : class
-        {
-            if (storedRows.Any())
-            {
-                context.DeleteEntity<TEntity>(storedRows);
-                await context.SaveChangesAsync();
-            }
-
-            context.AddSpecialEntities(rows);
-            await context.SaveChangesAsync();
         }
 
         /// <summary>

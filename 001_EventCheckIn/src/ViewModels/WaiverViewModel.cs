@@ -127,13 +127,7 @@ namespace EventCheckIn.ViewModels
                 }
 
                 var waivers = DependencyLocator.Resolve<IWaiverRepository>().Map(waiverDtos, productId).ToList();
-
-                // The old rows are deleted and saved first: a waiver with the same id cannot be
-                // tracked twice in one save.
-                context.DeleteEntity<Waiver>(storedWaivers);
-                await context.SaveChangesAsync();
-                context.AddSpecialEntities(waivers);
-                await context.SaveChangesAsync();
+                await context.ReplaceEntitiesAsync(storedWaivers, waivers);
                 return waivers;
             }
         }
