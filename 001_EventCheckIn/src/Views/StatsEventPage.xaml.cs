@@ -47,22 +47,19 @@ namespace EventCheckIn.Views
             grid.SetValue(Grid.ColumnDefinitionsProperty,
                 new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,Auto"));
 
-            var typeLabel = new Label();
-            Grid.SetColumn(typeLabel, 0);
-            typeLabel.SetBinding(Label.TextProperty, "Type");
             // Both labels take the item's colour and size bindings, so a row stays uniform.
-            typeLabel.SetBinding(Label.TextColorProperty, "TextColor");
-            typeLabel.SetBinding(Label.FontSizeProperty, "Fs17");
-            typeLabel.FontFamily = FindFontFamily("OpenSans");
-            grid.Children.Add(typeLabel);
+            void AddLabel(int column, string textPath)
+            {
+                var label = new Label { FontFamily = FindFontFamily("OpenSans") };
+                Grid.SetColumn(label, column);
+                label.SetBinding(Label.TextProperty, textPath);
+                label.SetBinding(Label.TextColorProperty, "TextColor");
+                label.SetBinding(Label.FontSizeProperty, "Fs17");
+                grid.Children.Add(label);
+            }
 
-            var countLabel = new Label();
-            Grid.SetColumn(countLabel, 1);
-            countLabel.SetBinding(Label.TextProperty, "Count");
-            countLabel.SetBinding(Label.TextColorProperty, "TextColor");
-            countLabel.SetBinding(Label.FontSizeProperty, "Fs17");
-            countLabel.FontFamily = FindFontFamily("OpenSans");
-            grid.Children.Add(countLabel);
+            AddLabel(0, "Type");
+            AddLabel(1, "Count");
 
             return grid;
         });
