@@ -74,6 +74,8 @@ namespace EventCheckIn.Migrations
                     // loaded with the AttendeeList row.
                     b.Ignore("AttendeeListInfo");
 
+                    b.HasKey("AttendeeListId");
+
                     b.ToTable("AttendeeLists");
                 });
 

@@ -182,9 +182,8 @@ namespace EventCheckIn.Models
         }
 
         /// <summary>
-        /// Callers get the affected row count on success. They get 1 after a concurrency conflict
-        /// and 125 after an InvalidOperationException, so a positive result does not by itself mean
-        /// rows were written.
+        /// Callers get the affected row count on success, and -1 after a concurrency conflict or
+        /// an InvalidOperationException, when nothing was written.
         /// </summary>
         public async Task<int> SaveChangesAsync()
         {
@@ -211,22 +210,24 @@ namespace EventCheckIn.Models
                         {"idn what", "write here" }
                     });
 
-                // Single throws when more than one entry conflicted. Reload overwrites the
-                // entity's current values with the stored row, so its unsaved local edits are
-                // lost.
-                exception.Entries.Single().Reload();
+                // Every conflicting entry is let go with its local values kept, so a later save
+                // does not meet the same conflict.
+                foreach (var entry in exception.Entries)
+                {
+                    entry.State = EntityState.Detached;
+                }
 
-                return 1;
+                return -1;
             }
             App.TrackEvent("Nothign", new Dictionary<string, string> {
                         {"idn what", "write here" }
                             });
-            return 125;
+            return -1;
         }
 
         /// <summary>
-        /// The context holds one transaction at a time. Calling StartTransaction again replaces the
-        /// reference, and Rollback and Commit do nothing if no transaction was started.
+        /// The context holds one transaction at a time. Rollback and Commit end and dispose it, and
+        /// do nothing if no transaction was started.
         /// </summary>
         IDbContextTransaction _iDbContextTransaction = null;
         public void StartTransaction()
@@ -237,12 +238,16 @@ namespace EventCheckIn.Models
         public void RollBackTransaction()
         {
             _iDbContextTransaction?.Rollback();
+            _iDbContextTransaction?.Dispose();
+            _iDbContextTransaction = null;
         }
 
 
         public void CommitTransaction()
         {
             _iDbContextTransaction?.Commit();
+            _iDbContextTransaction?.Dispose();
+            _iDbContextTransaction = null;
         }
 
         public void AddSpecialEntities<TEntity>(IEnumerable<TEntity> entity) where TEntity : class
@@ -280,17 +285,12 @@ namespace EventCheckIn.Models
         {
             lock (_lockObject)
             {
-                try
-                {
-                    // Detaching first drops any state already tracked for this instance. Setting
-                    // Modified then re-attaches it with every property marked changed, so the
-                    // whole row is written on save.
-                    Entry(entity).State = EntityState.Detached;
-                    Entry(entity).State = EntityState.Modified;
-                }
-                catch (Exception)
-                {
-                }
+                // Detaching first drops any state already tracked for this instance. Setting
+                // Modified then re-attaches it with every property marked changed, so the
+                // whole row is written on save. A failure, such as another tracked instance with
+                // the same key, reaches the caller.
+                Entry(entity).State = EntityState.Detached;
+                Entry(entity).State = EntityState.Modified;
             }
         }
 
@@ -298,14 +298,8 @@ namespace EventCheckIn.Models
         {
             lock (_lockObject)
             {
-                try
-                {
-                    Entry(entity).State = EntityState.Detached;
-                    Entry(entity).State = EntityState.Modified;
-                }
-                catch (Exception)
-                {
-                }
+                Entry(entity).State = EntityState.Detached;
+                Entry(entity).State = EntityState.Modified;
             }
         }
 
@@ -314,14 +308,8 @@ namespace EventCheckIn.Models
         {
             lock (_lockObject)
             {
-                try
-                {
-                    Entry(entity).State = EntityState.Detached;
-                    Entry(entity).State = EntityState.Modified;
-                }
-                catch (Exception)
-                {
-                }
+                Entry(entity).State = EntityState.Detached;
+                Entry(entity).State = EntityState.Modified;
             }
         }
 
@@ -356,12 +344,12 @@ namespace EventCheckIn.Models
         }
 
         /// <summary>
-        /// Leaving out skip drops the first 50000 rows. A blank search loads check-ins, answers and
+        /// Leaving out skip starts at the first row. A blank search loads check-ins, answers and
         /// related products. The word search below uses AttendeeListInfos without these includes,
         /// so those collections are not loaded there. Both page in registration order, so a row
         /// re-saved by a check-in keeps its place.
         /// </summary>
-        public async Task<IList<AttendeeListInfo>> GetAttendeeListInfosProp(long id, int skip = 50000, int take = int.MaxValue,string searchString="" )
+        public async Task<IList<AttendeeListInfo>> GetAttendeeListInfosProp(long id, int skip = 0, int take = int.MaxValue,string searchString="" )
         {
             if (string.IsNullOrWhiteSpace(searchString))
             {

@@ -66,7 +66,7 @@ namespace EventCheckIn.Models
                             }
                         }
                     }
-                    conn.Commit();
+                    // RunInTransactionAsync commits once the action returns.
                 });
 
 
@@ -117,7 +117,6 @@ namespace EventCheckIn.Models
                             }
                         }
                     }
-                    conn.Commit();
 
                 });
 
