@@ -440,7 +440,7 @@ namespace EventCheckIn
 					Fs14 = deviceType == TargetIdiom.Phone ? 18 : 36;
 					Fs15 = deviceType == TargetIdiom.Phone ? 19 : 38;
 					Fs17 = deviceType == TargetIdiom.Phone ? 22 : 44;
-					Fs20 = deviceType == TargetIdiom.Phone ? 14 : 28;
+					Fs20 = deviceType == TargetIdiom.Phone ? 26 : 52;
 					Fs25 = deviceType == TargetIdiom.Phone ? 33 : 66;
 					ButtonHeight = deviceType == TargetIdiom.Phone ? 48 : 100;
 				}

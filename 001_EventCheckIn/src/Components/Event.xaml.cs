@@ -31,6 +31,9 @@ namespace EventCheckIn.Components
         {
             var args = (DownloadProgressEventArgs)e;
 
+            // With no known length there is no percent to show.
+            if (args.DownloadProgress.Total <= 0)
+                return;
 
             // Decimal math gives the whole percent, e.g. 512 of 2048 bytes is 25.
             int percent = (int)((decimal)args.DownloadProgress.Current / ((decimal)args.DownloadProgress.Total / 100.0m));

@@ -93,7 +93,7 @@ namespace EventCheckIn.Services.Rest
                 var content = JsonConvert.SerializeObject(loginDto);
 
                 var result = await RequestRestService.SendAsync(true, HttpMethod.Post,
-                       new Uri("/userservice/rest/v1/users/authenticate"), content, 60,
+                       new Uri("/userservice/rest/v1/users/authenticate", UriKind.Relative), content, 60,
                             new Uri(EnvironmentConfig.Current.UserUrl));
                 // A null response is treated the same as a non-200 status.
                 if (result == null || result.StatusCode != HttpStatusCode.OK)

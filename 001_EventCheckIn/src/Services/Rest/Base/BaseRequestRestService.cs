@@ -18,10 +18,9 @@ namespace EventCheckIn.Services.Rest.Base
         public async Task<HttpResponseMessage> SendAsync(bool isAuthorized, HttpMethod method, Uri uri, string content,
             int timeout = 60, Uri baseUri = null)
         {
-            // A path such as "/userservice/..." parses as a file URI on Unix; it is resolved
-            // against the base address.
-            if (baseUri != null && (!uri.IsAbsoluteUri || uri.IsFile))
-                uri = new Uri(baseUri, uri.IsAbsoluteUri ? uri.AbsolutePath : uri.OriginalString);
+            // A relative path such as "/userservice/..." is resolved against the base address.
+            if (baseUri != null && !uri.IsAbsoluteUri)
+                uri = new Uri(baseUri, uri.OriginalString);
 
             var client = new HttpClient(new AuthenticatedHttpClientHandler()) { Timeout = TimeSpan.FromSeconds(timeout) };
             var request = new HttpRequestMessage(method, uri);
