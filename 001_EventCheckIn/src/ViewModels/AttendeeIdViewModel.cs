@@ -173,10 +173,10 @@ namespace EventCheckIn.ViewModels
 
         public async Task ScanResult(ZXing.Result result)
         {
-            await Task.Run(() =>
+            await Device.InvokeOnMainThreadAsync(() =>
             {
-                // Sets the bib off the UI thread; the validation and property notifications run
-                // there too.
+                // The scanner reports off the UI thread; the bib, its colour and the button are
+                // set on it.
                 return ResulScanQrStr = result.Text;
             });
         }

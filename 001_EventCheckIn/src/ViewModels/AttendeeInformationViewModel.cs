@@ -199,7 +199,7 @@ namespace EventCheckIn.ViewModels
                         // null, go to the event list. Only an explicit true goes to the attendee
                         // list.
                         List<AttendeeItemViewModel> currentListItemsVM =
-                            item.AttendeeItem == false ? itemsEvent : itemsAttendee;
+                            item.AttendeeItem == true ? itemsAttendee : itemsEvent;
                         currentListItemsVM.Add(new AttendeeItemViewModel
                         {
                             Title = title,
@@ -564,10 +564,11 @@ namespace EventCheckIn.ViewModels
             var httpStatusCodeOK = resultUpdate == DataLoadStatus.OK;
 
             // Stops on failure, so no quantities are sent and the pending list in App is kept. The
-            // Next guard stays set, so the button will not run again on this page.
+            // Next guard is released, so the check-in can be tried again from this page.
             if (resultUpdate == DataLoadStatus.Failed)
             {
                 IsLoad = false;
+                _isNextClicked = false;
                 return;
             }
             

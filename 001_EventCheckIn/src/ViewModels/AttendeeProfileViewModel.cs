@@ -321,8 +321,8 @@ namespace EventCheckIn.ViewModels
                         // shared App.CurrentCheckInItemViewModel before its fields are read below.
                         return await storage.GetAttendeeListInfoAsync(App.CurrentCheckInItemViewModel.ProductId, App.CurrentCheckInItemViewModel.RegistrationId, context);
                     });
-                    App.CurrentCheckInItemViewModel.RegNum = attendee.RegistrationNumber;
-                    App.CurrentCheckInItemViewModel.Bib = attendee.BibNumber;
+                    App.CurrentCheckInItemViewModel.RegNum = attendee?.RegistrationNumber;
+                    App.CurrentCheckInItemViewModel.Bib = attendee?.BibNumber;
                     CheckInDate = string.IsNullOrEmpty(App.CurrentCheckInItemViewModel.LastCheckIn) ? "Not checked in" : App.CurrentCheckInItemViewModel.LastCheckIn;
                     IsCheckIn = App.CurrentCheckInItemViewModel.IsCheckIn;
                     BigName = App.CurrentCheckInItemViewModel.BigName;
@@ -343,10 +343,16 @@ namespace EventCheckIn.ViewModels
                         Id = App.CurrentCheckInItemViewModel.Bib ?? "";
                     }
 
-                    // Returning here skips the final step that sets IsLoad to false and shows the
-                    // page, so it stays in the loading state.
+                    // Without a product there are no items to list; the page is shown as it is.
                     if (App.CurrentEventViewModel.ProductId == null)
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            IsLoad = false;
+                            IsAllVisible = true;
+                        });
                         return;
+                    }
                     EventTypeString = await App.CurrentEventViewModel.GetEventTypeString(true) + ":";
                     if (attendee != null)
                     {
@@ -383,7 +389,7 @@ namespace EventCheckIn.ViewModels
                     }
 
                     // Items is still null at this point if attendee was null.
-                    if (!Items.Any())
+                    if (Items == null || !Items.Any())
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {

@@ -40,12 +40,12 @@ namespace EventCheckIn.ViewModels {
 
 		/// <summary>
 		/// Product variant selections count as unchanged when both are null, or when both arrays
-		/// match element by element. StoreProductVariantsValue sorts before storing, so the same
+		/// are set and match element by element. StoreProductVariantsValue sorts before storing, so the same
 		/// set picked in another order still compares equal.
 		/// </summary>
 		private bool ProductVariantsValueIsInitial =>
 			(ProductVariants.InitialValue == null && ProductVariants.Value == null) ||
-			(ProductVariants.Value != null &&
+			(ProductVariants.Value != null && ProductVariants.InitialValue != null &&
 			 ((string[])ProductVariants.Value).SequenceEqual((string[])ProductVariants.InitialValue));
 
 		private bool _isNoWaiver;
@@ -652,10 +652,8 @@ namespace EventCheckIn.ViewModels {
 				}
 			}
 			catch (Exception e) {
+				// The error is logged and the baseline kept, so the Update button stays enabled.
 				App.TrackEvent(e.ToString(), new Dictionary<string, string> { { e.Message, e.Source } });
-				// The error is logged and then rethrown, so the command handler that called this
-				// sees it.
-				throw;
 			}
 			finally {
 				IsLoad = false;

@@ -207,8 +207,8 @@ namespace EventCheckIn.ViewModels
                 ProductVariantId = attendee.ProductVariantId,
                 CheckInStartDate = productVariant?.CheckInStartDate,
                 CheckInEndDate = productVariant?.CheckInEndDate,
-                RegistrantId = (long)attendee.RegistrantId,
-                RegistrationId = (long)attendee.RegistrationId,
+                RegistrantId = attendee.RegistrantId.GetValueOrDefault(),
+                RegistrationId = attendee.RegistrationId.GetValueOrDefault(),
                 Uuid = attendee.Uuid,
                 BigName = attendee.FirstName + " " + attendee.LastName,
                 FirstName = attendee.FirstName,
@@ -271,11 +271,11 @@ namespace EventCheckIn.ViewModels
                 // rejects 14. With no settings or a null list, every variant passes this step.
                 var productsVariantsId = productCheckInSettings?.ProductVariantIds?.Split(',');
 
-                var productVariant = await AttendeesRepository.FindProductVariant((long)App.CurrentEventViewModel.ProductId, (long)attendee.ProductVariantId, context);
+                var productVariant = attendee.ProductVariantId == null ? null : await AttendeesRepository.FindProductVariant((long)App.CurrentEventViewModel.ProductId, (long)attendee.ProductVariantId, context);
 
                 if (productsVariantsId != null && productsVariantsId.Any())
                 {
-                    if (Array.IndexOf(productsVariantsId, ((long)attendee.ProductVariantId).ToString()) == -1)
+                    if (Array.IndexOf(productsVariantsId, attendee.ProductVariantId.ToString()) == -1)
                     {
                         // AsEnumerable moves the Array.IndexOf filter into memory. Only the
                         // ProductId filter is sent to the database.
@@ -293,6 +293,7 @@ namespace EventCheckIn.ViewModels
             if (!string.IsNullOrWhiteSpace(checkInNotAvailableDescription))
             {
                 await PushCheckInNotAvailableAsync(checkInNotAvailableDescription);
+                IsLoad = false;
                 return;
             }
              
@@ -313,18 +314,18 @@ namespace EventCheckIn.ViewModels
                 else if (App.CurrentCheckInItemViewModel.CheckInStartDate > unixDateTimeOffsetNow)
                 {
                     // The window start is shown in local time under a fixed en-US culture, with
-                    // the local standard time zone name passed alongside.
+                    // the local time zone name in force on that date passed alongside.
                     checkInNotAvailableDescription = string.Format(new CultureInfo("en-US"),
                         AppResources.CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate,
                         DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInStartDate).ToLocalTime(),
-                        TimeZoneInfo.Local.StandardName);
+                        TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInStartDate)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
                 }
                 else if (App.CurrentCheckInItemViewModel.CheckInEndDate < unixDateTimeOffsetNow)
                 {
                     checkInNotAvailableDescription = string.Format(new CultureInfo("en-US"),
                         AppResources.CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate,
                         DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInEndDate).ToLocalTime(),
-                        TimeZoneInfo.Local.StandardName);
+                        TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInEndDate)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
                 }
 
                 // A window with only one bound that has not been crossed leaves no reason to
@@ -508,6 +509,9 @@ namespace EventCheckIn.ViewModels
                     CurrentEventViewModel = App.CurrentEventViewModel,
                     IsCheckinSynchronized = attendee.IsCheckinSynchronized,
                     DeviceId = string.IsNullOrEmpty(App.DeviceName) ? "" : App.DeviceName,
+                    Bib = attendee.BibNumber,
+                    AttendeeListId = attendee.AttendeeListId,
+                    RegNum = attendee.RegistrationNumber,
                     CheckInDate = attendee.CheckInDate
                 };
             }

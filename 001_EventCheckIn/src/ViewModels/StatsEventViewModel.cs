@@ -401,9 +401,10 @@ namespace EventCheckIn.ViewModels
             {
                 App.TrackEvent(e.ToString(),
                     new Dictionary<string, string>() {{e.Message, e.Source}});
-                // Rethrowing with "throw e" resets the stack trace to this line; the event
-                // recorded above still holds the full text.
-                throw e;
+                // The refresh runs in a posted callback that nothing awaits, so the error ends
+                // here and the page leaves its loading state.
+                IsLoad = false;
+                IsRefresh = false;
             }
             finally
             {
@@ -451,8 +452,8 @@ namespace EventCheckIn.ViewModels
                 return;
             }
             Console.WriteLine("RegistrantCheckInsProp");
-            // Joining every registrant check-in with the bar group by attendee list id keeps only
-            // rows whose list id appears in the group.
+            // Joining every registrant check-in with the bar group by attendee (AttendeeListInfoId,
+            // each group row's own key) keeps each check-in of the group's attendees once.
             var list = context.RegistrantCheckInsProp;
 
             Console.WriteLine("GetGroupForBars");

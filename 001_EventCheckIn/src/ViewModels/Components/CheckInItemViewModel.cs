@@ -349,9 +349,8 @@ namespace EventCheckIn.ViewModels.Components
 
                         CheckInStartDate = productVariant?.CheckInStartDate;
                         CheckInEndDate = productVariant?.CheckInEndDate;
-                        // CheckInDate is overwritten with the current Unix milliseconds here,
-                        // before the repeat check-in tests below read it.
-                        CheckInDate = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+                        // CheckInDate keeps the latest stored check-in, which the repeat check-in
+                        // tests below read.
                         OpenDate = productVariant?.OpenDate;
                         CloseDate = productVariant?.CloseDate;
 
@@ -378,12 +377,12 @@ namespace EventCheckIn.ViewModels.Components
                             {
                                 // Formatting uses en-US so the date layout inside the resource
                                 // string does not depend on the device culture. The time zone name
-                                // is the local standard name, even during daylight saving.
-                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInStartDate.Value).ToLocalTime(), TimeZoneInfo.Local.StandardName);
+                                // is the local one in force on the date shown.
+                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInStartDate.Value).ToLocalTime(), TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds(CheckInStartDate.Value)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
                             }
                             else if (CheckInEndDate < currentTimeStamp)
                             {
-                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInEndDate.Value).ToLocalTime(), TimeZoneInfo.Local.StandardName);
+                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInEndDate.Value).ToLocalTime(), TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds(CheckInEndDate.Value)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
                             }
                         }
                         else

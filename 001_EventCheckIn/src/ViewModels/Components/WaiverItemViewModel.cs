@@ -47,12 +47,20 @@ namespace EventCheckIn.ViewModels.Components
 
         public ICommand DoneSigningCommand => new Command(async() =>
         {
-            // Ignores repeated taps while a previous tap is still being handled.
+            // Ignores repeated taps while a previous tap is still being handled. Taps are taken
+            // again when no signature was handed on.
             if (_isClick)
                 return;
 
             _isClick = true;
-            await ActionActivate();
+            try
+            {
+                await ActionActivate();
+            }
+            finally
+            {
+                _isClick = Signature != null;
+            }
         });
 
 
