@@ -6,7 +6,10 @@ using System.Threading.Tasks;
 using EventCheckIn.DAL.Interfaces.Repositories;
 using EventCheckIn.DAL.Models;
 using EventCheckIn.DAL.Models.Attendees;
+using EventCheckIn.DAL.Models.Attendees.ProductCheckInSettings;
+using EventCheckIn.DAL.Models.Events;
 using EventCheckIn.DAL.Models.Product;
+using EventCheckIn.DAL.Models.Repositories;
 using EventCheckIn.DAL.ViewModels.Attendees;
 using EventCheckIn.DAL.ViewModels.Attendees.Registrant;
 using EventCheckIn.DAL.ViewModels.Attendees.RelatedProduct;
@@ -96,6 +99,81 @@ namespace EventCheckIn.Tests
 
                 Assert.NotNull(await attendees.FindProductVariant(301, 3011, context));
             }
+        }
+
+        [Fact]
+        public async Task AnEventAndAnAttendeeListAreDeletedByTheirIds()
+        {
+            using (var context = new ApplicationContext(_path))
+            {
+                context.AddSpecialEntity(new Event { EventId = 41, Name = "Run" });
+                context.AddSpecialEntity(new AttendeeList { AttendeeListId = 401 });
+                await context.SaveChangesAsync();
+            }
+
+            using (var context = new ApplicationContext(_path))
+            {
+                Assert.Equal(1, await new EventsRepository(context).DeleteAsync(41L));
+                Assert.Equal(1, await new AttendeesRepository(context).DeleteAsync(401L));
+            }
+
+            using (var context = new ApplicationContext(_path))
+            {
+                Assert.False(context.EventsProp.Any());
+                Assert.False(context.AttendeeListsProp.Any());
+            }
+        }
+
+        [Fact]
+        public async Task SaveAsyncSpecialSavesTheGivenContext()
+        {
+            using (var store = new ApplicationContext(_path))
+            using (var context = new ApplicationContext(_path))
+            {
+                var list = new AttendeeList { AttendeeListId = 402 };
+                context.AddSpecialEntity(list);
+
+                Assert.Equal(1, await new AttendeesRepository(store).SaveAsyncSpecial(list, context));
+                Assert.True(store.AttendeeListsProp.Any(al => al.AttendeeListId == 402));
+            }
+        }
+
+        [Fact]
+        public async Task RollBackTransactionUndoesWhatTheTransactionSaved()
+        {
+            using (var context = new ApplicationContext(_path))
+            {
+                var attendees = new AttendeesRepository(context);
+                attendees.StartTransaction();
+                context.AddSpecialEntity(new AttendeeList { AttendeeListId = 403 });
+                await context.SaveChangesAsync();
+                attendees.RollBackTransaction();
+            }
+
+            using (var context = new ApplicationContext(_path))
+            {
+                Assert.False(context.AttendeeListsProp.Any());
+            }
+        }
+
+        [Fact]
+        public async Task SettingsWithNoStoredRowAreNotUpdated()
+        {
+            using (var context = new ApplicationContext(_path))
+            {
+                var settings = new ProductCheckInSettings { ProductId = 399, WaiverSign = true };
+
+                Assert.Equal(-1, await new EventsRepository(context).UpdateAsync(settings, false, context));
+            }
+        }
+
+        [Fact]
+        public void TheThirdAddressLineIsNoFixedText()
+        {
+            var map = new AttendeesRepository(null).MapQuestionMap("399", new QuestionMapDto { AddressLine1 = "2 Oak St", AddressLine2 = "Flat 3" }, 5001);
+
+            Assert.Equal("2 Oak St", map.AddressLine1);
+            Assert.Null(map.AddressLine3);
         }
     }
 }

@@ -48,6 +48,7 @@ namespace EventCheckIn.DAL.Contexts
 
         Task<int> SaveChangesAsync();
         void StartTransaction();
+        void RollBackTransaction();
         void CommitTransaction();
     }
 }

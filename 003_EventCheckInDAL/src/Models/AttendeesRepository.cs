@@ -279,7 +279,8 @@ namespace EventCheckIn.DAL.Models
             newQuestionMap.StateRegionProvince = questionMapDto.StateRegionProvince;
             newQuestionMap.AddressLine1 = questionMapDto.AddressLine1;
             newQuestionMap.AddressLine2 = questionMapDto.AddressLine2;
-            newQuestionMap.AddressLine3 = "Jotaro!";
+            // The server's standard questions carry no third address line.
+            newQuestionMap.AddressLine3 = null;
 
             return newQuestionMap;
         }
@@ -558,7 +559,7 @@ namespace EventCheckIn.DAL.Models
 
         public async Task<int> SaveAsyncSpecial(AttendeeList alis, IApplicationContext context)
         {
-            return await _store.SaveChangesAsync();
+            return await context.SaveChangesAsync();
         }
 
         public async Task<int> SaveAsync(AttendeeList al, ICollection<AttendeeListInfo> attendeeListInfos,
@@ -691,7 +692,7 @@ namespace EventCheckIn.DAL.Models
 
         public async Task<int> DeleteAsync(long id)
         {
-            if (await GetAsync(id) is AttendeeList item) _store.DeleteEntity(item);
+            if (await GetAsync(id) is AttendeeList item) return await DeleteAsync(item);
 
             return -1;
         }
@@ -723,7 +724,7 @@ namespace EventCheckIn.DAL.Models
 
         public void RollBackTransaction()
         {
-            tokenSource.Cancel();
+            _store.RollBackTransaction();
         }
 
         public void CommitTransaction()
@@ -900,8 +901,8 @@ namespace EventCheckIn.DAL.Models
                                                                           ali.LastName.ToLower().Contains(searchString.ToLower()) ||
                                                                           (ali.RegistrationNumber != null && ali.RegistrationNumber.ToLower().Contains(searchString.ToLower())) ||
                                                                           (ali.TeamName != null && ali.TeamName.ToLower().Contains(searchString.ToLower())))
-                .Take(countRecords)
                 .OrderBy(ali=>ali.RegistrationId)
+                .Take(countRecords)
                 .ToListAsync();
 
             return attendeeListInfos;
@@ -914,8 +915,8 @@ namespace EventCheckIn.DAL.Models
                                                                           ali.LastName.ToLower().Contains(searchString.ToLower()) ||
                                                                           (ali.RegistrationNumber != null && ali.RegistrationNumber.ToLower().Contains(searchString.ToLower())) ||
                                                                           (ali.TeamName != null && ali.TeamName.ToLower().Contains(searchString.ToLower())))
-                .Take(countRecords)
                 .OrderBy(ali=>ali.RegistrationId)
+                .Take(countRecords)
                 .ToListAsync();
 
             return attendeeListInfos;

@@ -220,6 +220,7 @@ namespace EventCheckIn.DAL.Models.Repositories
             if (e != null)
             {
                 _store.DeleteEntity(e);
+                return await _store.SaveChangesAsync();
             }
 
             return -1;
@@ -318,7 +319,7 @@ namespace EventCheckIn.DAL.Models.Repositories
 
         /// <summary>
         /// The stored row is found by Id when one is set. An Id of 0 means the row is looked up by
-        /// ProductId instead, so ProductId must then have a value.
+        /// ProductId instead, so ProductId must then have a value. With no stored row it returns -1.
         /// </summary>
         public async Task<int> UpdateAsync(ProductCheckInSettings checkInSettings, bool isNoWaiver, IApplicationContext context)
         {
@@ -331,6 +332,11 @@ namespace EventCheckIn.DAL.Models.Repositories
             else
             {
                 checkInSettingsModel = await GetCheckInSettingsByProductIdAsync(checkInSettings.ProductId.Value, context);
+            }
+
+            if (checkInSettingsModel == null)
+            {
+                return -1;
             }
 
             // Waiver signing is only copied from the input when isNoWaiver is false. Otherwise it

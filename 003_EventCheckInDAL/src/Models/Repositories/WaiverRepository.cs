@@ -128,6 +128,10 @@ namespace EventCheckIn.DAL.Models.Repositories
         /// <returns>The number of records affected by the update</returns>
         public async Task<int> UpdateAsync(Waiver waiver)
         {
+            if (waiver == null)
+            {
+                return -1;
+            }
             // The fetched row only confirms the waiver exists. The caller's object, with all of
             // its fields, is what gets handed to UpdateEntitySpecial.
             var dbWaiver = await GetAsync(waiver.WaiverId);
