@@ -116,6 +116,8 @@ namespace EventCheckIn.Tests
             UiThread.Invoke(() =>
             {
                 var pad = Tree(waiverPage).OfType<SignaturePadView>().Single();
+                // Done on an empty pad hands nothing on, and Done is taken again once signed.
+                ((WaiverItemViewModel)pad.BindingContext).DoneSigningCommand.Execute(null);
                 pad.AddStroke(new Point(1, 1), new Point(20, 12), new Point(40, 3));
                 ((WaiverItemViewModel)pad.BindingContext).DoneSigningCommand.Execute(null);
             });
@@ -144,6 +146,23 @@ namespace EventCheckIn.Tests
             UiThread.Invoke(() => ((CheckOutPopupViewModel)checkOut.BindingContext).OkCommand.Execute(null));
             AppFixture.WaitUntil(() => _app.ServerStatus(7002) == "CHECKEDOUT" && !App.IsCheckOutPopupShow);
             _app.WaitFor<CheckInPage>();
+        }
+
+        [Fact]
+        public void ASingleDayTicketCheckedInOnAnEarlierDayIsCheckedInWithoutAsking()
+        {
+            lock (_app.State.Sync)
+            {
+                var product = _app.State.FindProduct(301);
+                var now = ApiServer.ApiState.Now();
+                product.Variants.Add(new ApiServer.Variant { ProductId = 301, ProductVariantId = 3016, Name = "SingleDay", CheckInStartDate = now - 3600000, CheckInEndDate = now + 43200000 });
+                product.CheckInSettings.ProductVariantIds.Add(3016);
+            }
+            _app.AddAttendee(7207, variantId: 3016, checkedInAt: System.DateTimeOffset.Now.AddDays(-1));
+            var list = _app.StartCheckIn(false, false, false);
+
+            UiThread.Invoke(() => Row(list, 7207).CommandCheckIn.Execute(null));
+            _app.WaitFor<CheckInSuccessPopup>();
         }
 
         [Fact]

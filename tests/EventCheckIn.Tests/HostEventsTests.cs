@@ -124,6 +124,28 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
+        public void ATicketTypePickedWhereNoneWasStoredEnablesUpdate()
+        {
+            lock (_app.State.Sync)
+            {
+                var product = new ApiServer.Product { ProductId = 309 };
+                product.Variants.Add(new ApiServer.Variant { ProductId = 309, ProductVariantId = 3091, Name = "Adult" });
+                product.Variants.Add(new ApiServer.Variant { ProductId = 309, ProductVariantId = 3092, Name = "Child" });
+                _app.State.Products.Add(product);
+                _app.State.Events.Add(new ApiServer.Event { EventId = 209, OrgId = 101, Name = "Lake Walk", ProductId = 309, Live = true });
+            }
+
+            var setup = _app.OpenEvent("owner@example.test", "Lake Walk");
+            AppFixture.WaitUntil(() => setup.ProductVariantsCollection.Count == 2);
+            UiThread.Invoke(() =>
+            {
+                Assert.False(setup.IsUpdateEnabled);
+                setup.SelectedProductVariantsCollection.Add(setup.ProductVariantsCollection[0]);
+                Assert.True(setup.IsUpdateEnabled);
+            });
+        }
+
+        [Fact]
         public void CheckInStartsAndTheEventCanBeChanged()
         {
             var setup = _app.OpenEvent("owner@example.test", "Spring 10K");

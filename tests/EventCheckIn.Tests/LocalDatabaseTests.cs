@@ -16,6 +16,8 @@ using EventCheckIn.DAL.ViewModels.Attendees.RelatedProduct;
 using EventCheckIn.Helpers;
 using EventCheckIn.Models;
 using EventCheckIn.ViewModels.Base;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
 using Xunit;
 
 namespace EventCheckIn.Tests
@@ -98,6 +100,40 @@ namespace EventCheckIn.Tests
                 await attendees.SaveProductVariants(301, new[] { new ProductVariant { ProductId = 301, ProductVariantId = 3011 } }, context);
 
                 Assert.NotNull(await attendees.FindProductVariant(301, 3011, context));
+            }
+        }
+
+        [Fact]
+        public async Task SavesReportWhatTheyWrote()
+        {
+            // A batch through sqlite-net reports its one commit, and so does its delete.
+            var sqlRepo = new SqliteRepository();
+            var map = new QuestionMap { Id = Guid.NewGuid().ToString() };
+            Assert.True(await sqlRepo.SaveSomeAsync(new List<QuestionMap> { map }));
+            Assert.True(await sqlRepo.DeleteSomeAsync(new[] { map }));
+
+            using (var context = new ApplicationContext(_path))
+            {
+                context.AddSpecialEntity(new AttendeeList { AttendeeListId = 404 });
+                context.AddSpecialEntity(new AttendeeListInfo { AttendeeListInfoId = "a-1", AttendeeListId = 404, RegistrationId = 1 });
+                Assert.Equal(2, await context.SaveChangesAsync());
+
+                // Read with no skip given, the list starts at its first row.
+                Assert.Equal("a-1", (await context.GetAttendeeListInfosProp(404)).Single().AttendeeListInfoId);
+
+                // An update of a row that is not stored writes nothing and says so.
+                context.UpdateEntity(new AttendeeList { AttendeeListId = 405 });
+                Assert.Equal(-1, await context.SaveChangesAsync());
+            }
+        }
+
+        [Fact]
+        public void TheModelSnapshotBuilds()
+        {
+            using (var context = new ApplicationContext(_path))
+            {
+                var model = context.GetService<IMigrationsAssembly>().ModelSnapshot.Model;
+                Assert.NotNull(model.FindEntityType("EventCheckIn.DAL.Models.Attendees.AttendeeList").FindPrimaryKey());
             }
         }
 

@@ -62,6 +62,23 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
+        public void AnAttendeeWithNoTicketTypeIsRefusedAndTheScannerFreed()
+        {
+            _app.AddAttendee(7208);
+            lock (_app.State.Sync)
+            {
+                _app.State.FindRegistrant(7208).ProductVariantId = null;
+            }
+            var scanner = OpenScanner(_app.StartCheckIn(false, false, false));
+
+            Scan("QR-7208");
+            AppFixture.WaitUntil(() => scanner.IsScan);
+            UiThread.Invoke(() => scanner.CheckInCommand.Execute(null));
+            _app.WaitFor<CheckInNotAvailable>();
+            AppFixture.WaitUntil(() => !scanner.IsLoad);
+        }
+
+        [Fact]
         public void AnUnknownCodeIsRefusedUntilClosed()
         {
             OpenScanner(_app.StartCheckIn(false, false, false));
