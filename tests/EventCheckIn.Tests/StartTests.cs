@@ -1,7 +1,9 @@
 using System.Linq;
 using Android.Content.PM;
 using Android.Views;
+using EventCheckIn.Constants;
 using EventCheckIn.CustomElements;
+using EventCheckIn.Services;
 using EventCheckIn.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -85,6 +87,20 @@ namespace EventCheckIn.Tests
             {
                 PermissionsHandler.ResultForwarded -= Count;
             }
+        }
+
+        [Fact]
+        public void ARootPagePushWithoutTheMenuStillTakesPushesAndPops()
+        {
+            _app.ShowSignIn();
+            UiThread.Run(async () =>
+            {
+                await App.NavigationService.PushAsync(new NavigationPushInfo { To = PageConstants.Pages.Auth, Mode = NavigationMode.RootPage });
+                await App.NavigationService.PushAsync(new NavigationPushInfo { To = PageConstants.Pages.ForgotPassword, Mode = NavigationMode.Normal });
+            });
+            _app.WaitFor<ForgotPasswordPage>();
+            UiThread.Run(() => App.NavigationService.PopAsync());
+            _app.WaitFor<AuthPage>();
         }
     }
 }

@@ -70,7 +70,7 @@ namespace EventCheckIn.Services
             var masterDetailPage = _app.MainPage.GetType() == typeof(MasterDetailPage) ? _app.MainPage as MasterDetailPage : null;
             if (pushInfo.To == PageConstants.Pages.CheckIn || pushInfo.To == PageConstants.Pages.Tutorial)
             {
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == "iOS" && masterDetailPage != null)
                 {
                     masterDetailPage.IsGestureEnabled = false;
                 }
@@ -98,7 +98,7 @@ namespace EventCheckIn.Services
                         masterDetailPage.IsPresented = false;
                     }
                     else
-                        await (_app.MainPage as NavigationPage)?.PushAsync(newPage);
+                        await _app.MainPage.Navigation.PushModalAsync(new NavigationPage(newPage));
                     break;
                 // Replaces the detail with a fresh NavigationPage, so the back stack of the
                 // previous detail is discarded.
@@ -109,7 +109,7 @@ namespace EventCheckIn.Services
                         masterDetailPage.IsPresented = false;
                     }
                     else
-                        _app.MainPage = newPage;
+                        _app.MainPage = new NavigationPage(newPage);
 
                     break;
 
