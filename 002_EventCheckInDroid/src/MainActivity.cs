@@ -88,11 +88,11 @@ namespace EventCheckIn.Droid
             
             AndroidPlatform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             
-            // The scanner is only told about a camera result that was granted; a denied camera
-            // request never reaches PermissionsHandler.
+            // The scanner is told about every camera result, granted or denied, so its pending
+            // request completes either way.
             for (int i = 0; i < permissions.Length; i++)
             {
-                if (permissions[i].Equals(Android.Manifest.Permission.Camera) && grantResults[i] == Permission.Granted)
+                if (permissions[i].Equals(Android.Manifest.Permission.Camera))
                 {
                     PermissionsHandler.OnRequestPermissionsResult(requestCode, permissions, grantResults);
                 }

@@ -66,7 +66,7 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
-        public void OnlyAGrantedCameraPermissionReachesTheScanner()
+        public void AGrantedOrDeniedCameraPermissionReachesTheScanner()
         {
             var forwarded = 0;
             void Count(int code, string[] permissions, Permission[] results) => forwarded++;
@@ -77,11 +77,12 @@ namespace EventCheckIn.Tests
                 UiThread.Invoke(() =>
                 {
                     _app.Activity.OnRequestPermissionsResult(1, new string[0], new Permission[0]);
-                    _app.Activity.OnRequestPermissionsResult(1, camera, new[] { Permission.Denied });
                     Assert.Equal(0, forwarded);
+                    _app.Activity.OnRequestPermissionsResult(1, camera, new[] { Permission.Denied });
+                    Assert.Equal(1, forwarded);
                     _app.Activity.OnRequestPermissionsResult(1, camera, new[] { Permission.Granted });
                 });
-                Assert.Equal(1, forwarded);
+                Assert.Equal(2, forwarded);
             }
             finally
             {
