@@ -14,11 +14,11 @@ namespace EventCheckIn.Views.Popups
         {
             InitializeComponent();
             Description.Text = AppResources.BackClickPopup_AreYouSureYouWantToLeaveThisPage;
-            // Landscape is locked on every platform except Android; ToLower makes the platform
+            // Portrait is locked on every platform except Android; ToLower makes the platform
             // check case-insensitive.
             if (!Device.RuntimePlatform.ToLower().Equals("android"))
             {
-                CrossDeviceOrientation.Current.LockOrientation(Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Landscape);
+                CrossDeviceOrientation.Current.LockOrientation(Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Portrait);
             }
         }
 
