@@ -21,6 +21,8 @@ namespace Rg.Plugins.Popup.Services
         Task PopAsync(bool animate = true);
 
         Task PopAllAsync(bool animate = true);
+
+        Task RemovePageAsync(PopupPage page, bool animate = true);
     }
 
     public static class PopupNavigation
@@ -112,6 +114,25 @@ namespace Rg.Plugins.Popup.Services
                 {
                     await RemoveOnUiThread(page);
                 }
+            });
+        }
+
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
+        {
+            if (page == null)
+            {
+                throw new ArgumentNullException(nameof(page));
+            }
+            return Device.InvokeOnMainThreadAsync(async () =>
+            {
+                lock (_gate)
+                {
+                    if (!_stack.Contains(page))
+                    {
+                        throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
+                    }
+                }
+                await RemoveOnUiThread(page);
             });
         }
 

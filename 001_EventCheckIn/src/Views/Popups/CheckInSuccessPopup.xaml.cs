@@ -41,7 +41,7 @@ namespace EventCheckIn.Views.Popups
             if (PopupNavigation.Instance.PopupStack.Contains(this))
                 if (PopupNavigation.Instance.PopupStack.Count > 0)
                 {
-                    await PopupNavigation.Instance.PopAsync();
+                    await PopupNavigation.Instance.RemovePageAsync(this);
                 }
         }
     }
