@@ -32,7 +32,7 @@ namespace EventCheckIn.Components
 
         ~CheckInItemForiOS() {
             // The finalizer only runs once nothing references this view.
-            MessagingCenter.Unsubscribe<Object, bool>(this, "ForceUpdateCellSize");        
+            MessagingCenter.Unsubscribe<CheckInItemViewModel, bool>(this, "ForceUpdateCellSize");        
         }
 
         void SwipeItemCheckIn_Invoked(System.Object sender, System.EventArgs e)

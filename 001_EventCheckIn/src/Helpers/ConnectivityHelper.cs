@@ -26,6 +26,7 @@ namespace EventCheckIn.Helpers
         private const int BadTime = 1100;
         private System.Timers.Timer _checkTimer;
         private bool _isCheckInProgress;
+        private readonly object _checkLock = new object();
 
         /// <summary>
         /// Not thread-safe; two first calls at once can each build an instance with its own timer.
@@ -87,13 +88,17 @@ namespace EventCheckIn.Helpers
         public async Task<bool> CheckConnection(bool force = false)
         {
             // An overlapping call returns true without probing, so callers must not read true as a
-            // fresh result; force skips this guard.
-            if (_isCheckInProgress && !force) 
+            // fresh result; force skips this guard. The timer and connectivity changes call from
+            // different threads, so the check and the set are made under one lock.
+            lock (_checkLock)
             {
-                return true;
-            }
+                if (_isCheckInProgress && !force) 
+                {
+                    return true;
+                }
 
-            _isCheckInProgress = true;
+                _isCheckInProgress = true;
+            }
             try
             {
                 if (!CrossConnectivity.Current.IsConnected)

@@ -103,6 +103,9 @@ namespace EventCheckIn.ViewModels
 
         public MenuViewModel()
         {
+            // The superseded instance stops listening, so the app no longer holds it.
+            if (App.CurrentMenuViewModel != null)
+                App.Current.PropertyChanged -= App.CurrentMenuViewModel.Current_PropertyChanged;
             App.CurrentMenuViewModel = this;
             App.Current.PropertyChanged += Current_PropertyChanged;
             if (App.CurrentEventViewModel != null)
