@@ -1,7 +1,9 @@
 using System.Linq;
 using Android.Content.PM;
 using Android.Views;
+using EventCheckIn.Constants;
 using EventCheckIn.CustomElements;
+using EventCheckIn.Services;
 using EventCheckIn.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -64,7 +66,7 @@ namespace EventCheckIn.Tests
         }
 
         [Fact]
-        public void OnlyAGrantedCameraPermissionReachesTheScanner()
+        public void AGrantedOrDeniedCameraPermissionReachesTheScanner()
         {
             var forwarded = 0;
             void Count(int code, string[] permissions, Permission[] results) => forwarded++;
@@ -75,16 +77,31 @@ namespace EventCheckIn.Tests
                 UiThread.Invoke(() =>
                 {
                     _app.Activity.OnRequestPermissionsResult(1, new string[0], new Permission[0]);
-                    _app.Activity.OnRequestPermissionsResult(1, camera, new[] { Permission.Denied });
                     Assert.Equal(0, forwarded);
+                    _app.Activity.OnRequestPermissionsResult(1, camera, new[] { Permission.Denied });
+                    Assert.Equal(1, forwarded);
                     _app.Activity.OnRequestPermissionsResult(1, camera, new[] { Permission.Granted });
                 });
-                Assert.Equal(1, forwarded);
+                Assert.Equal(2, forwarded);
             }
             finally
             {
                 PermissionsHandler.ResultForwarded -= Count;
             }
+        }
+
+        [Fact]
+        public void ARootPagePushWithoutTheMenuStillTakesPushesAndPops()
+        {
+            _app.ShowSignIn();
+            UiThread.Run(async () =>
+            {
+                await App.NavigationService.PushAsync(new NavigationPushInfo { To = PageConstants.Pages.Auth, Mode = NavigationMode.RootPage });
+                await App.NavigationService.PushAsync(new NavigationPushInfo { To = PageConstants.Pages.ForgotPassword, Mode = NavigationMode.Normal });
+            });
+            _app.WaitFor<ForgotPasswordPage>();
+            UiThread.Run(() => App.NavigationService.PopAsync());
+            _app.WaitFor<AuthPage>();
         }
     }
 }
