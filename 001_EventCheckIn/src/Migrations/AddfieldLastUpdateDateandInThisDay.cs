@@ -39,7 +39,7 @@ namespace EventCheckIn.Migrations
 
         /// <summary>
         /// Reverses Up by dropping both columns. Any values written to them since Up ran are lost,
-        /// and running Up again brings back null and false, not the old data.
+        /// and running Up again brings back 0 and false, not the old data.
         /// </summary>
         protected override void Down(MigrationBuilder migrationBuilder)
         {

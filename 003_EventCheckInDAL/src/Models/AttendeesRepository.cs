@@ -552,7 +552,7 @@ namespace EventCheckIn.DAL.Models
 
         public async Task<int> UpdateAsync(IList<AttendeeListInfo> alis)
         {
-            _store.UpdateEntitySpecialDetached(alis);
+            foreach (var ali in alis) _store.UpdateEntitySpecialDetached(ali);
 
             return await _store.SaveChangesAsync();
         }
