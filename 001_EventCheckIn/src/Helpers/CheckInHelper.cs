@@ -288,6 +288,16 @@ namespace EventCheckIn.Helpers
             return dateTimeNow.Year == checkInIDateTime.Year && dateTimeNow.Month == checkInIDateTime.Month && dateTimeNow.Day == checkInIDateTime.Day;
         }
 
+        /// <summary>
+        /// The local time zone's name in force at the given Unix time in milliseconds: its
+        /// daylight name during daylight saving, else its standard name.
+        /// </summary>
+        public static string LocalTimeZoneName(long unixTimeMilliseconds)
+        {
+            var local = System.TimeZoneInfo.Local;
+            return local.IsDaylightSavingTime(System.DateTimeOffset.FromUnixTimeMilliseconds(unixTimeMilliseconds)) ? local.DaylightName : local.StandardName;
+        }
+
         public static bool IsCheckedIn(AttendeeListInfo attendeeListInfo)
         {
             var productVariant = App.CurrentCheckInViewModel?.Product?.ProductVariants?

@@ -318,14 +318,14 @@ namespace EventCheckIn.ViewModels
                     checkInNotAvailableDescription = string.Format(new CultureInfo("en-US"),
                         AppResources.CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate,
                         DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInStartDate).ToLocalTime(),
-                        TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInStartDate)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
+                        CheckInHelper.LocalTimeZoneName((long)App.CurrentCheckInItemViewModel.CheckInStartDate));
                 }
                 else if (App.CurrentCheckInItemViewModel.CheckInEndDate < unixDateTimeOffsetNow)
                 {
                     checkInNotAvailableDescription = string.Format(new CultureInfo("en-US"),
                         AppResources.CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate,
                         DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInEndDate).ToLocalTime(),
-                        TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds((long)App.CurrentCheckInItemViewModel.CheckInEndDate)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
+                        CheckInHelper.LocalTimeZoneName((long)App.CurrentCheckInItemViewModel.CheckInEndDate));
                 }
 
                 // A window with only one bound that has not been crossed leaves no reason to

@@ -378,11 +378,11 @@ namespace EventCheckIn.ViewModels.Components
                                 // Formatting uses en-US so the date layout inside the resource
                                 // string does not depend on the device culture. The time zone name
                                 // is the local one in force on the date shown.
-                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInStartDate.Value).ToLocalTime(), TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds(CheckInStartDate.Value)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
+                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisTicketUntilTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInStartDate.Value).ToLocalTime(), CheckInHelper.LocalTimeZoneName(CheckInStartDate.Value));
                             }
                             else if (CheckInEndDate < currentTimeStamp)
                             {
-                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInEndDate.Value).ToLocalTime(), TimeZoneInfo.Local.IsDaylightSavingTime(DateTimeOffset.FromUnixTimeMilliseconds(CheckInEndDate.Value)) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
+                                NotAvailableText = string.Format(new CultureInfo("en-US"), AppResources.CheckInNotAvailableForThisAttendeeEndedAtTimeWithTimeZoneOnDate, DateTimeOffset.FromUnixTimeMilliseconds(CheckInEndDate.Value).ToLocalTime(), CheckInHelper.LocalTimeZoneName(CheckInEndDate.Value));
                             }
                         }
                         else
