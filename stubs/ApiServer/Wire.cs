@@ -1,5 +1,5 @@
 // Stand-in for the app's REST backend (user, org, admin, product, form, invoice services), written for local runs and tests.
-// The JSON shapes the client's DTOs read (003_EventCheckInDAL/src/ViewModels), built from the state on every call.
+// The JSON shapes the client's DTOs read (EventCheckIn.DAL/ViewModels), built from the state on every call.
 // Non-nullable client fields (long, int, bool) are always sent as numbers or booleans.
 namespace EventCheckIn.ApiServer
 {
