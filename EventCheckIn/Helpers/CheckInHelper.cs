@@ -49,9 +49,9 @@ namespace EventCheckIn.Helpers
             // that point at a parent are written once the parent exists.
             await sqlRepo.SaveSomeAsync(toAttendeeListInfos.Select(ali => ali.QuestionAnswerMap).Where(q => q != null).ToList()).ConfigureAwait(false);
             await sqlRepo.SaveSomeAsync(toAttendeeListInfos).ConfigureAwait(false);
-            var relatedProductMap = toAttendeeListInfos.SelectMany(matli => matli.RelatedProductMaps ?? new List<RelatedProductMap>()).ToList();
+            var relatedProductMap = toAttendeeListInfos.SelectMany(ali => ali.RelatedProductMaps ?? new List<RelatedProductMap>()).ToList();
             var relatedProductMapStrings = relatedProductMap.SelectMany(p => p.RelatedProductMapStrings).ToList();
-            var registrantCheckIns = toAttendeeListInfos.SelectMany(matli => matli.RegistrantCheckIns ?? new List<RegistrantCheckIn>()).ToList();
+            var registrantCheckIns = toAttendeeListInfos.SelectMany(ali => ali.RegistrantCheckIns ?? new List<RegistrantCheckIn>()).ToList();
             // A check-in with no waiver list adds nothing, so check-ins without waivers still
             // save.
             var signedWaivers = registrantCheckIns.SelectMany(c => c.SignedWaivers ?? new List<SignedWaivers>())?.ToList();
@@ -280,12 +280,12 @@ namespace EventCheckIn.Helpers
         /// The parameter is Unix time in milliseconds. Both sides are compared as local calendar
         /// days.
         /// </summary>
-        public static bool IsCheckInInThisDay(long сheckInDate)
+        public static bool IsCheckInInThisDay(long checkInDate)
         {
-            var checkInIDateTime = System.DateTimeOffset.FromUnixTimeMilliseconds(сheckInDate).ToLocalTime();
+            var checkInDateTime = System.DateTimeOffset.FromUnixTimeMilliseconds(checkInDate).ToLocalTime();
             var dateTimeNow = System.DateTimeOffset.Now;
 
-            return dateTimeNow.Year == checkInIDateTime.Year && dateTimeNow.Month == checkInIDateTime.Month && dateTimeNow.Day == checkInIDateTime.Day;
+            return dateTimeNow.Year == checkInDateTime.Year && dateTimeNow.Month == checkInDateTime.Month && dateTimeNow.Day == checkInDateTime.Day;
         }
 
         /// <summary>
