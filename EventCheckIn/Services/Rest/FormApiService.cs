@@ -127,7 +127,7 @@ namespace EventCheckIn.Services.Rest
         {
             try
             {
-                var content1 = $"{EnvironmentConfig.Current.FormUrl}/formservice/rest/v1/registrationreports/attendeelistwithtimebyproduct/withcheckins/{productId}/{dateFrom}/{dateTo}/UTC/en_US";
+                var uriString = $"{EnvironmentConfig.Current.FormUrl}/formservice/rest/v1/registrationreports/attendeelistwithtimebyproduct/withcheckins/{productId}/{dateFrom}/{dateTo}/UTC/en_US";
                 // The analytics value replaces the middle of the path with "/.../"; it is not the
                 // exact URL requested.
                 Analytics.TrackEvent("GetAttendeeListSpecial_uriString", new System.Collections.Generic.Dictionary<string, string>
@@ -135,8 +135,8 @@ namespace EventCheckIn.Services.Rest
                     {"uriString","" + EnvironmentConfig.Current.FormUrl + "/.../" + productId + "/" + dateFrom + "/" + dateTo + "/UTC/en_US" }
                 });
 
-                var stream = await RequestRestService.SendAsync2(true, HttpMethod.Get,
-                    new Uri(content1), "", 30000);
+                var stream = await RequestRestService.SendForStreamAsync(true, HttpMethod.Get,
+                    new Uri(uriString), "", 30000);
                 if (stream == null)
                 {
                     Analytics.TrackEvent("GetAttendeeListSpecial_result_IsNot200", new System.Collections.Generic.Dictionary<string, string>

@@ -43,7 +43,7 @@ namespace EventCheckIn.Services.Rest.Base
         /// <summary>
         /// The body of a 200 response as a stream, else null.
         /// </summary>
-        public async Task<Stream> SendAsync2(bool isAuthorized, HttpMethod method, Uri uri, string content, int timeout)
+        public async Task<Stream> SendForStreamAsync(bool isAuthorized, HttpMethod method, Uri uri, string content, int timeout)
         {
             var response = await SendAsync(isAuthorized, method, uri, content, timeout).ConfigureAwait(false);
             if (response.StatusCode != HttpStatusCode.OK || response.Content == null)
