@@ -7,11 +7,11 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using IEventApiService = EventCheckIn.Services.Interfaces.IAdminApiService;
+using EventCheckIn.Services.Interfaces;
 
 namespace EventCheckIn.Services.Rest
 {
-    public class AdminApiService : BaseRestService<IAdminApiRestService>, IEventApiService
+    public class AdminApiService : BaseRestService<IAdminApiRestService>, IAdminApiService
     {
         private BaseRequestRestService RequestRestService { get; }
 

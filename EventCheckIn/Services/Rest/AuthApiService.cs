@@ -2,8 +2,8 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using IAuthRestService = EventCheckIn.Services.Interfaces.IAuthApiService;
-using IAuthApiRestService = EventCheckIn.Services.Interfaces.Rest.IAuthApiRestService;
+using EventCheckIn.Services.Interfaces;
+using EventCheckIn.Services.Interfaces.Rest;
 using EventCheckIn.Constants;
 using EventCheckIn.DAL.ViewModels;
 using Xamarin.Essentials;
@@ -13,7 +13,7 @@ using System.Net.Http;
 
 namespace EventCheckIn.Services.Rest
 {
-    public class AuthApiService : BaseRestService<IAuthApiRestService>, IAuthRestService
+    public class AuthApiService : BaseRestService<IAuthApiRestService>, IAuthApiService
     {
         /// <summary>
         /// This is static state shared by every instance. UserId is set by a successful login or
