@@ -9,8 +9,8 @@ namespace EventCheckIn.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AttendeeIdPage : ContentPage
     {
-        private int i;
-        private bool test = true;
+        private int disappearingCount;
+        private bool isFirstAppearing = true;
         public AttendeeIdPage()
         {
             InitializeComponent();
@@ -61,13 +61,13 @@ namespace EventCheckIn.Views
             // off.
             viewModel.IsTorch = false;
 
-            // i counts how often the page has disappeared, so App.IsStart is cleared only on the
+            // disappearingCount counts how often the page has disappeared, so App.IsStart is cleared only on the
             // second disappearance and never again for this page instance.
-            if (i == 1)
+            if (disappearingCount == 1)
             {
                 App.IsStart = false;
             }
-            this.i++;
+            this.disappearingCount++;
         }
 
         protected override void OnAppearing()
@@ -76,11 +76,11 @@ namespace EventCheckIn.Views
 
             if (App.IsStart == true)
                 return;
-            // test lets App.IsInvalidQR be reset at most once per page, and only while App.IsStart
+            // isFirstAppearing lets App.IsInvalidQR be reset at most once per page, and only while App.IsStart
             // is false.
-            if (test != true)
+            if (isFirstAppearing != true)
                 return;
-            test = false;
+            isFirstAppearing = false;
             App.IsInvalidQR = false;
         }
     }

@@ -13,8 +13,8 @@ namespace EventCheckIn.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScanCheckInPage : ContentPage
     {
-        private int i;
-        private bool test = true;
+        private int disappearingCount;
+        private bool isFirstAppearing = true;
 
         public ScanCheckInPage()
         {
@@ -31,7 +31,7 @@ namespace EventCheckIn.Views
 
             // The scanner view is built in code, not XAML, so that ReloadCamera can clear it and
             // build a new one on request.
-            var cameraGrid = new ZXing.Net.Mobile.Forms.ZXingScannerView()
+            var scannerView = new ZXing.Net.Mobile.Forms.ZXingScannerView()
             {
                 AutomationId = "zxingScannerView",
                 IsAnalyzing = true,
@@ -40,12 +40,12 @@ namespace EventCheckIn.Views
                 ScanResultCommand = viewModel.ScanCommand
             };
 
-            cameraGrid.BindingContext = viewModel;
+            scannerView.BindingContext = viewModel;
             // Torch state flows only one way, from the view model's IsTorch into the scanner, so
             // toggling it there drives the device torch.
-            cameraGrid.SetBinding(ZXing.Net.Mobile.Forms.ZXingScannerView.IsTorchOnProperty, new Binding("IsTorch"));
+            scannerView.SetBinding(ZXing.Net.Mobile.Forms.ZXingScannerView.IsTorchOnProperty, new Binding("IsTorch"));
 
-            CameraGrid.Children.Add(cameraGrid);
+            CameraGrid.Children.Add(scannerView);
 
             // Each subscription removes itself after its first message, so each sender can trigger
             // at most one reload per page instance.
@@ -79,7 +79,7 @@ namespace EventCheckIn.Views
             }
             if (CameraGrid.Children.Count == 0)
             {
-                var cameraGrid = new ZXing.Net.Mobile.Forms.ZXingScannerView()
+                var scannerView = new ZXing.Net.Mobile.Forms.ZXingScannerView()
                 {
                     AutomationId = "zxingScannerView",
                     IsAnalyzing = true,
@@ -88,17 +88,17 @@ namespace EventCheckIn.Views
                     ScanResultCommand = viewModel.ScanCommand
                 };
 
-                cameraGrid.BindingContext = viewModel;
-                cameraGrid.SetBinding(ZXing.Net.Mobile.Forms.ZXingScannerView.IsTorchOnProperty, new Binding("IsTorch"));
+                scannerView.BindingContext = viewModel;
+                scannerView.SetBinding(ZXing.Net.Mobile.Forms.ZXingScannerView.IsTorchOnProperty, new Binding("IsTorch"));
 
-                CameraGrid.Children.Add(cameraGrid);
+                CameraGrid.Children.Add(scannerView);
             }
             else
             {
                 // Clearing before adding keeps at most one scanner in CameraGrid, so two views
                 // never hold the camera together.
                 CameraGrid.Children.Clear();
-                var cameraGrid = new ZXing.Net.Mobile.Forms.ZXingScannerView()
+                var scannerView = new ZXing.Net.Mobile.Forms.ZXingScannerView()
                 {
                     AutomationId = "zxingScannerView",
                     IsAnalyzing = true,
@@ -107,10 +107,10 @@ namespace EventCheckIn.Views
                     ScanResultCommand = viewModel.ScanCommand
                 };
 
-                cameraGrid.BindingContext = viewModel;
-                cameraGrid.SetBinding(ZXing.Net.Mobile.Forms.ZXingScannerView.IsTorchOnProperty, new Binding("IsTorch"));
+                scannerView.BindingContext = viewModel;
+                scannerView.SetBinding(ZXing.Net.Mobile.Forms.ZXingScannerView.IsTorchOnProperty, new Binding("IsTorch"));
 
-                CameraGrid.Children.Add(cameraGrid);
+                CameraGrid.Children.Add(scannerView);
             }
         }
 
@@ -118,14 +118,14 @@ namespace EventCheckIn.Views
         {
             base.OnDisappearing();
             (this.BindingContext as ScanChekInViewModel).IsTorch = false;
-            // App.IsStart is reset only on the second disappearance, when i is 1; later ones only
-            // increment i.
-            if (i == 1)
+            // App.IsStart is reset only on the second disappearance, when disappearingCount is 1;
+            // later ones only increment disappearingCount.
+            if (disappearingCount == 1)
             {
                 App.IsStart = false;
             }
 
-            i++;
+            disappearingCount++;
         }
 
         protected override void OnAppearing()
@@ -136,10 +136,10 @@ namespace EventCheckIn.Views
             if (App.IsStart)
                 return;
 
-            if (!test)
+            if (!isFirstAppearing)
                 return;
             else
-                test = false;
+                isFirstAppearing = false;
         }
     }
 }
