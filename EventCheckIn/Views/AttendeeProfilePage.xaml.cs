@@ -42,9 +42,9 @@ namespace EventCheckIn.Views
         {
             return new DataTemplate(() =>
             {
-                var c = new AttendeeItem();
-                c.SetBinding(BindableObject.BindingContextProperty, new Binding("."));
-                return c;
+                var item = new AttendeeItem();
+                item.SetBinding(BindableObject.BindingContextProperty, new Binding("."));
+                return item;
             });
         }
     }

@@ -12,7 +12,7 @@ namespace EventCheckIn.Views
             InitializeComponent();
             // Lowercasing makes the platform check case-insensitive, so every platform except
             // Android, such as UWP, is locked to portrait.
-            if (!Device.RuntimePlatform.ToLower().ToString().Equals("android"))
+            if (!Device.RuntimePlatform.ToLower().Equals("android"))
             {
                 //Stop the rotation effect, remaining in portrait orientation.
                 Plugin.DeviceOrientation.CrossDeviceOrientation.Current.LockOrientation(Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Portrait);

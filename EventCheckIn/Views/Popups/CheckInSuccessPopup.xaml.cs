@@ -29,10 +29,10 @@ namespace EventCheckIn.Views.Popups
         }
         public async Task ClosePopup()
         {
-            DateTime iDate = DateTime.Now;
+            DateTime startTime = DateTime.Now;
             do
             {
-                TimeSpan timeDifference = DateTime.Now - iDate;
+                TimeSpan timeDifference = DateTime.Now - startTime;
                 if (timeDifference.TotalSeconds > 3)
                     break;
             } while (true);
