@@ -588,7 +588,7 @@ namespace EventCheckIn
 		/// </summary>
 		private async Task SyncCheckedInAttendeeListInfosAsync(IEnumerable<AttendeeListInfo> attendeeListInfos, IAttendeesRepository attendeesRepository)
 		{
-			var _invoiceApiService = DependencyLocator.Resolve<IInvoiceApiService>();
+			var invoiceApiService = DependencyLocator.Resolve<IInvoiceApiService>();
 
 			foreach (var attendeeListInfo in attendeeListInfos)
 			{
@@ -605,7 +605,7 @@ namespace EventCheckIn
 
 				if (dataLoadStatus == DataLoadStatus.OK)
 				{
-					await SyncRelatedProductMapsAsync(attendeeListInfo, _invoiceApiService);
+					await SyncRelatedProductMapsAsync(attendeeListInfo, invoiceApiService);
 				}
 			}
 		}

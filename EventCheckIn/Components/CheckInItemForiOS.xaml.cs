@@ -27,7 +27,7 @@ namespace EventCheckIn.Components
                     ((ViewCell)Parent).ForceUpdateSize();
                 }
 
-            }, (CheckInItemViewModel)null);
+            }, null);
         }
 
         ~CheckInItemForiOS() {

@@ -42,7 +42,7 @@ namespace EventCheckIn.Components
             // thread.
             Device.BeginInvokeOnMainThread(() =>
             {
-                PB.Progress = (double)(percent/100f);
+                PB.Progress = percent/100f;
             });
 
         }
