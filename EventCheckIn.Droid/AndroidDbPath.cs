@@ -50,8 +50,7 @@ namespace EventCheckIn.Droid
             using (JsonTextReader reader = new JsonTextReader(sr))
             {
                 JsonSerializer serializer = new JsonSerializer();
-                AttendeeListDto result = serializer.Deserialize<AttendeeListDto>(reader);
-                return result;
+                return serializer.Deserialize<AttendeeListDto>(reader);
             }
         }
     }
