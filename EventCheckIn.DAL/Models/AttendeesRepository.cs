@@ -230,7 +230,7 @@ namespace EventCheckIn.DAL.Models
         {
             var questionMap = MapQuestionMap(attendeeListId, alID.QuestionAnswerMap, alID.RegistrationId);
 
-            var result = new AttendeeListInfo
+            return new AttendeeListInfo
             {
                 AttendeeListInfoId = attendeeListId + "_" + alID.RegistrationId.ToString(),
                 RegistrationId = alID.RegistrationId,
@@ -259,8 +259,6 @@ namespace EventCheckIn.DAL.Models
                 InThisDay = true,
                 IsCheckinSynchronized = true
             };
-
-            return result;
         }
 
         public QuestionMap MapQuestionMap(string attendeeListId, QuestionMapDto questionMapDto,
@@ -896,7 +894,7 @@ namespace EventCheckIn.DAL.Models
             // Matching is case-insensitive by lowering both sides, and searchString must not be
             // null. Email, FirstName and LastName are read without a null guard.
             // RegistrationNumber and TeamName are guarded, and BibNumber is not searched here.
-            var attendeeListInfos = await _store.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
+            return await _store.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
                                                                           ali.FirstName.ToLower().Contains(searchString.ToLower()) ||
                                                                           ali.LastName.ToLower().Contains(searchString.ToLower()) ||
                                                                           (ali.RegistrationNumber != null && ali.RegistrationNumber.ToLower().Contains(searchString.ToLower())) ||
@@ -904,13 +902,11 @@ namespace EventCheckIn.DAL.Models
                 .OrderBy(ali=>ali.RegistrationId)
                 .Take(countRecords)
                 .ToListAsync();
-
-            return attendeeListInfos;
         }
         
         public async Task<IEnumerable<AttendeeListInfo>> SearchAttendeeListInfo(string searchString, IApplicationContext context ,int countRecords = 50)
         {
-            var attendeeListInfos = await context.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
+            return await context.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
                                                                           ali.FirstName.ToLower().Contains(searchString.ToLower()) ||
                                                                           ali.LastName.ToLower().Contains(searchString.ToLower()) ||
                                                                           (ali.RegistrationNumber != null && ali.RegistrationNumber.ToLower().Contains(searchString.ToLower())) ||
@@ -918,8 +914,6 @@ namespace EventCheckIn.DAL.Models
                 .OrderBy(ali=>ali.RegistrationId)
                 .Take(countRecords)
                 .ToListAsync();
-
-            return attendeeListInfos;
         }
 
         public async Task<int> UpdateAttendeeListInfoCheckInStatus(string attendeeListInfoId, string checkInStatus, long time, IApplicationContext context)

@@ -218,8 +218,7 @@ namespace EventCheckIn.DAL.Models.Repositories
             {
                 return null;
             }
-            var waivers = await _store.WaiversProp.Where(x => x.ProductId == productId).ToListAsync();
-            return waivers;
+            return await _store.WaiversProp.Where(x => x.ProductId == productId).ToListAsync();
         }
         
         /// <summary>
@@ -236,8 +235,7 @@ namespace EventCheckIn.DAL.Models.Repositories
             {
                 return null;
             }
-            var waivers =  await context.WaiversProp.Where(x => x.ProductId == productId).ToListAsync();
-            return waivers;
+            return await context.WaiversProp.Where(x => x.ProductId == productId).ToListAsync();
         }
 
         /// <summary>
