@@ -595,18 +595,18 @@ namespace EventCheckIn.DAL.Models
         {
             // Each local row is marked synchronized. Its dates change only when the request
             // carries them, so null request dates keep the stored values.
-            foreach (var dict in checkIns)
+            foreach (var checkIn in checkIns)
             {
-                var alisDb = context.AttendeeListInfosProp.FirstOrDefault(x =>
-                    x.AttendeeListInfoId == dict.Key.AttendeeListInfoId);
+                var attendeeListInfoDb = context.AttendeeListInfosProp.FirstOrDefault(x =>
+                    x.AttendeeListInfoId == checkIn.Key.AttendeeListInfoId);
                 
-                alisDb.IsCheckinSynchronized = true;
-                alisDb.InThisDay = true;
-                if (dict.Value != null && dict.Value.CheckinDate != null)
-                    alisDb.CheckInDate = dict.Value.CheckinDate;
-                if (dict.Value != null && dict.Value.CheckoutDate != null)
-                    alisDb.CheckOutDate = dict.Value.CheckoutDate;
-                context.UpdateEntitySpecial(alisDb);
+                attendeeListInfoDb.IsCheckinSynchronized = true;
+                attendeeListInfoDb.InThisDay = true;
+                if (checkIn.Value != null && checkIn.Value.CheckinDate != null)
+                    attendeeListInfoDb.CheckInDate = checkIn.Value.CheckinDate;
+                if (checkIn.Value != null && checkIn.Value.CheckoutDate != null)
+                    attendeeListInfoDb.CheckOutDate = checkIn.Value.CheckoutDate;
+                context.UpdateEntitySpecial(attendeeListInfoDb);
             }
 
             return await context.SaveChangesAsync();
@@ -920,20 +920,20 @@ namespace EventCheckIn.DAL.Models
         {
             // A checkout clears the bib number. Either way the row is marked unsynchronized so the
             // next upload picks it up.
-            var alip = await context.AttendeeListInfosProp.FirstOrDefaultAsync(alip => alip.AttendeeListInfoId == attendeeListInfoId);
-            alip.CheckinStatusType = checkInStatus;
-            alip.IsCheckinSynchronized = false;
+            var attendeeListInfo = await context.AttendeeListInfosProp.FirstOrDefaultAsync(ali => ali.AttendeeListInfoId == attendeeListInfoId);
+            attendeeListInfo.CheckinStatusType = checkInStatus;
+            attendeeListInfo.IsCheckinSynchronized = false;
 
             // Any status other than "CHECKEDIN" is treated as a checkout, and time goes to
             // CheckOutDate.
             if (checkInStatus == "CHECKEDIN")
             {
-                alip.CheckInDate = time;
+                attendeeListInfo.CheckInDate = time;
             }
             else
             {
-                alip.CheckOutDate = time;
-                alip.BibNumber = "";
+                attendeeListInfo.CheckOutDate = time;
+                attendeeListInfo.BibNumber = "";
             }
 
             return await context.SaveChangesAsync();
