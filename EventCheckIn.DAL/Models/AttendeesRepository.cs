@@ -230,7 +230,7 @@ namespace EventCheckIn.DAL.Models
         {
             var questionMap = MapQuestionMap(attendeeListId, alID.QuestionAnswerMap, alID.RegistrationId);
 
-            var result = new AttendeeListInfo
+            return new AttendeeListInfo
             {
                 AttendeeListInfoId = attendeeListId + "_" + alID.RegistrationId.ToString(),
                 RegistrationId = alID.RegistrationId,
@@ -259,8 +259,6 @@ namespace EventCheckIn.DAL.Models
                 InThisDay = true,
                 IsCheckinSynchronized = true
             };
-
-            return result;
         }
 
         public QuestionMap MapQuestionMap(string attendeeListId, QuestionMapDto questionMapDto,
@@ -597,18 +595,18 @@ namespace EventCheckIn.DAL.Models
         {
             // Each local row is marked synchronized. Its dates change only when the request
             // carries them, so null request dates keep the stored values.
-            foreach (var dict in checkIns)
+            foreach (var checkIn in checkIns)
             {
-                var alisDb = context.AttendeeListInfosProp.FirstOrDefault(x =>
-                    x.AttendeeListInfoId == dict.Key.AttendeeListInfoId);
+                var attendeeListInfoDb = context.AttendeeListInfosProp.FirstOrDefault(x =>
+                    x.AttendeeListInfoId == checkIn.Key.AttendeeListInfoId);
                 
-                alisDb.IsCheckinSynchronized = true;
-                alisDb.InThisDay = true;
-                if (dict.Value != null && dict.Value.CheckinDate != null)
-                    alisDb.CheckInDate = dict.Value.CheckinDate;
-                if (dict.Value != null && dict.Value.CheckoutDate != null)
-                    alisDb.CheckOutDate = dict.Value.CheckoutDate;
-                context.UpdateEntitySpecial(alisDb);
+                attendeeListInfoDb.IsCheckinSynchronized = true;
+                attendeeListInfoDb.InThisDay = true;
+                if (checkIn.Value != null && checkIn.Value.CheckinDate != null)
+                    attendeeListInfoDb.CheckInDate = checkIn.Value.CheckinDate;
+                if (checkIn.Value != null && checkIn.Value.CheckoutDate != null)
+                    attendeeListInfoDb.CheckOutDate = checkIn.Value.CheckoutDate;
+                context.UpdateEntitySpecial(attendeeListInfoDb);
             }
 
             return await context.SaveChangesAsync();
@@ -896,7 +894,7 @@ namespace EventCheckIn.DAL.Models
             // Matching is case-insensitive by lowering both sides, and searchString must not be
             // null. Email, FirstName and LastName are read without a null guard.
             // RegistrationNumber and TeamName are guarded, and BibNumber is not searched here.
-            var attendeeListInfos = await _store.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
+            return await _store.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
                                                                           ali.FirstName.ToLower().Contains(searchString.ToLower()) ||
                                                                           ali.LastName.ToLower().Contains(searchString.ToLower()) ||
                                                                           (ali.RegistrationNumber != null && ali.RegistrationNumber.ToLower().Contains(searchString.ToLower())) ||
@@ -904,13 +902,11 @@ namespace EventCheckIn.DAL.Models
                 .OrderBy(ali=>ali.RegistrationId)
                 .Take(countRecords)
                 .ToListAsync();
-
-            return attendeeListInfos;
         }
         
         public async Task<IEnumerable<AttendeeListInfo>> SearchAttendeeListInfo(string searchString, IApplicationContext context ,int countRecords = 50)
         {
-            var attendeeListInfos = await context.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
+            return await context.AttendeeListInfosProp.Where(ali=>ali.Email.ToLower().Contains(searchString.ToLower()) || 
                                                                           ali.FirstName.ToLower().Contains(searchString.ToLower()) ||
                                                                           ali.LastName.ToLower().Contains(searchString.ToLower()) ||
                                                                           (ali.RegistrationNumber != null && ali.RegistrationNumber.ToLower().Contains(searchString.ToLower())) ||
@@ -918,28 +914,26 @@ namespace EventCheckIn.DAL.Models
                 .OrderBy(ali=>ali.RegistrationId)
                 .Take(countRecords)
                 .ToListAsync();
-
-            return attendeeListInfos;
         }
 
         public async Task<int> UpdateAttendeeListInfoCheckInStatus(string attendeeListInfoId, string checkInStatus, long time, IApplicationContext context)
         {
             // A checkout clears the bib number. Either way the row is marked unsynchronized so the
             // next upload picks it up.
-            var alip = await context.AttendeeListInfosProp.FirstOrDefaultAsync(alip => alip.AttendeeListInfoId == attendeeListInfoId);
-            alip.CheckinStatusType = checkInStatus;
-            alip.IsCheckinSynchronized = false;
+            var attendeeListInfo = await context.AttendeeListInfosProp.FirstOrDefaultAsync(ali => ali.AttendeeListInfoId == attendeeListInfoId);
+            attendeeListInfo.CheckinStatusType = checkInStatus;
+            attendeeListInfo.IsCheckinSynchronized = false;
 
             // Any status other than "CHECKEDIN" is treated as a checkout, and time goes to
             // CheckOutDate.
             if (checkInStatus == "CHECKEDIN")
             {
-                alip.CheckInDate = time;
+                attendeeListInfo.CheckInDate = time;
             }
             else
             {
-                alip.CheckOutDate = time;
-                alip.BibNumber = "";
+                attendeeListInfo.CheckOutDate = time;
+                attendeeListInfo.BibNumber = "";
             }
 
             return await context.SaveChangesAsync();
