@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using EventCheckIn.ViewModels.Base;
 using EventCheckIn.ViewModels.Components.ChartComponents;
 
-// The namespace is the one BarsChartView.xaml names, not the folder's.
 namespace EventCheckIn.ViewModels.Components
 {
     /// <summary>
