@@ -459,18 +459,17 @@ namespace EventCheckIn.ViewModels
             Console.WriteLine("GetGroupForBars");
             var group = _attendeesRepository.GetGroupForBars(attendeeListId, dateTime, context).AsEnumerable();
 
-            List<RegistrantCheckIn> list2 = new List<RegistrantCheckIn>();
+            List<RegistrantCheckIn> checkIns = new List<RegistrantCheckIn>();
             Console.WriteLine("group.ForEachAsync " + group.Count().ToString());
 
-            var oo = list.Join(group,
-                up => up.AttendeeListInfoId,
-                id => id.AttendeeListInfoId,
-                (up, id) => up);
-            list2.AddRange(oo);
+            checkIns.AddRange(list.Join(group,
+                checkIn => checkIn.AttendeeListInfoId,
+                attendee => attendee.AttendeeListInfoId,
+                (checkIn, attendee) => checkIn));
 
-            Console.WriteLine("group.ForEachAsync " + list2.Count.ToString());
+            Console.WriteLine("group.ForEachAsync " + checkIns.Count.ToString());
 
-            var dateGroup = list2
+            var dateGroup = checkIns
                 .GroupBy(x => new
                 {
                     ConverterUnixTime.FromLongToDateTimeOffset(x.CheckinDate).Year,
@@ -578,16 +577,16 @@ namespace EventCheckIn.ViewModels
                 {
                     for (var i = 0; i < dictCounts.Count; i++)
                     {
-                        var o = sortDictCounts.ElementAt(i).Value;
-                        var barCount = (int)((int)((decimal)o.Value / ((decimal)maxVal / new decimal(100)))
+                        var slot = sortDictCounts.ElementAt(i).Value;
+                        var barCount = (int)((int)((decimal)slot.Value / ((decimal)maxVal / new decimal(100)))
                                        * ((decimal)_maxBarHeight / new decimal(100)));
 
                         Bars.Add(new BarChartViewModel
                         {
-                            BarValue = o.Value,
+                            BarValue = slot.Value,
                             BarHeight = barCount,
                             BarWidth = _barWidth,
-                            Time = o.Key.ToString("hh:mm tt", new CultureInfo("en-US"))
+                            Time = slot.Key.ToString("hh:mm tt", new CultureInfo("en-US"))
                         });
                     }
 
