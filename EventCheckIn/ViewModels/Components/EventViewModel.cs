@@ -205,9 +205,8 @@ namespace EventCheckIn.ViewModels.Components
         /// </summary>
         public void CalculatingProgressDownloadImage(int total, int current)
         {
-            var a = (decimal) current;
-            var b = a / ((decimal) total / new decimal(100));
-            Progress = ((int) b) / 100f;
+            var percent = (decimal) current / ((decimal) total / new decimal(100));
+            Progress = ((int) percent) / 100f;
         }
 
         /// <summary>
@@ -216,10 +215,10 @@ namespace EventCheckIn.ViewModels.Components
         /// </summary>
         public async Task<string> GetEventTypeString(bool isShort = false)
         {
-            var temp = await _eventsRepository.GetAsync(EventId);
+            var eventModel = await _eventsRepository.GetAsync(EventId);
             if (isShort)
-                return temp.Type == "TICKET" ? AppResources.Ticket : AppResources.Registration;
-            return temp.Type == "TICKET" ? AppResources.TicketTypes : AppResources.RegistrationTypes;
+                return eventModel.Type == "TICKET" ? AppResources.Ticket : AppResources.Registration;
+            return eventModel.Type == "TICKET" ? AppResources.TicketTypes : AppResources.RegistrationTypes;
         }
     }
 }

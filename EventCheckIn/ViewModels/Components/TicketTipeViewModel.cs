@@ -54,9 +54,8 @@ namespace EventCheckIn.ViewModels.Components
         {
             if (Count != 0)
             {
-                var a = (decimal)Count;
-                var b = a / ((decimal)MaxCount / new decimal(100));
-                Percent = (int)b;
+                var percent = (decimal)Count / ((decimal)MaxCount / new decimal(100));
+                Percent = (int)percent;
             }
             else
             {
