@@ -525,8 +525,8 @@ namespace EventCheckIn.ViewModels
                 {
                     // The height is first turned into a whole percent of the busiest bar, then
                     // scaled. Example: value 3, max 8, height 180 gives 37% then 66.6, so 66 px.
-                    var barCount = (int)((int)((decimal)value / ((decimal)maxVal / new decimal(100)))
-                        * ((decimal)_maxBarHeight / new decimal(100)));
+                    var barCount = (int)((int)((decimal)value / ((decimal)maxVal / 100m))
+                        * ((decimal)_maxBarHeight / 100m));
 
                     Bars.Add(new BarChartViewModel
                     {
@@ -578,8 +578,8 @@ namespace EventCheckIn.ViewModels
                     for (var i = 0; i < dictCounts.Count; i++)
                     {
                         var slot = sortDictCounts.ElementAt(i).Value;
-                        var barCount = (int)((int)((decimal)slot.Value / ((decimal)maxVal / new decimal(100)))
-                                       * ((decimal)_maxBarHeight / new decimal(100)));
+                        var barCount = (int)((int)((decimal)slot.Value / ((decimal)maxVal / 100m))
+                                       * ((decimal)_maxBarHeight / 100m));
 
                         Bars.Add(new BarChartViewModel
                         {

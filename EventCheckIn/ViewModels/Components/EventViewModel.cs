@@ -205,7 +205,7 @@ namespace EventCheckIn.ViewModels.Components
         /// </summary>
         public void CalculatingProgressDownloadImage(int total, int current)
         {
-            var percent = (decimal) current / ((decimal) total / new decimal(100));
+            var percent = (decimal) current / ((decimal) total / 100m);
             Progress = ((int) percent) / 100f;
         }
 

@@ -54,7 +54,7 @@ namespace EventCheckIn.ViewModels.Components
         {
             if (Count != 0)
             {
-                var percent = (decimal)Count / ((decimal)MaxCount / new decimal(100));
+                var percent = (decimal)Count / ((decimal)MaxCount / 100m);
                 Percent = (int)percent;
             }
             else
