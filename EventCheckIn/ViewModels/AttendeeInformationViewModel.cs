@@ -145,14 +145,14 @@ namespace EventCheckIn.ViewModels
             {
                 IsLoad = true;
 
-                var context = DependencyLocator.Resolve<IAttendeesRepository>();
+                var attendeesRepository = DependencyLocator.Resolve<IAttendeesRepository>();
                 AttendeeListInfo attendeeListInfo;
                 using (var applicationContext = new ApplicationContext())
                 {
                     // Local lookup keyed by product and registration id. The result is not
                     // null-checked, so a missing attendee fails on the next line and goes to the
                     // catch block.
-                    attendeeListInfo = await context.GetAttendeeListInfoAsync(
+                    attendeeListInfo = await attendeesRepository.GetAttendeeListInfoAsync(
                         App.CurrentCheckInItemViewModel.ProductId,
                         App.CurrentCheckInItemViewModel.RegistrationId,
                         applicationContext);
