@@ -230,10 +230,10 @@ namespace EventCheckIn.ViewModels
                     {
                         item.RelatedProductMapStrings.FulfilledQuantity = item.FullFillQuantity;
                         context.Update(item.RelatedProductMapStrings);
-                        var fullfillowanoTraci = await context.SaveChangesAsync();
+                        var savedRows = await context.SaveChangesAsync();
                         // SaveChangesAsync returns a count of affected rows, which is never
                         // negative, so every item goes into the server request.
-                        if (fullfillowanoTraci != -10)
+                        if (savedRows != -10)
                         {
                             requestFullFillQuantityArr.Add(new RequestFulfilledQuantity
                             {
