@@ -181,7 +181,7 @@ namespace EventCheckIn.ViewModels
             string dateCheckIn = "";
             bool isDateCheckIn = false;
 
-            bool isTeam = string.IsNullOrEmpty(attendee.TeamName);
+            bool hasNoTeam = string.IsNullOrEmpty(attendee.TeamName);
 
             if (attendee.CheckInDate != null)
             {
@@ -217,7 +217,7 @@ namespace EventCheckIn.ViewModels
                 Ticket = attendee.ProductVariantName,
                 Team = App.CurrentCheckInViewModel.GetTeamName(attendee),
                 TeamSettingsLocale = App.CurrentCheckInViewModel.GetTeamSettingsLocale(),
-                TeamIsVisible = !isTeam,
+                TeamIsVisible = !hasNoTeam,
                 LastCheckIn = dateCheckIn,
                 LastCheckInIsVisible = isDateCheckIn,
                 IsCheckIn = CheckInHelper.IsCheckedIn(attendee),
@@ -279,11 +279,11 @@ namespace EventCheckIn.ViewModels
                     {
                         // AsEnumerable moves the Array.IndexOf filter into memory. Only the
                         // ProductId filter is sent to the database.
-                        var enumerable = context.ProductVariantProps.Where(pv => pv.ProductId == App.CurrentEventViewModel.ProductId).AsEnumerable()
+                        var allowedVariants = context.ProductVariantProps.Where(pv => pv.ProductId == App.CurrentEventViewModel.ProductId).AsEnumerable()
                             .Where(pv => Array.IndexOf(productsVariantsId, pv.ProductVariantId.ToString()) > -1);
                         // The names of the allowed variants are listed in the message, e.g. "VIP,
                         // General".
-                        var names = string.Join(", ", enumerable.Select(pv => pv.Name));
+                        var names = string.Join(", ", allowedVariants.Select(pv => pv.Name));
 
                         checkInNotAvailableDescription = string.Format(AppResources.CheckInNotAvailableForThisTicketDueItIsNotOneOfAllowed,  productVariant?.Name, names);
                     }
@@ -459,7 +459,7 @@ namespace EventCheckIn.ViewModels
             var checkInDateString = "";
             var IsCheckInDate = false;
 
-            bool isTeam = string.IsNullOrEmpty(attendee.TeamName);
+            bool hasNoTeam = string.IsNullOrEmpty(attendee.TeamName);
 
             if (attendee.CheckInDate != null)
             {
@@ -500,7 +500,7 @@ namespace EventCheckIn.ViewModels
                     Ticket = attendee.ProductVariantName,
                     Team = App.CurrentCheckInViewModel.GetTeamName(attendee),
                     TeamSettingsLocale = App.CurrentCheckInViewModel.GetTeamSettingsLocale(),
-                    TeamIsVisible = !isTeam,
+                    TeamIsVisible = !hasNoTeam,
                     LastCheckIn = checkInDateString,
                     LastCheckInIsVisible = IsCheckInDate,
                     IsCheckIn = CheckInHelper.IsCheckedIn(attendee),
@@ -545,7 +545,7 @@ namespace EventCheckIn.ViewModels
 					var checkInDateString = "";
 					var IsCheckInDate = false;
 
-					bool isTeam = string.IsNullOrEmpty(attendee.TeamName);
+					bool hasNoTeam = string.IsNullOrEmpty(attendee.TeamName);
 
 					if (attendee.CheckInDate != null)
 					{
@@ -580,7 +580,7 @@ namespace EventCheckIn.ViewModels
 							Ticket = attendee.ProductVariantName,
 							Team = App.CurrentCheckInViewModel.GetTeamName(attendee),
 							TeamSettingsLocale = App.CurrentCheckInViewModel.GetTeamSettingsLocale(),
-							TeamIsVisible = !isTeam,
+							TeamIsVisible = !hasNoTeam,
 							LastCheckIn = checkInDateString,
 							LastCheckInIsVisible = IsCheckInDate,
 							IsCheckIn = CheckInHelper.IsCheckedIn(attendee),
