@@ -429,7 +429,7 @@ namespace EventCheckIn.ViewModels.Components
 
         async Task PushCheckInNotAvailableAsync(string description)
         {
-            var p = new CheckInNotAvailable(description);
+            var popup = new CheckInNotAvailable(description);
 
             // The subscription lives only until the popup first reports a status. The flag ignores
             // a second status that arrives while the pop is still awaited, so the popup is not
@@ -452,7 +452,7 @@ namespace EventCheckIn.ViewModels.Components
                 }
             });
 
-            await PopupNavigation.Instance.PushAsync(p);
+            await PopupNavigation.Instance.PushAsync(popup);
         }
 
         /// <summary>
