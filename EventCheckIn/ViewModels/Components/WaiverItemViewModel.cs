@@ -93,7 +93,7 @@ namespace EventCheckIn.ViewModels.Components
             get => _nameWaiver;
             set
             {
-                SetProperty(ref _nameWaiver, value, nameof(NameWaiver), null);
+                SetProperty(ref _nameWaiver, value);
                 SignDescriprion = $"By signing this, I have read and agree to \"{value}\"";
             }
         }
@@ -101,13 +101,13 @@ namespace EventCheckIn.ViewModels.Components
         public string DescriptionWaiver
         {
             get => _descriptionWaiver;
-            set => SetProperty(ref _descriptionWaiver, value, nameof(DescriptionWaiver), null);
+            set => SetProperty(ref _descriptionWaiver, value);
         }
 
         public string SignDescriprion
         {
             get => _signDescription;
-            set => SetProperty(ref _signDescription, value, nameof(SignDescriprion), null);
+            set => SetProperty(ref _signDescription, value);
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace EventCheckIn.ViewModels.Components
         public bool IsEndPaint
         {
             get => _isEndPaint;
-            set => SetProperty(ref _isEndPaint, value, nameof(IsEndPaint), null);
+            set => SetProperty(ref _isEndPaint, value);
         }
         #endregion
     }
