@@ -504,10 +504,10 @@ namespace EventCheckIn.ViewModels
 
             var dictValues = new Dictionary<DateTimeOffset, int>();
 
-            var countDiff = new DateTime(minDate.Year, minDate.Month, minDate.Day);
+            var firstDay = new DateTime(minDate.Year, minDate.Month, minDate.Day);
             for (var i = 0; i <= statDays; i++)
             {
-                dictValues.Add(countDiff.AddDays(i), 0);
+                dictValues.Add(firstDay.AddDays(i), 0);
             }
 
             foreach (var item in dateGroup)
@@ -550,7 +550,7 @@ namespace EventCheckIn.ViewModels
                 foreach (var hourGroup in _attendeesRepository.GetGroupForBars(attendeeListInfoId, dateTime, context)
                     .ToList()
                     .GroupBy(x => ConverterUnixTime.FromLongToDateTimeOffset(x.CheckInDate).Hour)
-                    .Select((x) => new { Key = x.Key, This = x.ToList() }).ToList())
+                    .Select((x) => new { Key = x.Key, Attendees = x.ToList() }).ToList())
                 {
                     // Each hour that has check-ins becomes 60/_timeRange slots, zero counts
                     // included. Hours with none get no slots, so gaps do not show.
@@ -559,9 +559,9 @@ namespace EventCheckIn.ViewModels
                         // The fixed date 2000-01-01 is used only so that keys sort by time of day;
                         // just hour and minute are shown.
                         dictCounts.Add(new DateTime(2000, 1, 1,
-                            ConverterUnixTime.FromLongToDateTimeOffset(hourGroup.This[0].CheckInDate).Hour,
+                            ConverterUnixTime.FromLongToDateTimeOffset(hourGroup.Attendees[0].CheckInDate).Hour,
                             i, 0),
-                            hourGroup.This.Count(y => ConverterUnixTime.FromLongToDateTimeOffset(y.CheckInDate).Minute >= i
+                            hourGroup.Attendees.Count(y => ConverterUnixTime.FromLongToDateTimeOffset(y.CheckInDate).Minute >= i
                                              && ConverterUnixTime.FromLongToDateTimeOffset(y.CheckInDate).Minute < i + _timeRange));
                         i += _timeRange;
                     }
