@@ -459,18 +459,17 @@ namespace EventCheckIn.ViewModels
             Console.WriteLine("GetGroupForBars");
             var group = _attendeesRepository.GetGroupForBars(attendeeListId, dateTime, context).AsEnumerable();
 
-            List<RegistrantCheckIn> list2 = new List<RegistrantCheckIn>();
+            List<RegistrantCheckIn> checkIns = new List<RegistrantCheckIn>();
             Console.WriteLine("group.ForEachAsync " + group.Count().ToString());
 
-            var oo = list.Join(group,
-                up => up.AttendeeListInfoId,
-                id => id.AttendeeListInfoId,
-                (up, id) => up);
-            list2.AddRange(oo);
+            checkIns.AddRange(list.Join(group,
+                checkIn => checkIn.AttendeeListInfoId,
+                attendee => attendee.AttendeeListInfoId,
+                (checkIn, attendee) => checkIn));
 
-            Console.WriteLine("group.ForEachAsync " + list2.Count.ToString());
+            Console.WriteLine("group.ForEachAsync " + checkIns.Count.ToString());
 
-            var dateGroup = list2
+            var dateGroup = checkIns
                 .GroupBy(x => new
                 {
                     ConverterUnixTime.FromLongToDateTimeOffset(x.CheckinDate).Year,
@@ -505,10 +504,10 @@ namespace EventCheckIn.ViewModels
 
             var dictValues = new Dictionary<DateTimeOffset, int>();
 
-            var countDiff = new DateTime(minDate.Year, minDate.Month, minDate.Day);
+            var firstDay = new DateTime(minDate.Year, minDate.Month, minDate.Day);
             for (var i = 0; i <= statDays; i++)
             {
-                dictValues.Add(countDiff.AddDays(i), 0);
+                dictValues.Add(firstDay.AddDays(i), 0);
             }
 
             foreach (var item in dateGroup)
@@ -526,8 +525,8 @@ namespace EventCheckIn.ViewModels
                 {
                     // The height is first turned into a whole percent of the busiest bar, then
                     // scaled. Example: value 3, max 8, height 180 gives 37% then 66.6, so 66 px.
-                    var barCount = (int)((int)((decimal)value / ((decimal)maxVal / new decimal(100)))
-                        * ((decimal)_maxBarHeight / new decimal(100)));
+                    var barCount = (int)((int)((decimal)value / ((decimal)maxVal / 100m))
+                        * ((decimal)_maxBarHeight / 100m));
 
                     Bars.Add(new BarChartViewModel
                     {
@@ -551,7 +550,7 @@ namespace EventCheckIn.ViewModels
                 foreach (var hourGroup in _attendeesRepository.GetGroupForBars(attendeeListInfoId, dateTime, context)
                     .ToList()
                     .GroupBy(x => ConverterUnixTime.FromLongToDateTimeOffset(x.CheckInDate).Hour)
-                    .Select((x) => new { Key = x.Key, This = x.ToList() }).ToList())
+                    .Select((x) => new { Key = x.Key, Attendees = x.ToList() }).ToList())
                 {
                     // Each hour that has check-ins becomes 60/_timeRange slots, zero counts
                     // included. Hours with none get no slots, so gaps do not show.
@@ -560,9 +559,9 @@ namespace EventCheckIn.ViewModels
                         // The fixed date 2000-01-01 is used only so that keys sort by time of day;
                         // just hour and minute are shown.
                         dictCounts.Add(new DateTime(2000, 1, 1,
-                            ConverterUnixTime.FromLongToDateTimeOffset(hourGroup.This[0].CheckInDate).Hour,
+                            ConverterUnixTime.FromLongToDateTimeOffset(hourGroup.Attendees[0].CheckInDate).Hour,
                             i, 0),
-                            hourGroup.This.Count(y => ConverterUnixTime.FromLongToDateTimeOffset(y.CheckInDate).Minute >= i
+                            hourGroup.Attendees.Count(y => ConverterUnixTime.FromLongToDateTimeOffset(y.CheckInDate).Minute >= i
                                              && ConverterUnixTime.FromLongToDateTimeOffset(y.CheckInDate).Minute < i + _timeRange));
                         i += _timeRange;
                     }
@@ -578,16 +577,16 @@ namespace EventCheckIn.ViewModels
                 {
                     for (var i = 0; i < dictCounts.Count; i++)
                     {
-                        var o = sortDictCounts.ElementAt(i).Value;
-                        var barCount = (int)((int)((decimal)o.Value / ((decimal)maxVal / new decimal(100)))
-                                       * ((decimal)_maxBarHeight / new decimal(100)));
+                        var slot = sortDictCounts.ElementAt(i).Value;
+                        var barCount = (int)((int)((decimal)slot.Value / ((decimal)maxVal / 100m))
+                                       * ((decimal)_maxBarHeight / 100m));
 
                         Bars.Add(new BarChartViewModel
                         {
-                            BarValue = o.Value,
+                            BarValue = slot.Value,
                             BarHeight = barCount,
                             BarWidth = _barWidth,
-                            Time = o.Key.ToString("hh:mm tt", new CultureInfo("en-US"))
+                            Time = slot.Key.ToString("hh:mm tt", new CultureInfo("en-US"))
                         });
                     }
 
